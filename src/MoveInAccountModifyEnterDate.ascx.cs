@@ -1,0 +1,22 @@
+using System;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using Welririx.UI.Web.Controls;
+
+
+
+namespace Welririx.Billing
+{
+    public partial class MoveInAccountModifyEnterDate : System.Web.UI.UserControl
+    {
+        /// <summary>
+        /// Runs on every load of the modify date control; the date box is not filled here.
+        /// </summary>
+        protected void Page_Load(object sender, EventArgs e)
+        {
+        }
+    }
+}
