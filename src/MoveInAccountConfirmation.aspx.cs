@@ -5,11 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Controls.TemplateBase;
-using Welririx.Med;
-using Welririx.Med.EmployeeModel;
-using Welririx.Med.LandBaseModel;
-using Welririx.Billing.BLL;
 
 namespace Welririx.Billing
 {

@@ -1,0 +1,517 @@
+// Stand-in for the platform's web controls (Welririx.UI.Web.Controls): plain HTML with the ids
+// that the code uses. Every property lives in ViewState, tracked from construction, so that a
+// control an applet added is built again from its class and id and gets the rest back from
+// ViewState; a container writes down the controls an applet adds to it after the page started.
+using System;
+using System.Collections.Specialized;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Welririx.UI.Web.Controls
+{
+    /// <summary>A control whose click or change runs a rule of the applet.</summary>
+    public interface IRuleControl
+    {
+        string Rule { get; }
+        string RuleParameter { get; }
+    }
+
+    /// <summary>Control collection that tells the window what an applet added or cleared.</summary>
+    public class RecordingControlCollection : ControlCollection
+    {
+        public RecordingControlCollection(Control owner)
+            : base(owner)
+        {
+        }
+
+        private Window RecordingWindow
+        {
+            get
+            {
+                var page = Owner.Page as Page;
+                return page != null && page.Recording ? page.Window : null;
+            }
+        }
+
+        public override void Add(Control child)
+        {
+            base.Add(child);
+            Window window = RecordingWindow;
+            if (window != null) window.RecordAdd(Owner, child, -1);
+        }
+
+        public override void AddAt(int index, Control child)
+        {
+            base.AddAt(index, child);
+            Window window = RecordingWindow;
+            if (window != null) window.RecordAdd(Owner, child, index);
+        }
+
+        public override void Clear()
+        {
+            base.Clear();
+            Window window = RecordingWindow;
+            if (window != null) window.RecordClear(Owner);
+        }
+    }
+
+    public abstract class WxControl : WebControl
+    {
+        protected WxControl(HtmlTextWriterTag tag)
+            : base(tag)
+        {
+            TrackViewState();
+        }
+
+        protected T Get<T>(string name, T defaultValue)
+        {
+            object value = ViewState[name];
+            return value == null ? defaultValue : (T)value;
+        }
+
+        protected void Set(string name, object value)
+        {
+            ViewState[name] = value;
+        }
+
+        protected override ControlCollection CreateControlCollection()
+        {
+            return new RecordingControlCollection(this);
+        }
+
+        protected static string PostScript(Control control, string argument)
+        {
+            return "wx.post('" + control.UniqueID + "'" + (argument == null ? string.Empty : ", " + HttpUtility.JavaScriptStringEncode(argument, true)) + "); return false;";
+        }
+    }
+
+    [ParseChildren(false)]
+    [PersistChildren(true)]
+    public class GroupArea : WxControl
+    {
+        public GroupArea()
+            : base(HtmlTextWriterTag.Fieldset)
+        {
+        }
+
+        public string Title
+        {
+            get { return Get("Title", string.Empty); }
+            set { Set("Title", value); }
+        }
+
+        public bool FollowsRightEdge
+        {
+            get { return Get("FollowsRightEdge", false); }
+            set { Set("FollowsRightEdge", value); }
+        }
+
+        public bool DebugShowTableLines
+        {
+            get { return Get("DebugShowTableLines", false); }
+            set { Set("DebugShowTableLines", value); }
+        }
+
+        public int HeaderButtonOffset
+        {
+            get { return Get("HeaderButtonOffset", 0); }
+            set { Set("HeaderButtonOffset", value); }
+        }
+
+        public string HeaderButtonStrings
+        {
+            get { return Get("HeaderButtonStrings", string.Empty); }
+            set { Set("HeaderButtonStrings", value); }
+        }
+
+        /// <summary>Controls placed on the group area: its children.</summary>
+        public ControlCollection PositionedControls
+        {
+            get { return Controls; }
+        }
+
+        /// <summary>Ids of the children shown in the title bar.</summary>
+        public StringCollection HeaderButtons
+        {
+            get
+            {
+                var buttons = ViewState["HeaderButtons"] as StringCollection;
+                if (buttons == null)
+                {
+                    buttons = new StringCollection();
+                    ViewState["HeaderButtons"] = buttons;
+                }
+                return buttons;
+            }
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            writer.AddAttribute(HtmlTextWriterAttribute.Class, "wx-group");
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            var headers = Controls.Cast<Control>().Where(c => c.ID != null && HeaderButtons.Contains(c.ID)).ToList();
+            if (Title.Length > 0 || headers.Count > 0)
+            {
+                writer.Write("<legend>" + Title);
+                foreach (Control header in headers) header.RenderControl(writer);
+                writer.Write("</legend>");
+            }
+            foreach (Control child in Controls)
+            {
+                if (!headers.Contains(child)) child.RenderControl(writer);
+            }
+        }
+    }
+
+    public class ColorGroupArea : GroupArea
+    {
+        public enum TitleBarColor
+        {
+            None,
+            Gray,
+            Blue,
+            Green,
+            Red,
+            Orange,
+            Purple,
+            Yellow
+        }
+
+        public TitleBarColor TitleColor
+        {
+            get { return Get("TitleColor", TitleBarColor.None); }
+            set { Set("TitleColor", value); }
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            if (TitleColor != TitleBarColor.None) writer.AddStyleAttribute("border-top", "4px solid " + TitleColor.ToString().ToLowerInvariant());
+        }
+    }
+
+    /// <summary>Text with {0}, {1}, ... places, each filled by the child control of that number.</summary>
+    [ParseChildren(false)]
+    [PersistChildren(true)]
+    public class TextTemplate : WxControl
+    {
+        public TextTemplate()
+            : base(HtmlTextWriterTag.Div)
+        {
+        }
+
+        public string Text
+        {
+            get { return Get("Text", string.Empty); }
+            set { Set("Text", value); }
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            var children = Controls.Cast<Control>().Where(c => !(c is LiteralControl)).ToList();
+            string text = Text.Length > 0 ? Text : string.Join(" ", children.Select((c, i) => "{" + i + "}"));
+            int last = 0;
+            foreach (Match place in Regex.Matches(text, @"\{(\d+)\}"))
+            {
+                writer.Write(text.Substring(last, place.Index - last));
+                int number = int.Parse(place.Groups[1].Value);
+                if (number < children.Count) children[number].RenderControl(writer);
+                last = place.Index + place.Length;
+            }
+            writer.Write(text.Substring(last));
+        }
+    }
+
+    public class Label : WxControl, IRuleControl
+    {
+        public Label()
+            : base(HtmlTextWriterTag.Span)
+        {
+        }
+
+        /// <summary>The text, written as HTML.</summary>
+        public string Text
+        {
+            get { return Get("Text", string.Empty); }
+            set { Set("Text", value); }
+        }
+
+        /// <summary>The rule that a click on the label runs; a label with a rule is a link.</summary>
+        public string InfoViewer
+        {
+            get { return Get("InfoViewer", string.Empty); }
+            set { Set("InfoViewer", value); }
+        }
+
+        public string ServerRuleParameter
+        {
+            get { return Get("ServerRuleParameter", string.Empty); }
+            set { Set("ServerRuleParameter", value); }
+        }
+
+        string IRuleControl.Rule
+        {
+            get { return Enabled ? InfoViewer : string.Empty; }
+        }
+
+        string IRuleControl.RuleParameter
+        {
+            get { return ServerRuleParameter; }
+        }
+
+        protected override HtmlTextWriterTag TagKey
+        {
+            get { return InfoViewer.Length > 0 && Enabled ? HtmlTextWriterTag.A : HtmlTextWriterTag.Span; }
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            if (TagKey == HtmlTextWriterTag.A)
+            {
+                writer.AddAttribute(HtmlTextWriterAttribute.Class, "wx-link");
+                writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
+                writer.AddAttribute(HtmlTextWriterAttribute.Onclick, PostScript(this, null));
+            }
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            writer.Write(Text);
+        }
+    }
+
+    public class Button : WxControl, IRuleControl
+    {
+        public Button()
+            : base(HtmlTextWriterTag.Input)
+        {
+        }
+
+        public string ButtonText
+        {
+            get { return Get("ButtonText", string.Empty); }
+            set { Set("ButtonText", value); }
+        }
+
+        public string ClickRuleId
+        {
+            get { return Get("ClickRuleId", string.Empty); }
+            set { Set("ClickRuleId", value); }
+        }
+
+        public string ServerRuleParameter
+        {
+            get { return Get("ServerRuleParameter", string.Empty); }
+            set { Set("ServerRuleParameter", value); }
+        }
+
+        public bool ValidatesPageControls
+        {
+            get { return Get("ValidatesPageControls", false); }
+            set { Set("ValidatesPageControls", value); }
+        }
+
+        public string UpImageUrl
+        {
+            get { return Get("UpImageUrl", string.Empty); }
+            set { Set("UpImageUrl", value); }
+        }
+
+        public string DownImageUrl
+        {
+            get { return Get("DownImageUrl", string.Empty); }
+            set { Set("DownImageUrl", value); }
+        }
+
+        public string OverImageUrl
+        {
+            get { return Get("OverImageUrl", string.Empty); }
+            set { Set("OverImageUrl", value); }
+        }
+
+        string IRuleControl.Rule
+        {
+            get { return Enabled ? ClickRuleId : string.Empty; }
+        }
+
+        string IRuleControl.RuleParameter
+        {
+            get { return ServerRuleParameter; }
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            writer.AddAttribute(HtmlTextWriterAttribute.Type, "button");
+            writer.AddAttribute(HtmlTextWriterAttribute.Value, ButtonText.Length > 0 ? ButtonText : (ToolTip.Length > 0 ? ToolTip : ID));
+            writer.AddAttribute(HtmlTextWriterAttribute.Onclick, PostScript(this, null));
+        }
+    }
+
+    public class EditBox : WxControl, IPostBackDataHandler, IRuleControl
+    {
+        public enum TextFormats
+        {
+            Normal,
+            Character,
+            Integer,
+            Numeric,
+            Date,
+            PhoneNumber
+        }
+
+        public EditBox()
+            : base(HtmlTextWriterTag.Input)
+        {
+        }
+
+        public string Text
+        {
+            get { return Get("Text", string.Empty); }
+            set { Set("Text", value); }
+        }
+
+        public TextFormats Format
+        {
+            get { return Get("Format", TextFormats.Normal); }
+            set { Set("Format", value); }
+        }
+
+        public int MaxLength
+        {
+            get { return Get("MaxLength", 0); }
+            set { Set("MaxLength", value); }
+        }
+
+        /// <summary>The rule that a change of the text runs.</summary>
+        public string ChangeRuleId
+        {
+            get { return Get("ChangeRuleId", string.Empty); }
+            set { Set("ChangeRuleId", value); }
+        }
+
+        string IRuleControl.Rule
+        {
+            get { return ChangeRuleId; }
+        }
+
+        string IRuleControl.RuleParameter
+        {
+            get { return string.Empty; }
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (Page != null) Page.RegisterRequiresPostBack(this);
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
+            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            writer.AddAttribute(HtmlTextWriterAttribute.Value, Text);
+            if (MaxLength > 0) writer.AddAttribute(HtmlTextWriterAttribute.Maxlength, MaxLength.ToString());
+            if (ChangeRuleId.Length > 0) writer.AddAttribute(HtmlTextWriterAttribute.Onchange, PostScript(this, null));
+        }
+
+        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+        {
+            string posted = postCollection[postDataKey];
+            if (posted == null || posted == Text) return false;
+            Text = posted;
+            return true;
+        }
+
+        public void RaisePostDataChangedEvent()
+        {
+        }
+    }
+
+    [ParseChildren(false)]
+    [PersistChildren(true)]
+    public class NavigationBar : WxControl
+    {
+        public NavigationBar()
+            : base(HtmlTextWriterTag.Div)
+        {
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            writer.AddAttribute(HtmlTextWriterAttribute.Class, "wx-nav");
+        }
+    }
+
+    /// <summary>The place into which SwapView loads a user control.</summary>
+    public class UserControlContainer : WebControl
+    {
+        public UserControlContainer()
+            : base(HtmlTextWriterTag.Div)
+        {
+        }
+    }
+
+    /// <summary>Reads and sets the value and attributes of a control for the applet.</summary>
+    public static class ControlValues
+    {
+        public static object Get(Control control)
+        {
+            if (control is IValueControl) return ((IValueControl)control).Value;
+            if (control is EditBox) return ((EditBox)control).Text;
+            if (control is Label) return ((Label)control).Text;
+            if (control is TextTemplate) return ((TextTemplate)control).Text;
+            return null;
+        }
+
+        public static void Set(Control control, object value)
+        {
+            string text = value == null ? string.Empty : Convert.ToString(value);
+            if (control is IValueControl) ((IValueControl)control).Value = value;
+            else if (control is EditBox) ((EditBox)control).Text = text;
+            else if (control is Label) ((Label)control).Text = text;
+            else if (control is TextTemplate) ((TextTemplate)control).Text = text;
+        }
+
+        public static void SetAttribute(Control control, string attribute, object value)
+        {
+            var web = control as WebControl;
+            if (web == null) return;
+            switch (attribute.ToLowerInvariant())
+            {
+                case "enabled":
+                    web.Enabled = Convert.ToBoolean(value);
+                    break;
+                case "visible":
+                    web.Visible = Convert.ToBoolean(value);
+                    break;
+                case "infoviewer":
+                    if (web is Label) ((Label)web).InfoViewer = Convert.ToString(value);
+                    else web.Attributes[attribute] = Convert.ToString(value);
+                    break;
+                case "clickruleid":
+                    if (web is Button) ((Button)web).ClickRuleId = Convert.ToString(value);
+                    break;
+                default:
+                    web.Attributes[attribute] = Convert.ToString(value);
+                    break;
+            }
+        }
+    }
+
+    /// <summary>A control with a value of its own (a grid gives its GridState).</summary>
+    public interface IValueControl
+    {
+        object Value { get; set; }
+    }
+}
