@@ -4,12 +4,10 @@ namespace Welririx.Billing
     using System.Data;
 
     using Welririx.Core;
-    using Welririx.Core.AccessControl;
     using Welririx.Core.Business;
     using Welririx.Core.Data.BusinessObjectData;
     using Welririx.Core.Data.Paging;
     using Welririx.Core.Security;
-    using Welririx.Core.ServerApplication;
     using Welririx.UI.Web;
     using Welririx.UI.Web.Controls;
 

@@ -176,6 +176,14 @@ namespace Welririx.Billing.Tests
             return fields.TryGetValue(names[ElementId(id)], out value) ? value : null;
         }
 
+        /// <summary>The number (from 0) of the grid's row that holds the text; -1 when none does.</summary>
+        public int RowOf(string gridId, string text)
+        {
+            Match grid = Regex.Match(Html, "<table id=\"" + Regex.Escape(ElementId(gridId)) + "\".*?</table>", RegexOptions.Singleline);
+            var rows = Regex.Matches(grid.Value, "<tr>(.*?)</tr>", RegexOptions.Singleline).Cast<Match>().Skip(1).ToList();
+            return rows.FindIndex(r => r.Value.Contains(text));
+        }
+
         /// <summary>Ticks the row of a grid (counting from 0).</summary>
         public BrowserWindow Tick(string gridId, int row)
         {

@@ -158,7 +158,7 @@ namespace Welririx.Core.Business
             get { return MappingOf(GetType()); }
         }
 
-        protected int KeyValue
+        protected internal int KeyValue
         {
             get { return Converter.CastToInt(Map.Key.Property.GetValue(this, null)); }
             set { Map.Key.Property.SetValue(this, value, null); }

@@ -237,7 +237,8 @@ namespace Welririx.UI.Web.Controls
                 object state;
                 if (!page.Window.Values.TryGetValue(UniqueID, out state))
                 {
-                    state = new GridState();
+                    // Rows given before the grid was on the page move into the window.
+                    state = localState ?? new GridState();
                     page.Window.Values[UniqueID] = state;
                 }
                 return (GridState)state;
