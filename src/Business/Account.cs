@@ -2,7 +2,10 @@ using System;
 using System.Collections;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.CRM;
+using Welririx.Property;
 using Welririx.Resources;
+using Welririx.WorkManagement;
 
 namespace Welririx.Billing
 {
@@ -21,7 +24,8 @@ namespace Welririx.Billing
         None = 0,
         Active = 1,
         AdminHold = 2,
-        OnHold = 3
+        OnHold = 3,
+        Cancelled = 4
     }
 
     public enum MoveInExceptionType
@@ -43,6 +47,13 @@ namespace Welririx.Billing
         IEmployee MoveInAdministrativeHoldBy { get; set; }
         IAdministrativeHoldReason MoveInAdministrativeHoldReason { get; set; }
         string MoveInExceptionMessage { get; }
+        IAddress Address { get; set; }
+        decimal PaidDepositDemand { get; set; }
+        decimal ActiveBalance { get; set; }
+        decimal MAPTotalBalance { get; set; }
+        IAccountServiceCollection AccountServices { get; }
+        IBillCollection Bills { get; }
+        Result ProcessCancelMoveIn(IAccountServiceCollection accountServices);
     }
 
     public interface IAccountCollection : IEnumerable
@@ -54,6 +65,9 @@ namespace Welririx.Billing
 
     public class Account : BusinessComponent, IAccount
     {
+        private IAccountServiceCollection accountServices;
+        private IBillCollection bills;
+
         public int AccountKey { get; set; }
         public string AccountNumber { get; set; }
 
@@ -76,6 +90,116 @@ namespace Welririx.Billing
         {
             get { return GetReference<IAdministrativeHoldReason>("MoveInAdministrativeHoldReason"); }
             set { SetReference("MoveInAdministrativeHoldReason", value); }
+        }
+
+        public IAddress Address
+        {
+            get { return GetReference<IAddress>("Address"); }
+            set { SetReference("Address", value); }
+        }
+
+        public decimal PaidDepositDemand { get; set; }
+        public decimal ActiveBalance { get; set; }
+        public decimal MAPTotalBalance { get; set; }
+
+        /// <summary>The account's services, loaded when first asked for; the same objects carry the clerk's choices.</summary>
+        public IAccountServiceCollection AccountServices
+        {
+            get
+            {
+                if (accountServices == null)
+                {
+                    accountServices = ServerApplication.NewComponent<IAccountServiceCollection>(User);
+                    accountServices.LoadAccountServices(AccountKey, NullDefault.DateTimeDefault);
+                }
+                return accountServices;
+            }
+        }
+
+        public IBillCollection Bills
+        {
+            get
+            {
+                if (bills == null)
+                {
+                    bills = ServerApplication.NewComponent<IBillCollection>(User);
+                    bills.LoadBills(AccountKey);
+                }
+                return bills;
+            }
+        }
+
+        public override Result LoadByKey()
+        {
+            accountServices = null;
+            bills = null;
+            return base.LoadByKey();
+        }
+
+        /// <summary>
+        /// Cancels the account's move-in: each service chosen for cancelling is cancelled today with
+        /// its open move-in request or work order, each service chosen for stopping stops tomorrow,
+        /// and the account becomes inactive with its move-in cancelled.
+        /// </summary>
+        public Result ProcessCancelMoveIn(IAccountServiceCollection services)
+        {
+            Result result = Result.Success;
+            DateTime today = ServerApplication.GetDateToday();
+            foreach (AccountService service in services)
+            {
+                if (service.PerformAction == AccountServiceAction.Cancel)
+                {
+                    service.Status = AccountServiceStatus.Cancelled;
+                    service.StopDate = today;
+                    result += CancelMoveInRequests(service);
+                }
+                else if (service.PerformAction == AccountServiceAction.ScheduleStop)
+                {
+                    service.Status = AccountServiceStatus.Stopped;
+                    service.StopDate = today.AddDays(1);
+                }
+                else
+                {
+                    continue;
+                }
+                result += service.Save();
+                if (!result.IsSuccess) return result;
+            }
+            Status = AccountStatus.Inactive;
+            MoveInStatus = MoveInStatus.Cancelled;
+            MoveInException = MoveInExceptionType.None;
+            return result + Save();
+        }
+
+        /// <summary>Cancels the service's move-in requests or work orders that are not done yet.</summary>
+        private Result CancelMoveInRequests(IAccountService service)
+        {
+            Result result = Result.Success;
+            int requestType = service.ServiceOptions.MoveInRequestType.RequestTypeKey;
+            int activity = service.ServiceOptions.MoveInWOActivity.ActivityDefinitionKey;
+            if (requestType > 1)
+            {
+                var requests = ServerApplication.NewComponent<IServiceRequestCollection>(User);
+                result += requests.GetAllServiceRequests(AccountKey, Address.AddressKey, 1, requestType);
+                foreach (IServiceRequest request in requests)
+                {
+                    if (request.IsResolved || request.IsCancelled) continue;
+                    request.IsCancelled = true;
+                    result += request.Save();
+                }
+            }
+            else if (activity > 1)
+            {
+                var workOrders = ServerApplication.NewComponent<IWorkOrderCollection>(User);
+                result += workOrders.GetWorkOrders(Address.AddressKey, 1, activity);
+                foreach (IWorkOrder workOrder in workOrders)
+                {
+                    if (workOrder.IsCompleted || workOrder.IsCancelled) continue;
+                    workOrder.IsCancelled = true;
+                    result += workOrder.Save();
+                }
+            }
+            return result;
         }
 
         /// <summary>The text of the account's move-in exception.</summary>

@@ -1,6 +1,7 @@
 using System.Collections;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.CRM;
 
 namespace Welririx.Billing
 {
@@ -8,6 +9,7 @@ namespace Welririx.Billing
     public interface IMoveInSetup : IBusinessComponent
     {
         int MoveInSetupKey { get; set; }
+        IKnowledgeBase CancelConfirmationMsg { get; set; }
     }
 
     public interface IMoveInSetupCollection : IEnumerable
@@ -21,6 +23,13 @@ namespace Welririx.Billing
     {
         public int MoveInSetupKey { get; set; }
         public string Description { get; set; }
+
+        /// <summary>The text shown on the cancel confirmation.</summary>
+        public IKnowledgeBase CancelConfirmationMsg
+        {
+            get { return GetReference<IKnowledgeBase>("CancelConfirmationMsg"); }
+            set { SetReference("CancelConfirmationMsg", value); }
+        }
     }
 
     public class MoveInSetupCollection : BusinessCollection<MoveInSetup, IMoveInSetup>, IMoveInSetupCollection

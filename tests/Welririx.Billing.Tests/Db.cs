@@ -31,6 +31,31 @@ namespace Welririx.Billing.Tests
             return prefix + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
+        public static int Address(string street)
+        {
+            return Int("INSERT INTO Property.ADDRESS (STREETNUMBER, STREETNAME, CITY, STATE, POSTALCODE) VALUES ('12', @p0, 'Springfield', 'ST', '12345') RETURNING ADDRESSKEY", street);
+        }
+
+        /// <summary>A service offered with its own move-in request type.</summary>
+        public static int ServiceOptions(string service, bool moveOutDiffers)
+        {
+            int definition = Int("INSERT INTO Billing.SERVICEDEFINITION (SERVICE) VALUES (@p0) RETURNING SERVICEDEFINITIONKEY", service);
+            int requestType = Int("INSERT INTO CRM.REQUESTTYPE (DESCRIPTION) VALUES (@p0) RETURNING REQUESTTYPEKEY", "Connect " + service);
+            return Int("INSERT INTO Billing.SERVICEOPTIONS (SERVICEDEFINITION, MOVEINREQUESTTYPE, MOVEINREQUESTTEXT, MOVEOUTREQUESTTEXT, " +
+                "ISMOVEINREQUESTDIFFERENTFROMMOVEOUT) VALUES (@p0, @p1, @p2, 'Disconnect request', @p3) RETURNING SERVICEOPTIONSKEY",
+                definition, requestType, service + " connect request", moveOutDiffers);
+        }
+
+        /// <summary>A service of the account with its move-in service request, scheduled on the date.</summary>
+        public static int Service(int account, int address, int options, DateTime scheduled)
+        {
+            Int("INSERT INTO CRM.SERVICEREQUEST (ACCOUNT, ADDRESS, REQUESTTYPE, SCHEDULEDSTARTDATETIME) " +
+                "SELECT @p0, @p1, MOVEINREQUESTTYPE, @p3 FROM Billing.SERVICEOPTIONS WHERE SERVICEOPTIONSKEY = @p2 RETURNING SERVICEREQUESTKEY",
+                account, address, options, scheduled);
+            return Int("INSERT INTO Billing.ACCOUNTSERVICE (ACCOUNT, SERVICEOPTIONS, STATUS, STARTDATE) VALUES (@p0, @p1, 'A', @p2) RETURNING ACCOUNTSERVICEKEY",
+                account, options, scheduled);
+        }
+
         /// <summary>Inserts an account and gives its key.</summary>
         public static int Account(string number, string status, int moveInStatus, int? exception, DateTime moveInDate, int? key = null)
         {

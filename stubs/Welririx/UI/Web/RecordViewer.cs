@@ -43,6 +43,7 @@ namespace Welririx.UI.Web
             foreach (var property in viewer.Record.GetType().GetProperties().Where(p => p.CanRead && p.GetIndexParameters().Length == 0 && p.DeclaringType != typeof(BusinessComponentBase)).OrderBy(p => p.Name))
             {
                 object value = property.GetValue(viewer.Record, null);
+                if (value is DateTime && (DateTime)value == NullDefault.DateTimeDefault) value = null;
                 if (value is BusinessComponentBase || value is System.Collections.IEnumerable && !(value is string)) continue;
                 html.Append("<tr><th>" + property.Name + "</th><td>" + HttpUtility.HtmlEncode(Convert.ToString(value)) + "</td></tr>");
             }

@@ -1,0 +1,75 @@
+using Welririx.Core.Business;
+using Welririx.CRM;
+using Welririx.WorkManagement.Activity;
+using Welririx.WorkManagement.Condition;
+
+namespace Welririx.Billing
+{
+    /// <summary>A service as it is offered: its definition and how its move-in and move-out are requested.</summary>
+    public interface IServiceOptions : IBusinessComponent
+    {
+        int ServiceOptionsKey { get; set; }
+        IServiceDefinition ServiceDefinition { get; set; }
+        IRequestType MoveInRequestType { get; set; }
+        IActivityDefinition MoveInWOActivity { get; set; }
+        string MoveInRequestText { get; set; }
+        string MoveOutRequestText { get; set; }
+        bool IsMoveInRequestDifferentFromMoveOut { get; set; }
+        IKnowledgeBase MoveInKnowledgeBase { get; set; }
+        int TitleBarColor { get; set; }
+        IConditionFormula MoveOutSrWoConditionFormula { get; set; }
+    }
+
+    public class ServiceOptions : BusinessComponent, IServiceOptions
+    {
+        public int ServiceOptionsKey { get; set; }
+
+        public IServiceDefinition ServiceDefinition
+        {
+            get { return GetReference<IServiceDefinition>("ServiceDefinition"); }
+            set { SetReference("ServiceDefinition", value); }
+        }
+
+        public IRequestType MoveInRequestType
+        {
+            get { return GetReference<IRequestType>("MoveInRequestType"); }
+            set { SetReference("MoveInRequestType", value); }
+        }
+
+        public IActivityDefinition MoveInWOActivity
+        {
+            get { return GetReference<IActivityDefinition>("MoveInWOActivity"); }
+            set { SetReference("MoveInWOActivity", value); }
+        }
+
+        public string MoveInRequestText { get; set; }
+        public string MoveOutRequestText { get; set; }
+        public bool IsMoveInRequestDifferentFromMoveOut { get; set; }
+
+        public IKnowledgeBase MoveInKnowledgeBase
+        {
+            get { return GetReference<IKnowledgeBase>("MoveInKnowledgeBase"); }
+            set { SetReference("MoveInKnowledgeBase", value); }
+        }
+
+        public int TitleBarColor { get; set; }
+
+        public IConditionFormula MoveOutSrWoConditionFormula
+        {
+            get { return GetReference<IConditionFormula>("MoveOutSrWoConditionFormula"); }
+            set { SetReference("MoveOutSrWoConditionFormula", value); }
+        }
+    }
+
+    public interface IServiceDefinition : IBusinessComponent
+    {
+        int ServiceDefinitionKey { get; set; }
+        string Service { get; set; }
+    }
+
+    public class ServiceDefinition : BusinessComponent, IServiceDefinition
+    {
+        public int ServiceDefinitionKey { get; set; }
+        public string Service { get; set; }
+    }
+}
