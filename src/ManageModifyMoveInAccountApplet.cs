@@ -14,17 +14,8 @@ using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.Billing;
-using Welririx.Framework.Logging;
 using Welririx.Core.Business;
-using Welririx.Core.Data.Query;
-using Welririx.Core.Reflection;
-using Welririx.Core.Rules;
 using Welririx.Core.Security;
-using Welririx.Core.ServerRules;
-using Welririx.Core.Structure;
-using Welririx.Core.UI.Controller;
-using Welririx.Core.UI.Data;
-using Welririx.Core.UI.Layout;
 using Welririx.CRM;
 using Welririx.WorkManagement;
 using Welririx.AssetManagement;
@@ -305,7 +296,7 @@ namespace Welririx.Billing
             {
                 // The control value is cast straight to DateTime. Only a null value is checked
                 // before the cast.
-                object controlVal = base.GetControlValContaining("ebModifyMoveInDate");
+                object controlVal = base.GetControlValueContaining("ebModifyMoveInDate");
 
                 if (controlVal != null)
                 {
@@ -387,7 +378,7 @@ namespace Welririx.Billing
         {
             Result result = Result.Success;
 
-            object controlVal = base.GetControlValContaining("ebModifyMoveInDate");
+            object controlVal = base.GetControlValueContaining("ebModifyMoveInDate");
 
             if (controlVal != null)
             {
@@ -398,7 +389,7 @@ namespace Welririx.Billing
                     string moveInDateText = null;
                     // The label's text acts as the state flag. It reads "EnterAnotherDate" only
                     // after OnClickModifyMoveInDate accepted a date.
-                    moveInDateText = (string)base.GetControlValContaining("lblModifyMoveInDate");
+                    moveInDateText = (string)base.GetControlValueContaining("lblModifyMoveInDate");
 
                     // The label text is compared against the same localized resource that
                     // OnClickModifyMoveInDate wrote, so both sides use the same culture's text.

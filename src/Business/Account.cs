@@ -15,6 +15,7 @@ namespace Welririx.Billing
         None = 0,
         Active = 'A',
         Future = 'F',
+        ToMoveIn = Future,
         Inactive = 'I'
     }
 
@@ -53,7 +54,9 @@ namespace Welririx.Billing
         decimal MAPTotalBalance { get; set; }
         IAccountServiceCollection AccountServices { get; }
         IBillCollection Bills { get; }
+        IAccountContactCollection Contacts { get; }
         Result ProcessCancelMoveIn(IAccountServiceCollection accountServices);
+        Result ProcessModifyMoveIn(IAccountServiceCollection accountServices, DateTime moveInDate, IContact contact);
     }
 
     public interface IAccountCollection : IEnumerable
@@ -67,6 +70,7 @@ namespace Welririx.Billing
     {
         private IAccountServiceCollection accountServices;
         private IBillCollection bills;
+        private IAccountContactCollection contacts;
 
         public int AccountKey { get; set; }
         public string AccountNumber { get; set; }
@@ -129,10 +133,24 @@ namespace Welririx.Billing
             }
         }
 
+        public IAccountContactCollection Contacts
+        {
+            get
+            {
+                if (contacts == null)
+                {
+                    contacts = ServerApplication.NewComponent<IAccountContactCollection>(User);
+                    contacts.LoadAccountContacts(AccountKey);
+                }
+                return contacts;
+            }
+        }
+
         public override Result LoadByKey()
         {
             accountServices = null;
             bills = null;
+            contacts = null;
             return base.LoadByKey();
         }
 
@@ -171,8 +189,55 @@ namespace Welririx.Billing
             return result + Save();
         }
 
+        /// <summary>
+        /// Changes the account's move-in: the account moves in on the new date; each service
+        /// chosen for rescheduling has its open move-in request moved to that date, each service
+        /// to start (or to stop and start again) gets a new move-in request on that date, each
+        /// service not to start is cancelled with its open request; the contact's changes are kept.
+        /// </summary>
+        public Result ProcessModifyMoveIn(IAccountServiceCollection services, DateTime moveInDate, IContact contact)
+        {
+            Result result = Result.Success;
+            foreach (AccountService service in services)
+            {
+                switch (service.PerformAction)
+                {
+                    case AccountServiceAction.Reschedule:
+                        result += ChangeOpenMoveInRequests(service, r => r.ScheduledStartDateTime = moveInDate, w => w.ScheduledDateTime = moveInDate);
+                        service.StartDate = moveInDate;
+                        break;
+                    case AccountServiceAction.Start:
+                    case AccountServiceAction.StopStart:
+                        result += CancelMoveInRequests(service);
+                        result += NewMoveInRequest(service, moveInDate);
+                        service.StartDate = moveInDate;
+                        break;
+                    case AccountServiceAction.CancelStart:
+                        result += CancelMoveInRequests(service);
+                        service.Status = AccountServiceStatus.Cancelled;
+                        service.StopDate = ServerApplication.GetDateToday();
+                        break;
+                    default:
+                        continue;
+                }
+                result += service.Save();
+                if (!result.IsSuccess) return result;
+            }
+            MoveInDate = moveInDate;
+            result += Save();
+            var changedContact = contact as BusinessComponent;
+            if (result.IsSuccess && changedContact != null && contact.ContactKey > 1) result += changedContact.Save();
+            return result;
+        }
+
         /// <summary>Cancels the service's move-in requests or work orders that are not done yet.</summary>
         private Result CancelMoveInRequests(IAccountService service)
+        {
+            return ChangeOpenMoveInRequests(service, r => r.IsCancelled = true, w => w.IsCancelled = true);
+        }
+
+        /// <summary>Changes and saves the service's move-in requests (or work orders) that are neither done nor cancelled.</summary>
+        private Result ChangeOpenMoveInRequests(IAccountService service, Action<IServiceRequest> changeRequest, Action<IWorkOrder> changeWorkOrder)
         {
             Result result = Result.Success;
             int requestType = service.ServiceOptions.MoveInRequestType.RequestTypeKey;
@@ -184,7 +249,7 @@ namespace Welririx.Billing
                 foreach (IServiceRequest request in requests)
                 {
                     if (request.IsResolved || request.IsCancelled) continue;
-                    request.IsCancelled = true;
+                    changeRequest(request);
                     result += request.Save();
                 }
             }
@@ -195,11 +260,34 @@ namespace Welririx.Billing
                 foreach (IWorkOrder workOrder in workOrders)
                 {
                     if (workOrder.IsCompleted || workOrder.IsCancelled) continue;
-                    workOrder.IsCancelled = true;
+                    changeWorkOrder(workOrder);
                     result += workOrder.Save();
                 }
             }
             return result;
+        }
+
+        /// <summary>A new move-in request (or work order) for the service, scheduled on the date.</summary>
+        private Result NewMoveInRequest(IAccountService service, DateTime date)
+        {
+            if (service.ServiceOptions.MoveInRequestType.RequestTypeKey > 1)
+            {
+                var request = ServerApplication.NewComponent<IServiceRequest>(User) as ServiceRequest;
+                request.Account = AccountKey;
+                request.Address = Address;
+                request.RequestType = service.ServiceOptions.MoveInRequestType;
+                request.ScheduledStartDateTime = date;
+                return request.Save();
+            }
+            if (service.ServiceOptions.MoveInWOActivity.ActivityDefinitionKey > 1)
+            {
+                var workOrder = ServerApplication.NewComponent<IWorkOrder>(User) as WorkOrder;
+                workOrder.Address = Address;
+                workOrder.Activity = service.ServiceOptions.MoveInWOActivity;
+                workOrder.ScheduledDateTime = date;
+                return workOrder.Save();
+            }
+            return Result.Success;
         }
 
         /// <summary>The text of the account's move-in exception.</summary>

@@ -10,6 +10,11 @@ namespace Welririx.Billing
     {
         int MoveInSetupKey { get; set; }
         IKnowledgeBase CancelConfirmationMsg { get; set; }
+        IKnowledgeBase ModifyConfirmationMessage { get; set; }
+        int ModifyMaxIntervalForNewRequests { get; set; }
+        int OrderForConfirmContactInfoSection { get; set; }
+        int OrderForServicesSection { get; set; }
+        bool ShowConfirmContactInformationSection { get; set; }
     }
 
     public interface IMoveInSetupCollection : IEnumerable
@@ -30,6 +35,24 @@ namespace Welririx.Billing
             get { return GetReference<IKnowledgeBase>("CancelConfirmationMsg"); }
             set { SetReference("CancelConfirmationMsg", value); }
         }
+
+        /// <summary>The text shown on the modify confirmation.</summary>
+        public IKnowledgeBase ModifyConfirmationMessage
+        {
+            get { return GetReference<IKnowledgeBase>("ModifyConfirmationMessage"); }
+            set { SetReference("ModifyConfirmationMessage", value); }
+        }
+
+        /// <summary>Days that a new move-in date must lie ahead before a new request is offered.</summary>
+        public int ModifyMaxIntervalForNewRequests { get; set; }
+
+        /// <summary>The slot (1 or 2) of the modify screen that shows the contact section.</summary>
+        public int OrderForConfirmContactInfoSection { get; set; }
+
+        /// <summary>The slot (1 or 2) of the modify screen that shows the services section.</summary>
+        public int OrderForServicesSection { get; set; }
+
+        public bool ShowConfirmContactInformationSection { get; set; }
     }
 
     public class MoveInSetupCollection : BusinessCollection<MoveInSetup, IMoveInSetup>, IMoveInSetupCollection

@@ -18,6 +18,7 @@ namespace Welririx.Billing
         IKnowledgeBase MoveInKnowledgeBase { get; set; }
         int TitleBarColor { get; set; }
         IConditionFormula MoveOutSrWoConditionFormula { get; set; }
+        IConditionFormula MoveInSrWoConditionFormula { get; set; }
     }
 
     public class ServiceOptions : BusinessComponent, IServiceOptions
@@ -58,6 +59,12 @@ namespace Welririx.Billing
         {
             get { return GetReference<IConditionFormula>("MoveOutSrWoConditionFormula"); }
             set { SetReference("MoveOutSrWoConditionFormula", value); }
+        }
+
+        public IConditionFormula MoveInSrWoConditionFormula
+        {
+            get { return GetReference<IConditionFormula>("MoveInSrWoConditionFormula"); }
+            set { SetReference("MoveInSrWoConditionFormula", value); }
         }
     }
 

@@ -9,11 +9,15 @@ INSERT INTO CRM.KNOWLEDGEBASE (KNOWLEDGEBASEKEY, TYPE, ATTACHEDDATA, TEXT) VALUE
     (2, 6, '', 'Cancelling a move-in cancels the services chosen below and their pending requests.'),
     (3, 6, '', 'Each service shows its move-in request: cancel a request that is still pending, or let the service be stopped.'),
     (4, 7, '', 'Check the contact information before saving the changes.'),
-    (5, 7, '', 'Changing a move-in reschedules the service requests of the services chosen below.')
+    (5, 7, '', 'Changing a move-in reschedules the service requests of the services chosen below.'),
+    (6, 7, '', 'The changed requests are sent to the field crews when you continue.')
 ON CONFLICT DO NOTHING;
 
-INSERT INTO Billing.MOVEINSETUP (MOVEINSETUPKEY, DESCRIPTION, CANCELCONFIRMATIONMSG)
-    VALUES (2, 'Move-in setup', 2) ON CONFLICT DO NOTHING;
+-- The modify screen shows the contact section first and the services second; a new request is
+-- offered when the new move-in date lies more than 7 days ahead.
+INSERT INTO Billing.MOVEINSETUP (MOVEINSETUPKEY, DESCRIPTION, CANCELCONFIRMATIONMSG, MODIFYCONFIRMATIONMESSAGE,
+        MODIFYMAXINTERVALFORNEWREQUESTS, ORDERFORCONFIRMCONTACTINFOSECTION, ORDERFORSERVICESSECTION, SHOWCONFIRMCONTACTINFORMATIONSECTION)
+    VALUES (2, 'Move-in setup', 2, 6, 7, 1, 2, true) ON CONFLICT DO NOTHING;
 INSERT INTO Billing.MOVEOUTSETUP (MOVEOUTSETUPKEY, DESCRIPTION) VALUES (2, 'Move-out setup') ON CONFLICT DO NOTHING;
 
 -- Help lines: 1 the administration services section, 2 services, 3 contact.

@@ -50,14 +50,14 @@ namespace Welririx.Billing.Tests
             int key = Db.Account(number, "I", 3, 1, new DateTime(2026, 1, 7));
             var browser = new Browser(server);
             BrowserWindow list = OpenList(browser);
-            Db.Scalar("DELETE FROM Billing." + setup);
+            Db.Scalar("CREATE TABLE Billing.SAVED" + setup + " AS SELECT * FROM Billing." + setup + "; DELETE FROM Billing." + setup);
             try
             {
                 list.Tick(Grid, list.RowOf(Grid, number)).Click("btnCommand1");
             }
             finally
             {
-                Db.Scalar("INSERT INTO Billing." + setup + " (" + setup + "KEY, DESCRIPTION) VALUES (2, 'setup')");
+                Db.Scalar("INSERT INTO Billing." + setup + " SELECT * FROM Billing.SAVED" + setup + "; DROP TABLE Billing.SAVED" + setup);
             }
 
             Assert.Contains(list.Messages, m => m.StartsWith(warning));

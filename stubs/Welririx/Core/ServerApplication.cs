@@ -103,6 +103,12 @@ namespace Welririx.Core
             return Result.Success;
         }
 
+        /// <summary>A text that belongs to no owner: the id itself.</summary>
+        public string LoadLocalString(string id)
+        {
+            return id;
+        }
+
         /// <summary>The text with its {n} places filled; the id itself when the text is missing.</summary>
         public string LoadLocalString(string id, object owner, params object[] args)
         {

@@ -340,7 +340,7 @@ namespace Welririx.UI.Web
         }
 
         public Result OpenMessageBox(string message, CmdShowMessageBox.MessageBoxType type, int width, int height, bool resizable,
-            string title, string defaultButton)
+            string title, string defaultButton = NullDefault.StringDefault)
         {
             return OpenMessageBox(message, type, title, defaultButton, null, null);
         }

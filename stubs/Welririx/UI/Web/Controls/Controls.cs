@@ -391,6 +391,20 @@ namespace Welririx.UI.Web.Controls
             set { Set("MaxLength", value); }
         }
 
+        /// <summary>The id under which the applet keeps the component whose property the box shows and edits.</summary>
+        public string ComponentId
+        {
+            get { return Get("ComponentId", string.Empty); }
+            set { Set("ComponentId", value); }
+        }
+
+        /// <summary>The property of that component.</summary>
+        public string Property
+        {
+            get { return Get("Property", string.Empty); }
+            set { Set("Property", value); }
+        }
+
         /// <summary>The rule that a change of the text runs.</summary>
         public string ChangeRuleId
         {
@@ -468,7 +482,9 @@ namespace Welririx.UI.Web.Controls
         public static object Get(Control control)
         {
             if (control is IValueControl) return ((IValueControl)control).Value;
-            if (control is EditBox) return ((EditBox)control).Text;
+            var box = control as EditBox;
+            if (box != null && box.Format == EditBox.TextFormats.Date) return ToDate(box.Text);
+            if (box != null) return box.Text;
             if (control is Label) return ((Label)control).Text;
             if (control is TextTemplate) return ((TextTemplate)control).Text;
             return null;
@@ -481,6 +497,37 @@ namespace Welririx.UI.Web.Controls
             else if (control is EditBox) ((EditBox)control).Text = text;
             else if (control is Label) ((Label)control).Text = text;
             else if (control is TextTemplate) ((TextTemplate)control).Text = text;
+        }
+
+        /// <summary>A date box's text as a date; empty or unreadable text gives the null date.</summary>
+        public static DateTime ToDate(string text)
+        {
+            DateTime date;
+            return DateTime.TryParse(text, out date) ? date : Welririx.Core.NullDefault.DateTimeDefault;
+        }
+
+        /// <summary>Shows bound components in their edit boxes, or (after a post) takes the edits into the components.</summary>
+        public static void Bind(Control parent, Welririx.UI.Web.ComponentList components, bool intoComponents)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                var box = child as EditBox;
+                object component = box == null || box.ComponentId.Length == 0 ? null : components.GetByID(box.ComponentId);
+                var property = component == null ? null : component.GetType().GetProperty(box.Property);
+                if (property != null && intoComponents && property.CanWrite)
+                {
+                    object value = property.PropertyType == typeof(DateTime) ? (object)ToDate(box.Text) : box.Text;
+                    property.SetValue(component, Convert.ChangeType(value, property.PropertyType), null);
+                }
+                else if (property != null && !intoComponents)
+                {
+                    object value = property.GetValue(component, null);
+                    box.Text = value is DateTime
+                        ? ((DateTime)value == Welririx.Core.NullDefault.DateTimeDefault ? string.Empty : ((DateTime)value).ToShortDateString())
+                        : Convert.ToString(value);
+                }
+                Bind(child, components, intoComponents);
+            }
         }
 
         public static void SetAttribute(Control control, string attribute, object value)

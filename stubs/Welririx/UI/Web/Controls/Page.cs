@@ -74,6 +74,7 @@ namespace Welririx.UI.Web.Controls
                 }
                 return;
             }
+            if (Window != null && Window.Applet != null) ControlValues.Bind(this, Window.Applet.CompList, true);
             string callback = Request.Form[CallbackField];
             string source = Request.Form[SourceField];
             if (!string.IsNullOrEmpty(callback))
@@ -122,6 +123,7 @@ namespace Welririx.UI.Web.Controls
         protected override void OnPreRenderComplete(EventArgs e)
         {
             base.OnPreRenderComplete(e);
+            if (Window != null && Window.Applet != null) ControlValues.Bind(this, Window.Applet.CompList, false);
             if (Form == null) return;
             ClientScript.RegisterHiddenField(SourceField, string.Empty);
             ClientScript.RegisterHiddenField(CallbackField, string.Empty);
