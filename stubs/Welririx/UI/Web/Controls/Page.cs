@@ -50,6 +50,7 @@ namespace Welririx.UI.Web.Controls
         protected override void OnInit(EventArgs e)
         {
             base.OnInit(e);
+            Response.ContentType = "text/html; charset=utf-8";
             string windowId = Request.QueryString["wid"] ?? DefaultWindowId;
             Window = Desktop.FindWindow(windowId);
             closed = windowId != null && Window == null;
