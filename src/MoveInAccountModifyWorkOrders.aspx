@@ -11,12 +11,12 @@
 <wx:GroupArea ID="gaModifyWorkOrders" runat="server" Title="Work Orders">
 <wx:Grid ID="gdModifyWorkOrders" runat="server" ComponentId="WorkOrders">
   <wx:GridColumn ID="gcWorkOrderNumber" runat="server" Title="Work Order #" Property="WorkOrderNumber" />
-  <wx:GridColumn ID="gcActivity" runat="server" Title="Activity" Property="ActivityText" />
+  <wx:GridColumn ID="gcActivity" runat="server" Title="Activity" Property="Activity" />
   <wx:GridColumn ID="gcAssetType" runat="server" Title="Asset Type" Property="AssetType" />
-  <wx:GridColumn ID="gcAssetID" runat="server" Title="Asset ID" Property="AssetID" />
+  <wx:GridColumn ID="gcAssetID" runat="server" Title="Asset ID" Property="Asset" />
   <wx:GridColumn ID="gcAssignedTo" runat="server" Title="Assigned To" Property="AssignedTo" />
-  <wx:GridColumn ID="gcScheduled" runat="server" Title="Scheduled" Property="ScheduledDateTime" />
-  <wx:GridColumn ID="gcCompleted" runat="server" Title="Completed" Property="CompletedDateTime" />
+  <wx:GridColumn ID="gcScheduled" runat="server" Title="Scheduled" Property="ScheduledDateTime" Format="Date" />
+  <wx:GridColumn ID="gcCompleted" runat="server" Title="Completed" Property="CompletedDateTime" Format="Date" />
 </wx:Grid>
 </wx:GroupArea>
 </form>

@@ -80,6 +80,26 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
+        public void TheRequestLinkOpensTheRequestOrTheListOfTheServicePositionsRequests()
+        {
+            int address = Db.Address("Details Street");
+            int account = FutureAccount(Db.Unique("CL"), address);
+            int single = Db.Service(account, address, Db.ServiceOptions("Gas", true), DateTime.Today);
+            int positioned = Db.Service(account, address, Db.ServiceOptions("Heat", true), DateTime.Today);
+            Db.Scalar("INSERT INTO Billing.ACCOUNTSERVICEPOSITION (ACCOUNTSERVICE, POSITION, ADDRESS) VALUES (@p0, 1, @p1), (@p0, 2, @p1)", positioned, address);
+            var browser = new Browser(server);
+            BrowserWindow cancel = OpenCancel(browser, account);
+
+            cancel.Click("lblServiceRequestB1_" + single);
+            Assert.Contains("/RecordViewer.aspx", browser.Last.Path);
+            Assert.Contains("ServiceRequest", browser.Last.Text);
+
+            cancel.Click("lblServiceRequestB1_" + positioned);
+            Assert.Contains("/MoveInAccountModifyServiceRequests.aspx", browser.Last.Path);
+            Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(browser.Last.Text, "Connect Heat").Count);
+        }
+
+        [Fact]
         public void AnAccountWithAPaidDepositGetsAWarningAndNoWindow()
         {
             int account = FutureAccount(Db.Unique("CD"), Db.Address("Deposit Street"));
