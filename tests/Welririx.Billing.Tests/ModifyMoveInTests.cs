@@ -69,6 +69,53 @@ namespace Welririx.Billing.Tests
         }
 
         [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ADoneRequestIsStoppedAndStartedAgainOrNotStarted(bool doNotStart)
+        {
+            int address = Db.Address("Restart Street");
+            DateTime moveIn = DateTime.Today.AddDays(-2), newDate = DateTime.Today.AddDays(20);
+            int account = Account(Db.Unique("MR"), address, moveIn);
+            int service = Db.Service(account, address, Db.ServiceOptions("Water", true), moveIn);
+            Db.Scalar("UPDATE CRM.SERVICEREQUEST SET RESOLVEDDATETIME = @p0 WHERE ACCOUNT = @p1", moveIn, account);
+            var browser = new Browser(server);
+            BrowserWindow modify = OpenModify(browser, account);
+            modify.Set(DateBox, Short(newDate)).Click(EnterLink);
+            Assert.Contains("Water connect request was completed " + moveIn.ToShortDateString() + ". A Disconnect request will be scheduled for tomorrow and a Water connect request for " + newDate.ToShortDateString() + ". OK Do not stop and restart", modify.Text);
+
+            if (doNotStart) modify.Click("lblServiceRequestOptionDoNotStart_" + service);
+            modify.Click("btnDone");
+            Assert.Equal(!doNotStart, browser.Last.Text.Contains("A Disconnect request will be scheduled for tomorrow and a Water connect request for " + newDate.ToShortDateString() + " for Water."));
+            browser.Last.Click("btnSave");
+
+            Assert.Equal(doNotStart ? "C" : "A", Db.Scalar("SELECT STATUS FROM Billing.ACCOUNTSERVICE WHERE ACCOUNTSERVICEKEY = @p0", service));
+            Assert.Equal(doNotStart ? 0 : 1, Db.Int("SELECT COUNT(*) FROM CRM.SERVICEREQUEST WHERE ACCOUNT = @p0 AND SCHEDULEDSTARTDATETIME = @p1", account, newDate));
+        }
+
+        [Fact]
+        public void TheSetupDecidesWhichSectionsShowAndWhere()
+        {
+            int address = Db.Address("Setup Street");
+            int account = Account(Db.Unique("MS"), address, DateTime.Today.AddDays(3));
+            Db.Service(account, address, Db.ServiceOptions("Sewer", true), DateTime.Today.AddDays(3));
+            Db.Scalar("UPDATE Billing.MOVEINSETUP SET SHOWCONFIRMCONTACTINFORMATIONSECTION = false, ORDERFORSERVICESSECTION = 1, ORDERFORCONFIRMCONTACTINFOSECTION = 2");
+            BrowserWindow modify;
+            try
+            {
+                modify = OpenModify(new Browser(server), account);
+                modify.Set(DateBox, Short(DateTime.Today.AddDays(30))).Click(EnterLink);
+            }
+            finally
+            {
+                Db.Scalar("UPDATE Billing.MOVEINSETUP SET SHOWCONFIRMCONTACTINFORMATIONSECTION = true, ORDERFORSERVICESSECTION = 2, ORDERFORCONFIRMCONTACTINFOSECTION = 1");
+            }
+
+            Assert.DoesNotContain("Confirm the contact information", modify.Text);
+            Assert.Contains("id=\"uccModifyConfigurableSection1_view_gaModifyServices\"", modify.Html);
+            Assert.Contains("Sewer connect request It will be moved to", modify.Text);
+        }
+
+        [Theory]
         [InlineData(null, "Enter the new move-in date.")]
         [InlineData(0, "The new move-in date must differ from the current one.")]
         public void AMissingOrUnchangedDateIsRefused(int? daysFromMoveIn, string message)
