@@ -17,6 +17,7 @@ install_missing() {
     command -v fastcgi-mono-server4 >/dev/null || missing+=(mono-fastcgi-server4)
     command -v nginx >/dev/null || missing+=(nginx-light)
     command -v pg_ctlcluster >/dev/null || missing+=(postgresql)
+    command -v curl >/dev/null || missing+=(curl)
     if [ ${#missing[@]} -gt 0 ]; then
         apt-get update -qq
         DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${missing[@]}" >/dev/null
