@@ -80,7 +80,6 @@ namespace Welririx.UI.Web
                     ServerRuleParameter = grid.ID
                 });
             }
-            gaCommands.Controls.Add(new Button { ID = "btnRefresh", ButtonText = "Refresh", ClickRuleId = "OnRefresh" });
             Report(result);
         }
 
@@ -88,7 +87,7 @@ namespace Welririx.UI.Web
         protected override Result RunRule(System.Web.UI.Control control, string argument)
         {
             var button = control as Button;
-            Result result = button != null && button.ClickRuleId == "OnRefresh" ? Result.Success : base.RunRule(control, argument);
+            Result result = base.RunRule(control, argument);
             var grid = gaToDoList.Controls.Count > 0 ? gaToDoList.Controls[0] as Grid : null;
             if (button != null && grid != null && ToDoList != null)
             {
