@@ -109,41 +109,17 @@ namespace Welririx.Billing
         /// <summary>The account's services, loaded when first asked for; the same objects carry the clerk's choices.</summary>
         public IAccountServiceCollection AccountServices
         {
-            get
-            {
-                if (accountServices == null)
-                {
-                    accountServices = ServerApplication.NewComponent<IAccountServiceCollection>(User);
-                    accountServices.LoadAccountServices(AccountKey, NullDefault.DateTimeDefault);
-                }
-                return accountServices;
-            }
+            get { return LoadedOnce(ref accountServices, c => c.LoadAccountServices(AccountKey, NullDefault.DateTimeDefault)); }
         }
 
         public IBillCollection Bills
         {
-            get
-            {
-                if (bills == null)
-                {
-                    bills = ServerApplication.NewComponent<IBillCollection>(User);
-                    bills.LoadBills(AccountKey);
-                }
-                return bills;
-            }
+            get { return LoadedOnce(ref bills, c => c.LoadBills(AccountKey)); }
         }
 
         public IAccountContactCollection Contacts
         {
-            get
-            {
-                if (contacts == null)
-                {
-                    contacts = ServerApplication.NewComponent<IAccountContactCollection>(User);
-                    contacts.LoadAccountContacts(AccountKey);
-                }
-                return contacts;
-            }
+            get { return LoadedOnce(ref contacts, c => c.LoadAccountContacts(AccountKey)); }
         }
 
         public override Result LoadByKey()
@@ -192,7 +168,8 @@ namespace Welririx.Billing
         /// <summary>
         /// Changes the account's move-in: the account moves in on the new date; each service
         /// chosen for rescheduling has its open move-in request moved to that date, each service
-        /// to start (or to stop and start again) gets a new move-in request on that date, each
+        /// to start (or to stop and start again) gets a new move-in request on that date in place of
+        /// its open one, each
         /// service not to start is cancelled with its open request; the contact's changes are kept.
         /// </summary>
         public Result ProcessModifyMoveIn(IAccountServiceCollection services, DateTime moveInDate, IContact contact)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Data;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Resources;
@@ -69,19 +68,9 @@ namespace Welririx.Billing
         /// <summary>Loads the account's latest responsible party that took effect on or before the date.</summary>
         public Result GetResponsiblePartyLogForAccount(int accountKey, DateTime date)
         {
-            try
-            {
-                DataTable rows = Provider.Query("SELECT * FROM Billing.RESPONSIBLEPARTYLOG WHERE ACCOUNT = @account AND " +
-                    "(EFFECTIVEDATE IS NULL OR EFFECTIVEDATE <= @date) ORDER BY EFFECTIVEDATE DESC NULLS LAST, RESPONSIBLEPARTYLOGKEY DESC LIMIT 1",
-                    new Dictionary<string, object> { { "account", accountKey }, { "date", date } });
-                if (rows.Rows.Count == 0) return Result.NoDataFound;
-                ResponsiblePartyLogKey = Converter.CastToInt(rows.Rows[0]["RESPONSIBLEPARTYLOGKEY"]);
-                return LoadByKey();
-            }
-            catch (Exception ex)
-            {
-                return new Result(this, 1, ResultSeverity.Error, "Could not load the responsible party of account " + accountKey + ".", ex);
-            }
+            return LoadFirst("ACCOUNT = @account AND (EFFECTIVEDATE IS NULL OR EFFECTIVEDATE <= @date)",
+                "EFFECTIVEDATE DESC NULLS LAST, RESPONSIBLEPARTYLOGKEY DESC",
+                new Dictionary<string, object> { { "account", accountKey }, { "date", date } });
         }
     }
 }

@@ -84,16 +84,7 @@ namespace Welririx.Billing
         /// <summary>The positions (meters, containers) of the service, loaded when first asked for.</summary>
         public IAccountServicePositionCollection AccountServicePositions
         {
-            get
-            {
-                if (positions == null)
-                {
-                    var loaded = ServerApplication.NewComponent<IAccountServicePositionCollection>(User);
-                    loaded.LoadPositions(AccountServiceKey);
-                    positions = loaded;
-                }
-                return positions;
-            }
+            get { return LoadedOnce(ref positions, c => c.LoadPositions(AccountServiceKey)); }
         }
 
         [NotStored]

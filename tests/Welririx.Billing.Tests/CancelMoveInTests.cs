@@ -15,9 +15,7 @@ namespace Welririx.Billing.Tests
 
         private static int FutureAccount(string number, int address)
         {
-            int key = Db.Account(number, "F", 1, 0, DateTime.Today.AddDays(1));
-            Db.Scalar("UPDATE Billing.ACCOUNT SET ADDRESS = @p0 WHERE ACCOUNTKEY = @p1", address, key);
-            return key;
+            return Db.Account(number, "F", 1, 0, DateTime.Today.AddDays(1), address: address);
         }
 
         private BrowserWindow OpenCancel(Browser browser, int account)

@@ -57,12 +57,12 @@ namespace Welririx.Billing.Tests
         }
 
         /// <summary>Inserts an account and gives its key.</summary>
-        public static int Account(string number, string status, int moveInStatus, int? exception, DateTime moveInDate, int? key = null)
+        public static int Account(string number, string status, int moveInStatus, int? exception, DateTime moveInDate, int? key = null, int? address = null)
         {
             return Int("INSERT INTO Billing.ACCOUNT (" + (key.HasValue ? "ACCOUNTKEY, " : "") + "ACCOUNTNUMBER, ACCOUNTSTATUS, OCCUPANT, MOVEINDATE, MOVEINSTATUS, MOVEINEXCEPTION, " +
-                "MOVEINADMINISTRATIVEHOLDDATETIME, MOVEINADMINISTRATIVEHOLDBY, MOVEINADMINISTRATIVEHOLDREASON) VALUES (" + (key.HasValue ? "@p7, " : "") +
-                "@p0, @p1, 'TENANT', @p2, @p3, @p4, @p5, 2, @p6) RETURNING ACCOUNTKEY",
-                number, status, moveInDate, moveInStatus, exception, moveInDate.AddDays(1), 2, key ?? 0);
+                "MOVEINADMINISTRATIVEHOLDDATETIME, MOVEINADMINISTRATIVEHOLDBY, MOVEINADMINISTRATIVEHOLDREASON, ADDRESS) VALUES (" + (key.HasValue ? "@p7, " : "") +
+                "@p0, @p1, 'TENANT', @p2, @p3, @p4, @p5, 2, @p6, @p8) RETURNING ACCOUNTKEY",
+                number, status, moveInDate, moveInStatus, exception, moveInDate.AddDays(1), 2, key ?? 0, address);
         }
     }
 }

@@ -19,8 +19,7 @@ namespace Welririx.Billing.Tests
         /// <summary>An account moving in on the date, with its responsible party and contact.</summary>
         private static int Account(string number, int address, DateTime moveInDate)
         {
-            int account = Db.Account(number, "F", 1, 0, moveInDate);
-            Db.Scalar("UPDATE Billing.ACCOUNT SET ADDRESS = @p0 WHERE ACCOUNTKEY = @p1", address, account);
+            int account = Db.Account(number, "F", 1, 0, moveInDate, address: address);
             int identity = Db.Int("INSERT INTO Resources.IDENTITY (NAME) VALUES ('Pat Tenant') RETURNING IDENTITYKEY");
             int contact = Db.Int("INSERT INTO Resources.CONTACT (DAYPHONE, SEASONALCITY) VALUES ('555-0100', 'Winterville') RETURNING CONTACTKEY");
             Db.Scalar("INSERT INTO Billing.ACCOUNTCONTACT (ACCOUNT, IDENTITY, CONTACT) VALUES (@p0, @p1, @p2)", account, identity, contact);

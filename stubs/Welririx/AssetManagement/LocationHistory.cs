@@ -1,7 +1,6 @@
 // Stand-in for the Asset Management module (Welririx.AssetManagement): which asset stands at a
 // position of an address. The move-in screens ask only behind the module's licence check.
 using System.Collections.Generic;
-using System.Data;
 using Welririx.Core;
 using Welririx.Core.Business;
 
@@ -39,12 +38,8 @@ namespace Welririx.AssetManagement
         /// <summary>Loads the latest placing of an asset of the type at the address's position.</summary>
         public Result GetCurrentAsset(int addressKey, int position, int assetType)
         {
-            DataTable rows = Provider.Query("SELECT * FROM AssetManagement.LOCATIONHISTORY WHERE ADDRESS = @address AND POSITION = @position " +
-                "AND ASSETTYPE = @type ORDER BY LOCATIONHISTORYKEY DESC LIMIT 1",
+            return LoadFirst("ADDRESS = @address AND POSITION = @position AND ASSETTYPE = @type", "LOCATIONHISTORYKEY DESC",
                 new Dictionary<string, object> { { "address", addressKey }, { "position", position }, { "type", assetType } });
-            if (rows.Rows.Count == 0) return Result.NoDataFound;
-            Fill(rows.Rows[0]);
-            return Result.Success;
         }
     }
 }

@@ -285,6 +285,33 @@ namespace Welririx.Core.Business
             }
         }
 
+        /// <summary>Loads the first row that the condition selects in that order; no row gives IsNoDataFound.</summary>
+        protected Result LoadFirst(string condition, string orderBy, IDictionary<string, object> parameters)
+        {
+            try
+            {
+                DataTable table = Provider.Query("SELECT * FROM " + Map.Table + " WHERE " + condition + " ORDER BY " + orderBy + " LIMIT 1", parameters);
+                if (table.Rows.Count == 0) return Result.NoDataFound;
+                Fill(table.Rows[0]);
+                return Result.Success;
+            }
+            catch (Exception ex)
+            {
+                return new Result(this, 1, ResultSeverity.Error, "Could not load " + GetType().Name + ".", ex);
+            }
+        }
+
+        /// <summary>The collection in the field, created and loaded the first time it is asked for.</summary>
+        protected T LoadedOnce<T>(ref T collection, Func<T, Result> load) where T : class
+        {
+            if (collection == null)
+            {
+                collection = ServerApplication.NewComponent<T>(User);
+                load(collection);
+            }
+            return collection;
+        }
+
         /// <summary>Writes the component: a new row when its key is not set, else an update.</summary>
         public virtual Result Save()
         {

@@ -204,7 +204,7 @@ namespace Welririx.UI.Web
         /// <summary>Closes the current window only.</summary>
         public Result CloseModalView()
         {
-            return CloseWindows(false, null, null);
+            return CloseWindows(false, null);
         }
 
         public Result CloseWindow()
@@ -220,7 +220,7 @@ namespace Welririx.UI.Web
             Window opener = Desktop.FindWindow(openerId);
             object target = opener != null && opener.Applet != null ? (object)opener.Applet : this;
             EventDelegate callback = values => Rules.Run(target, rule, null, values);
-            return CloseWindows(false, openerId, Desktop.AddCall(openerId, callback, args ?? new object[0]));
+            return CloseWindows(false, Desktop.AddCall(openerId, callback, args ?? new object[0]));
         }
 
         /// <summary>Closes the current window, and with true every window of the applet; the caller gets the values.</summary>
@@ -231,20 +231,19 @@ namespace Welririx.UI.Web
 
         public Result CloseView(bool closeAll, params object[] args)
         {
-            return CloseWindows(closeAll, null, null, args ?? new object[0]);
+            return CloseWindows(closeAll, null, args ?? new object[0]);
         }
 
-        private Result CloseWindows(bool closeAll, string targetId, PendingCall call, object[] returned = null)
+        private Result CloseWindows(bool closeAll, PendingCall call, object[] returned = null)
         {
             Page page = Page;
             Window current = CurrentWindow;
             var closing = closeAll ? Desktop.WindowsOf(this).ToList() : new List<Window>();
             if (!closeAll && current != null && current.Applet == this) closing.Add(current);
-            bool appletClosed = Desktop.CloseWindows(this, closing) || closeAll;
-            if (closeAll) Desktop.CloseApplet(this);
+            bool appletClosed = Desktop.CloseWindows(this, closing);
             if (appletClosed && returned != null)
             {
-                targetId = CallerWindowId ?? Desktop.StartWindowId;
+                string targetId = CallerWindowId ?? Desktop.StartWindowId;
                 if (CallerDelegate != null) call = Desktop.AddCall(targetId, CallerDelegate, returned);
                 else if (targetId == Desktop.StartWindowId) 
                 {
