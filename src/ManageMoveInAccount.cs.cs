@@ -6,13 +6,10 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Tabbing;
-using AjaxControlToolkit;
 using Welririx.CRM;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Error;
 using Welririx.Billing;
 
 

@@ -9,7 +9,6 @@ using Welririx.Core.Business;
 using Welririx.CRM;
 using Welririx.Core;
 using Welririx.UI.Web;
-using Welririx.Logging;
 using Welririx.UI.Web.Controls;
 
 namespace Welririx.Billing

@@ -15,8 +15,6 @@ using Welririx.CRM;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Billing;
-using Welririx.Billing.Business;
-using Welririx.Util;
 
 namespace Welririx.Billing 
 {

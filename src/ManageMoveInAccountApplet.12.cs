@@ -6,7 +6,6 @@ using System.Text;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Security;
 using Welririx.UI.Web;
 
 namespace Welririx.Billing

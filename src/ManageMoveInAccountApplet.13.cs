@@ -7,7 +7,6 @@ using Welririx.CRM;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Logging;
 using Welririx.Core.Security;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;

@@ -6,7 +6,6 @@ using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.CRM;
 using Welririx.UI.Web;
-using Welririx.UI.Web.AppletHost;
 using Welririx.UI.Web.Controls;
 
 namespace Welririx.Billing

@@ -1,5 +1,5 @@
 using Welririx.Core.Business;
-using System.Data.SqlClient;
+using Welririx.UI.Web.Controls;
 using Welririx.UI.Web;
 using Welririx.Core.Data;
 using System.Web;
@@ -7,12 +7,7 @@ using System.Web.UI.HtmlControls;
 using Welririx.Core;
 using System.Web.UI.WebControls;
 using System.Web.UI;
-using System.Web.UI.WebControls.WebParts;
-using Welririx.UI.Web.WebControls;
 using System.Data;
-using Welririx.Intl;
-using Welririx.Framework;
-using Welririx.Framework.Web;
 
 namespace Welririx.Billing
 {

@@ -3,8 +3,8 @@ using System.Data;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.ServerControls;
 using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
 
 namespace Welririx.Billing {
     /// <summary>

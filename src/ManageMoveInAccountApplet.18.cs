@@ -2,20 +2,12 @@ using System;
 using System.Data;
 using System.Web.UI;
 
-using Welririx.Billing.MoveInEntities;
 using Welririx.CRM;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Data.Expressions;
-using Welririx.Core.DataAccess;
-using Welririx.Data.EntityResolution;
-using Welririx.Payment;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.XmlDocument;
-using Welririx.Utility;
-using Welririx.Utility.Logging;
 
 namespace Welririx.Billing
 {

@@ -4,12 +4,10 @@ using System.Data;
 
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Common;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 
-using BillingCommonApplet;
 using Welririx.Resources;
 
 namespace Welririx.Billing

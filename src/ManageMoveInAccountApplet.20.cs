@@ -1,14 +1,7 @@
 namespace Welririx.Billing
 {
-    using Welririx.Billing.BusinessRuleCommon;
-    using Welririx.Billing.AccountBillingConfiguration;
-    using Welririx.Common.QueueingCommunicationProvider;
     using Welririx.Core;
-    using Welririx.Core.AccessControl;
     using Welririx.Core.Business;
-    using Welririx.Core.Business.QueryAPI;
-    using Welririx.Core.Framework;
-    using Welririx.Core.Presentation;
     using Welririx.Resources;
     using Welririx.Resources.RateTable;
     using Welririx.UI.Web;

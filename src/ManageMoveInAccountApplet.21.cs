@@ -1,11 +1,9 @@
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.UI;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.Resources;
-using Welririx.ContactManagement;
 using System;
 using System.Linq;
 namespace Welririx.Billing

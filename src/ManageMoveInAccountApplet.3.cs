@@ -7,22 +7,10 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.Logging;
-using Welririx.Core.Messaging;
-using Welririx.Core.Qualification;
 using Welririx.Core.Security;
-using Welririx.UI.Helpers;
 using Welririx.UI.Web;
-using Welririx.UI.Web.Configuration;
 using Welririx.UI.Web.Controls;
 using Welririx.Resources;
-using Welririx.Services;
-using Welririx.Services.Flags;
-using Welririx.Services.Qualification;
-using Welririx.Services.Process;
-using Welririx.WebContent.Common.Search;
-using Welririx.Services.Search;
-using FC=Welririx.Common.FormControls.Billing;
 
 namespace Welririx.Billing
 {
@@ -177,7 +165,7 @@ namespace Welririx.Billing
             IAccount account = CompList.GetByID(m_ACCOUNT) as IAccount;
 
             if (account != null)
-                result += account.Address.AsString(out addressKeyName);
+                result += account.Address.AsString(ref addressKeyName);
             else
                 result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null Account object in RenderConfirmationMoveInAddress().");
 

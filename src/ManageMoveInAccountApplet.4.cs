@@ -2,27 +2,15 @@
 
 using System;
 using System.ComponentModel;
-using System.Xml.XPath;
 using System.Collections.Generic;
-using System.Xml.Serialization;
 using System.Data;
 using Welririx;
-using Welririx.Shared;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Framework;
-using Welririx.UI.Web.Language;
-using Welririx.UI.Web.Rendering;
-using Welririx.UI.Web.Rendering.OutputProviders;
-using Welririx.UI.Web.Rendering.Styling;
-using Welririx.UI.Web.Reporting;
-using Welririx.UI.Web.UIState;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Resources;
-using Welririx.Display;
-using Welririx.Helpers;
 
 #endregion
 

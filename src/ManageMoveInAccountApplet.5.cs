@@ -7,18 +7,12 @@ using System.Web.UI;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Media;
-using Welririx.Messaging.MessageServiceProvider;
 using Welririx.Resources;
-using Welririx.Security;
-using Welririx.Threading;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 
 using GroupArea = Welririx.UI.Web.Controls.GroupArea;
 using Welririx.Property;
-using Welririx.Product;
-using Welririx.Staffing;
 
 namespace Welririx.Billing
 {

@@ -4,7 +4,6 @@ using System.Web.UI;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
-using Welririx.Core.Data.Mapping;
 using Welririx.Core.Data.Paging;
 using Welririx.Resources;
 using Welririx.UI.Web;

@@ -1,22 +1,15 @@
 using System;
 using Welririx.Core;
-using Welririx.Core.ServerApplication;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
-using Welririx.Core.IO;
 using Welririx.Core.Business;
-using Welririx.Core.UserProfile;
-using Welririx.Security;
-using Welririx.Security.Stores;
 using Welririx.Resources;
 using Welririx.UI.Web;
-using Welririx.UI.Business;
 using Welririx.UI.Web.Controls;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Web.UI;
-using GenericUICommon;
 
 namespace Welririx.Billing
 {

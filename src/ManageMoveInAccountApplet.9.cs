@@ -9,7 +9,6 @@ using Welririx.Core.Business;
 using Welririx.CDR.Building;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.BillingCommon;
 using System.Linq;
 using Welririx.CRM;
 

@@ -2,23 +2,10 @@ using System;
 using System.Web;
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.Core.UserManagement;
-using Welririx.Core.UserManagement.Business;
 using Welririx.CRM;
-using Welririx.Db.Data;
-using Welririx.IDF;
-using Welririx.Property.Equipment;
-using Welririx.Property.Utilities;
 using Welririx.Resources;
-using Welririx.Resources.AppUpgrader;
-using Welririx.Resources.Data;
-using Welririx.Resources.Utilities;
-using Welririx.RPT;
-using Welririx.UI;
 using Welririx.UI.Web;
-using Welririx.UI.SingleSignOn;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Data;
 using System.Linq;
 
 namespace Welririx.Billing
@@ -486,7 +473,7 @@ namespace Welririx.Billing
                 // The field is read after it has been enabled. An amount that is already positive
                 // is kept, so the staff member's entered amount is never overwritten by the
                 // default.
-                decimal ldc_confirmedDonation = Converter.ConvertToDecimal(this.GetControlValContaining(GetDecoratedName("donationAmount")));
+                decimal ldc_confirmedDonation = Converter.ConvertToDecimal(this.GetControlValueContaining(GetDecoratedName("donationAmount")));
               
                 // The setup default replaces only a value that is not positive, meaning at or
                 // below NullDefault.DecimalDefault.

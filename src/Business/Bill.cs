@@ -8,6 +8,7 @@ namespace Welririx.Billing
     public interface IBill : IBusinessComponent
     {
         bool IsPaid { get; set; }
+        bool IsFinal { get; set; }
     }
 
     public interface IBillCollection : IEnumerable
@@ -21,6 +22,9 @@ namespace Welririx.Billing
         public int BillKey { get; set; }
         public int Account { get; set; }
         public bool IsPaid { get; set; }
+
+        /// <summary>The account's last bill, raised when it moved out.</summary>
+        public bool IsFinal { get; set; }
     }
 
     public class BillCollection : BusinessCollection<Bill, IBill>, IBillCollection

@@ -12,7 +12,16 @@ namespace Welririx.Billing
         None = 0,
         AdministrationMoveInServiceSection = 1,
         Services = 2,
-        Contact = 3
+        Contact = 3,
+        ContactInformationHelp = Contact,
+        Provided = 4,
+        ProvidedSevices = Provided,
+        Optional = 5,
+        OptionalServices = Optional,
+        CustomerIdentificationHelp = 6,
+        OccupantPrompt = 7,
+        SearchID = 8,
+        SeasonalAddress = 9
     }
 
     /// <summary>A help link shown in a section of the move-in screens, opening a knowledge base entry.</summary>

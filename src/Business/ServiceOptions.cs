@@ -19,6 +19,11 @@ namespace Welririx.Billing
         int TitleBarColor { get; set; }
         IConditionFormula MoveOutSrWoConditionFormula { get; set; }
         IConditionFormula MoveInSrWoConditionFormula { get; set; }
+        ServiceAvailability Availability { get; set; }
+        string MoveInNotes { get; set; }
+        IServiceField ServiceField1 { get; set; }
+        IServiceField ServiceField2 { get; set; }
+        IServiceField ServiceField3 { get; set; }
     }
 
     public class ServiceOptions : BusinessComponent, IServiceOptions
@@ -65,6 +70,32 @@ namespace Welririx.Billing
         {
             get { return GetReference<IConditionFormula>("MoveInSrWoConditionFormula"); }
             set { SetReference("MoveInSrWoConditionFormula", value); }
+        }
+
+        /// <summary>How the service is offered at move-in, and to which occupants.</summary>
+        public ServiceAvailability Availability { get; set; }
+        public bool IsForOwners { get; set; }
+        public bool IsForTenants { get; set; }
+        public bool IsForBuilders { get; set; }
+        public string MoveInNotes { get; set; }
+
+        /// <summary>The questions asked for the service at move-in.</summary>
+        public IServiceField ServiceField1
+        {
+            get { return GetReference<IServiceField>("ServiceField1"); }
+            set { SetReference("ServiceField1", value); }
+        }
+
+        public IServiceField ServiceField2
+        {
+            get { return GetReference<IServiceField>("ServiceField2"); }
+            set { SetReference("ServiceField2", value); }
+        }
+
+        public IServiceField ServiceField3
+        {
+            get { return GetReference<IServiceField>("ServiceField3"); }
+            set { SetReference("ServiceField3", value); }
         }
     }
 

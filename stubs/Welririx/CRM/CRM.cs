@@ -20,7 +20,10 @@ namespace Welririx.CRM
         FilePath,
         Attachment,
         MemoText,
-        RichText
+        RichText,
+        BrowserWindow = URL,
+        Document = FilePath,
+        InformationWindow = MemoText
     }
 
     public interface IKnowledgeBase : IBusinessComponent

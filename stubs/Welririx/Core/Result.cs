@@ -9,7 +9,8 @@ namespace Welririx.Core
         Success = 0,
         Information = 1,
         Warning = 2,
-        Error = 3
+        Error = 3,
+        Critical = 4
     }
 
     public class Result
@@ -57,12 +58,23 @@ namespace Welririx.Core
             get { return Severity < ResultSeverity.Error; }
         }
 
+        public bool HasFailed
+        {
+            get { return !IsSuccess; }
+        }
+
         /// <summary>Throws when the result is not a success.</summary>
         public void Assert()
         {
+            Assert(Description);
+        }
+
+        /// <summary>Throws with the message when the result is not a success.</summary>
+        public void Assert(string message)
+        {
             if (!IsSuccess)
             {
-                throw new InvalidOperationException(Description, Exception);
+                throw new InvalidOperationException(message + " " + Description, Exception);
             }
         }
 

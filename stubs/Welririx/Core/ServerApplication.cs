@@ -19,6 +19,12 @@ namespace Welririx.Core
             get { return strings; }
         }
 
+        /// <summary>The system configuration: the culture the screens run in.</summary>
+        public static SystemConfiguration SysConfig
+        {
+            get { return new SystemConfiguration(); }
+        }
+
         public static DateTime GetDateToday()
         {
             return DateTime.Today;
@@ -54,6 +60,11 @@ namespace Welririx.Core
             var business = component as BusinessComponentBase;
             if (business != null) business.User = user ?? AccessUser.Current;
             return component;
+        }
+
+        public static T NewComponent<T>() where T : class
+        {
+            return NewComponent<T>(AccessUser.Current);
         }
 
         /// <summary>Creates the class behind an interface: IAccount gives Account in its namespace.</summary>
@@ -92,15 +103,22 @@ namespace Welririx.Core
             }
         }
 
-        public Result LoadLocalString(ref string value, object owner, string id)
+        /// <summary>The owner's text with its {n} places filled.</summary>
+        public Result LoadLocalString(ref string value, object owner, string id, params object[] args)
         {
             string text = Find(owner, id);
             if (text == null)
             {
                 return new Result(this, 1, ResultSeverity.Error, "Text '" + id + "' is not in the resources of " + (owner == null ? "nothing" : owner.GetType().FullName) + ".");
             }
-            value = text;
+            value = args == null || args.Length == 0 ? text : string.Format(CultureInfo.CurrentCulture, text, args);
             return Result.Success;
+        }
+
+        public Result LoadLocalString(out string value, object owner, string id)
+        {
+            value = null;
+            return LoadLocalString(ref value, owner, id);
         }
 
         /// <summary>A text that belongs to no owner: the id itself.</summary>
@@ -114,6 +132,14 @@ namespace Welririx.Core
         {
             string text = Find(owner, id) ?? id;
             return args == null || args.Length == 0 ? text : string.Format(CultureInfo.CurrentCulture, text, args);
+        }
+    }
+
+    public class SystemConfiguration
+    {
+        public CultureInfo Culture
+        {
+            get { return CultureInfo.CurrentCulture; }
         }
     }
 }

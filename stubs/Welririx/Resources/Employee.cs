@@ -7,6 +7,7 @@ namespace Welririx.Resources
     public interface IEmployee : IBusinessComponent
     {
         int EmployeeKey { get; set; }
+        int EmployeeID { get; set; }
         string Name { get; set; }
     }
 
@@ -14,6 +15,14 @@ namespace Welririx.Resources
     {
         public int EmployeeKey { get; set; }
         public string Name { get; set; }
+
+        /// <summary>The employee's id: its key.</summary>
+        [NotStored]
+        public int EmployeeID
+        {
+            get { return EmployeeKey; }
+            set { EmployeeKey = value; }
+        }
     }
 
     public class EmployeeCollection : BusinessCollection<Employee, IEmployee>

@@ -37,6 +37,9 @@ namespace Welririx.Core.Business
 
         public string Name { get; private set; }
         public bool AsChar { get; set; }
+
+        /// <summary>A flags enum stored as one letter: the letter at index i stands for the value 1 &lt;&lt; i.</summary>
+        public string Codes { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Property)]
@@ -82,15 +85,32 @@ namespace Welririx.Core.Business
             PropertyInfo property = GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
             return property == null ? null : property.GetValue(this, null);
         }
+
+        /// <summary>The class behind a component interface (IContact gives Contact), or the class itself.</summary>
+        public static Type ClassOf(Type type)
+        {
+            return type.IsInterface ? ServerApplication.FindType(type.Namespace + "." + type.Name.Substring(1)) : type;
+        }
+
+        public static string TableOf(Type type)
+        {
+            return BusinessComponent.MappingOf(ClassOf(type)).Table;
+        }
+
+        public static string KeyOf(Type type)
+        {
+            return BusinessComponent.MappingOf(ClassOf(type)).Key.Column;
+        }
     }
 
-    public abstract class BusinessComponent : BusinessComponentBase, IBusinessComponent
+    public abstract class BusinessComponent : BusinessComponentBase, IBusinessComponent, IComponent
     {
         internal class Field
         {
             public PropertyInfo Property;
             public string Column;
             public bool AsChar;
+            public string Codes;
             public bool IsReference;
         }
 
@@ -134,6 +154,7 @@ namespace Welririx.Core.Business
                         Property = property,
                         Column = column != null ? column.Name : property.Name.ToUpperInvariant(),
                         AsChar = column != null && column.AsChar,
+                        Codes = column == null ? null : column.Codes,
                         IsReference = isReference
                     };
                     mapping.Fields.Add(field);
@@ -240,6 +261,11 @@ namespace Welririx.Core.Business
             }
             if (type.IsEnum)
             {
+                if (field.Codes != null)
+                {
+                    int index = field.Codes.IndexOf(Convert.ToString(value), StringComparison.Ordinal);
+                    return Enum.ToObject(type, index < 0 ? 0 : 1 << index);
+                }
                 if (field.AsChar)
                 {
                     string code = Convert.ToString(value);
@@ -262,6 +288,11 @@ namespace Welririx.Core.Business
             if (value is Enum)
             {
                 int number = Convert.ToInt32(value);
+                if (field.Codes != null)
+                {
+                    for (int i = 0; i < field.Codes.Length; i++) if (number == 1 << i) return field.Codes[i].ToString();
+                    return DBNull.Value;
+                }
                 if (field.AsChar) return number == 0 ? (object)DBNull.Value : ((char)number).ToString();
                 return number;
             }
@@ -291,6 +322,31 @@ namespace Welririx.Core.Business
             try
             {
                 DataTable table = Provider.Query("SELECT * FROM " + Map.Table + " WHERE " + condition + " ORDER BY " + orderBy + " LIMIT 1", parameters);
+                if (table.Rows.Count == 0) return Result.NoDataFound;
+                Fill(table.Rows[0]);
+                return Result.Success;
+            }
+            catch (Exception ex)
+            {
+                return new Result(this, 1, ResultSeverity.Error, "Could not load " + GetType().Name + ".", ex);
+            }
+        }
+
+        /// <summary>Loads the component by its key.</summary>
+        public virtual Result Load()
+        {
+            return LoadByKey();
+        }
+
+        /// <summary>Loads the first row that meets the conditions; no row gives IsNoDataFound.</summary>
+        public Result Load(DBOperativeCollection conditions)
+        {
+            var parameters = new Dictionary<string, object>();
+            string where = conditions.ToWhere(GetType(), "t", parameters);
+            try
+            {
+                DataTable table = Provider.Query("SELECT t.* FROM " + Map.Table + " t" + (where.Length > 0 ? " WHERE " + where : string.Empty) +
+                    " ORDER BY t." + Map.Key.Column + " LIMIT 1", parameters);
                 if (table.Rows.Count == 0) return Result.NoDataFound;
                 Fill(table.Rows[0]);
                 return Result.Success;
@@ -382,14 +438,31 @@ namespace Welririx.Core.Business
             return Result.Success;
         }
 
+        /// <summary>Whether the record is in force today; a record without dates always is.</summary>
+        public virtual bool IsEffective
+        {
+            get { return true; }
+        }
+
         public override string ToString()
         {
             return GetType().Name + " " + KeyValue;
         }
     }
 
+    /// <summary>What every component collection offers: its order, its load and its count.</summary>
+    public interface IComponentCollection : IEnumerable
+    {
+        int Count { get; }
+        int MaxRecords { get; set; }
+        Result Load();
+        Result Clear();
+        Result SetOrderBy(string property, OrderByDirection direction);
+        Result SetOrderBy(object[] order);
+    }
+
     /// <summary>A list of components of one class, loaded from its table.</summary>
-    public abstract class BusinessCollection<TItem, TInterface> : BusinessComponentBase, IEnumerable
+    public abstract class BusinessCollection<TItem, TInterface> : BusinessComponentBase, IComponentCollection
         where TItem : BusinessComponent, TInterface
         where TInterface : class
     {
@@ -398,6 +471,9 @@ namespace Welririx.Core.Business
         private string orderBy = string.Empty;
 
         public int MaxRecords { get; set; }
+
+        /// <summary>Whether a load reads page by page; this stand-in always reads all rows up to MaxRecords.</summary>
+        public bool AutoPage { get; set; }
 
         public int Count
         {
@@ -427,10 +503,49 @@ namespace Welririx.Core.Business
             return Result.Success;
         }
 
+        public Result SetOrderBy(string property, OrderByDirection direction)
+        {
+            return SetOrderBy(property.ToUpperInvariant() + (direction == OrderByDirection.Descending ? " DESC" : string.Empty));
+        }
+
+        /// <summary>The order as property and direction pairs.</summary>
+        public Result SetOrderBy(object[] order)
+        {
+            var columns = new List<string>();
+            for (int i = 0; i < order.Length; i += 2)
+            {
+                bool descending = i + 1 < order.Length && Equals(order[i + 1], OrderByDirection.Descending);
+                columns.Add(Convert.ToString(order[i]).ToUpperInvariant() + (descending ? " DESC" : string.Empty));
+            }
+            return SetOrderBy(string.Join(", ", columns));
+        }
+
         /// <summary>Filters the next Load on a column; the value goes in as a parameter.</summary>
         protected void SetFilter(string column, object value)
         {
             filters[column] = value;
+        }
+
+        protected T GetFilter<T>(string column)
+        {
+            object value;
+            return filters.TryGetValue(column, out value) ? (T)value : default(T);
+        }
+
+        /// <summary>
+        /// Loads the rows that meet the where conditions; with select conditions only those columns
+        /// are read (distinct when the selection says so).
+        /// </summary>
+        public Result Load(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool clear, bool readOnly, MappingScope scope)
+        {
+            if (clear) items.Clear();
+            var map = BusinessComponent.MappingOf(typeof(TItem));
+            var parameters = new Dictionary<string, object>();
+            string condition = where == null ? string.Empty : where.ToWhere(typeof(TItem), "t", parameters);
+            string columns = select == null || select.Count == 0 ? "t.*" : select.ToSelect("t");
+            string sql = "SELECT " + (select != null && select.IsDistinctSelection ? "DISTINCT " : string.Empty) + columns + " FROM " + map.Table + " t" +
+                (condition.Length > 0 ? " WHERE " + condition : string.Empty) + (MaxRecords > 0 ? " LIMIT " + MaxRecords : string.Empty);
+            return Read(sql, parameters);
         }
 
         public Result Load()
@@ -451,6 +566,11 @@ namespace Welririx.Core.Business
             var map = BusinessComponent.MappingOf(typeof(TItem));
             string sql = "SELECT * FROM " + map.Table + (string.IsNullOrEmpty(condition) ? string.Empty : " WHERE " + condition) +
                 " ORDER BY " + (orderBy.Length > 0 ? orderBy : map.Key.Column) + (MaxRecords > 0 ? " LIMIT " + MaxRecords : string.Empty);
+            return Read(sql, parameters);
+        }
+
+        private Result Read(string sql, IDictionary<string, object> parameters)
+        {
             try
             {
                 DataTable table = Provider.Query(sql, parameters);
@@ -472,5 +592,13 @@ namespace Welririx.Core.Business
         {
             return items.GetEnumerator();
         }
+    }
+}
+namespace Welririx.Core.Business
+{
+    /// <summary>A component with dates between which it is in force.</summary>
+    public interface IComponent : IBusinessComponent
+    {
+        bool IsEffective { get; }
     }
 }

@@ -9,7 +9,7 @@ namespace Welririx.Core.Security
     public interface IAccessUser
     {
         IEmployee Employee { get; }
-        string UserInfo { get; }
+        IAccessUser UserInfo { get; }
         DataProvider GetProvider();
         bool HasLicense(string module);
         bool HasPurchasedServerLicense(string module);
@@ -40,9 +40,10 @@ namespace Welririx.Core.Security
             }
         }
 
-        public string UserInfo
+        /// <summary>The user as the platform hands it to components.</summary>
+        public IAccessUser UserInfo
         {
-            get { return Employee == null ? string.Empty : Employee.Name; }
+            get { return this; }
         }
 
         public DataProvider GetProvider()

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Web;
 using System.Web.UI;
 using Welririx.Core;
@@ -14,11 +15,48 @@ using Page = Welririx.UI.Web.Controls.Page;
 
 namespace Welririx.UI.Web
 {
+    /// <summary>The name by which an applet or component is created: its class's full name.</summary>
+    public class Moniker
+    {
+        public Moniker(string name)
+        {
+            MonikerName = name;
+        }
+
+        public string MonikerName { get; private set; }
+
+        public static implicit operator Moniker(string name)
+        {
+            return name == null ? null : new Moniker(name);
+        }
+
+        public static implicit operator string(Moniker moniker)
+        {
+            return moniker == null ? null : moniker.MonikerName;
+        }
+
+        public override string ToString()
+        {
+            return MonikerName;
+        }
+    }
+
+    /// <summary>A child applet that an applet found or created, to call its methods.</summary>
+    public class VisualDelegate
+    {
+        public VisualDelegate(VisualApplet applet)
+        {
+            Applet = applet;
+        }
+
+        public VisualApplet Applet { get; private set; }
+    }
+
     /// <summary>Where a rule came from: the instance, its moniker and the control that posted.</summary>
     public class ViewContext
     {
         public string InstanceId { get; set; }
-        public string Moniker { get; set; }
+        public Moniker Moniker { get; set; }
         public string AppPath { get; set; }
         public string SourceID { get; set; }
     }
@@ -48,6 +86,7 @@ namespace Welririx.UI.Web
     public abstract class VisualApplet
     {
         private readonly Dictionary<string, object> state = new Dictionary<string, object>();
+        private readonly Dictionary<string, VisualApplet> children = new Dictionary<string, VisualApplet>();
 
         protected VisualApplet()
         {
@@ -71,6 +110,17 @@ namespace Welririx.UI.Web
             get { return ServerApplication.Strings; }
         }
 
+        /// <summary>The applet's text with its {n} places filled.</summary>
+        protected Result LoadLocalString(ref string value, string id, params object[] args)
+        {
+            return ServerApplication.Strings.LoadLocalString(ref value, this, id, args);
+        }
+
+        protected string LoadLocalString(string id, params object[] args)
+        {
+            return ServerApplication.Strings.LoadLocalString(id, this, args);
+        }
+
         /// <summary>The folder of the applet's pages: the web application's root, with no slash at the end.</summary>
         public string PagePath
         {
@@ -86,6 +136,9 @@ namespace Welririx.UI.Web
         {
             get { return PageUrl; }
         }
+
+        /// <summary>Whether the applet's changes go to its window on this request; the page always shows them.</summary>
+        public bool PerformToWindow { get; set; }
 
         /// <summary>The page of the request being answered.</summary>
         public Page Page
@@ -223,6 +276,12 @@ namespace Welririx.UI.Web
             return CloseWindows(false, Desktop.AddCall(openerId, callback, args ?? new object[0]));
         }
 
+        /// <summary>Closes the current window; the window under it runs the rule of the applet with that instance id.</summary>
+        public Result CloseModalView(string instanceId, string moniker, string rule, params object[] args)
+        {
+            return CloseModalView(rule, args);
+        }
+
         /// <summary>Closes the current window, and with true every window of the applet; the caller gets the values.</summary>
         public Result CloseModalView(bool closeAll, params object[] args)
         {
@@ -271,6 +330,50 @@ namespace Welririx.UI.Web
         {
             return Desktop.StartApplet(moniker, CurrentWindowId, onClose, args);
         }
+
+        /// <summary>The applet's child of that moniker, created (with its default values) the first time it is asked for.</summary>
+        public VisualDelegate FindChild(string moniker)
+        {
+            VisualApplet child;
+            if (!children.TryGetValue(moniker, out child))
+            {
+                child = Desktop.CreateApplet(moniker, CurrentWindowId, null);
+                if (child == null) return null;
+                child.RunSetDefaultValues();
+                children[moniker] = child;
+            }
+            return new VisualDelegate(child);
+        }
+
+        /// <summary>Calls the child's public method of that name that takes the values.</summary>
+        public Result CallChildApplet(VisualDelegate child, string method, object[] args)
+        {
+            args = args ?? new object[0];
+            MethodInfo target = child.Applet.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == args.Length);
+            if (target == null) return new Result(this, 6, ResultSeverity.Error, child.Applet.GetType().Name + " has no " + method + ".");
+            try
+            {
+                return target.Invoke(child.Applet, args) as Result ?? Result.Success;
+            }
+            catch (TargetInvocationException ex)
+            {
+                return new Result(this, 7, ResultSeverity.Error, method + " failed.", ex.InnerException);
+            }
+        }
+
+        /// <summary>
+        /// Opens the platform's search window on the component that the posting box shows (its
+        /// component and property path): the rows of that component's table; the row chosen goes
+        /// back to onClose as the search grid's state.
+        /// </summary>
+        public Result OpenGenericSearchWindow(EventDelegate onClose, bool singleSelect, bool closeOnSelect)
+        {
+            var box = FindControl(VContext.SourceID) as EditBox;
+            Type searched = box == null ? null : GenericSearchApplet.SearchedType(box.ComponentId, box.Property);
+            if (searched == null) return new Result(this, 8, ResultSeverity.Error, "There is nothing to search for " + VContext.SourceID + ".");
+            return Desktop.StartApplet(typeof(GenericSearchApplet).FullName, CurrentWindowId, onClose, new object[] { searched.FullName });
+        }
         #endregion
 
         #region Page and controls
@@ -308,6 +411,40 @@ namespace Welririx.UI.Web
         {
             Control control = Page == null ? null : Page.FindControlContaining(id);
             return Controls.ControlValues.Get(control);
+        }
+
+        public object GetControlValue(string id)
+        {
+            return Controls.ControlValues.Get(FindControl(id));
+        }
+
+        public Result SetControlValueContaining(string id, object value)
+        {
+            Control control = Page == null ? null : Page.FindControlContaining(id);
+            if (control == null) return new Result(this, 4, ResultSeverity.Error, "There is no control " + id + ".");
+            Controls.ControlValues.Set(control, value);
+            return Result.Success;
+        }
+
+        /// <summary>The title of the window.</summary>
+        public Result SetViewTabTitle(string title)
+        {
+            if (Page != null) Page.Title = title;
+            return Result.Success;
+        }
+
+        /// <summary>Checks the page's required boxes: an empty one gets a message and the check fails.</summary>
+        public bool ValidatePageControls()
+        {
+            if (Page == null) return true;
+            bool valid = true;
+            foreach (EditBox box in Page.FindControls<EditBox>())
+            {
+                if (!box.Required || !box.Visible || box.Text.Trim().Length > 0) continue;
+                Page.AddCommand(new CmdSetValidationMsg(box.ClientID, (box.Caption.Length > 0 ? box.Caption : box.ID) + " is required."));
+                valid = false;
+            }
+            return valid;
         }
 
         public Result SetControlValue(string id, object value)

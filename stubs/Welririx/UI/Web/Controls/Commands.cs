@@ -97,6 +97,43 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
+    /// <summary>Changes an attribute of a control (enabled, its text, a label's link); the page shows it as changed.</summary>
+    public class CmdSetControlAttribute : Cmd
+    {
+        private readonly string controlId;
+        private readonly string attribute;
+        private readonly object value;
+
+        public CmdSetControlAttribute(string controlId, string attribute, object value)
+        {
+            this.controlId = controlId;
+            this.attribute = attribute;
+            this.value = value;
+        }
+
+        public override void Render(Page page, StringBuilder script, StringBuilder html)
+        {
+            var control = page.FindControlById(controlId);
+            if (control != null) ControlValues.SetAttribute(control, attribute, value);
+        }
+    }
+
+    public class CmdSetFocus : Cmd
+    {
+        private readonly string controlId;
+
+        public CmdSetFocus(string controlId)
+        {
+            this.controlId = controlId;
+        }
+
+        public override void Render(Page page, StringBuilder script, StringBuilder html)
+        {
+            var control = page.FindControlById(controlId);
+            script.AppendLine("var f = document.getElementById(" + Js(control == null ? controlId : control.ClientID) + "); if (f && f.focus) f.focus();");
+        }
+    }
+
     public class CmdSetValidationMsg : Cmd
     {
         private readonly string controlId;

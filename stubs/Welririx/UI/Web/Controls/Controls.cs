@@ -172,9 +172,13 @@ namespace Welririx.UI.Web.Controls
 
     public class ColorGroupArea : GroupArea
     {
+        /// <summary>The width of a group area that spans the window.</summary>
+        public const int DefaultWidth = 760;
+
         public enum TitleBarColor
         {
             None,
+            Undefined = None,
             Gray,
             Blue,
             Green,
@@ -256,9 +260,16 @@ namespace Welririx.UI.Web.Controls
             set { Set("ServerRuleParameter", value); }
         }
 
+        /// <summary>Whether the label's rule can be clicked; a label whose rule is off shows as plain text.</summary>
+        public bool InfoViewerEnabled
+        {
+            get { return Get("InfoViewerEnabled", true); }
+            set { Set("InfoViewerEnabled", value); }
+        }
+
         string IRuleControl.Rule
         {
-            get { return Enabled ? InfoViewer : string.Empty; }
+            get { return Enabled && InfoViewerEnabled ? InfoViewer : string.Empty; }
         }
 
         string IRuleControl.RuleParameter
@@ -268,7 +279,7 @@ namespace Welririx.UI.Web.Controls
 
         protected override HtmlTextWriterTag TagKey
         {
-            get { return InfoViewer.Length > 0 && Enabled ? HtmlTextWriterTag.A : HtmlTextWriterTag.Span; }
+            get { return InfoViewer.Length > 0 && Enabled && InfoViewerEnabled ? HtmlTextWriterTag.A : HtmlTextWriterTag.Span; }
         }
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)
@@ -385,6 +396,45 @@ namespace Welririx.UI.Web.Controls
             set { Set("Format", value); }
         }
 
+        public TextFormats FormatType
+        {
+            get { return Format; }
+            set { Format = value; }
+        }
+
+        /// <summary>The text shown in front of the box.</summary>
+        public string Caption
+        {
+            get { return Get("Caption", string.Empty); }
+            set { Set("Caption", value); }
+        }
+
+        /// <summary>A box that must be filled before the page's controls validate.</summary>
+        public bool Required
+        {
+            get { return Get("Required", false); }
+            set { Set("Required", value); }
+        }
+
+        public bool ShowPopupWhenDisabled
+        {
+            get { return Get("ShowPopupWhenDisabled", false); }
+            set { Set("ShowPopupWhenDisabled", value); }
+        }
+
+        /// <summary>The box's position on a positioned container, as CSS lengths.</summary>
+        public string Left
+        {
+            get { return Get("Left", string.Empty); }
+            set { Set("Left", value); }
+        }
+
+        public string Top
+        {
+            get { return Get("Top", string.Empty); }
+            set { Set("Top", value); }
+        }
+
         public int MaxLength
         {
             get { return Get("MaxLength", 0); }
@@ -428,6 +478,12 @@ namespace Welririx.UI.Web.Controls
             if (Page != null) Page.RegisterRequiresPostBack(this);
         }
 
+        protected override void Render(HtmlTextWriter writer)
+        {
+            if (Caption.Length > 0) writer.Write("<label for=\"" + ClientID + "\">" + Caption + "</label> ");
+            base.Render(writer);
+        }
+
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             base.AddAttributesToRender(writer);
@@ -468,11 +524,339 @@ namespace Welririx.UI.Web.Controls
     }
 
     /// <summary>The place into which SwapView loads a user control.</summary>
-    public class UserControlContainer : WebControl
+    public class UserControlContainer : WxControl
     {
         public UserControlContainer()
             : base(HtmlTextWriterTag.Div)
         {
+        }
+
+        /// <summary>The window keeps the view swapped in, so what the container holds is not written down.</summary>
+        protected override ControlCollection CreateControlCollection()
+        {
+            return new ControlCollection(this);
+        }
+
+        public bool ResizesToContent
+        {
+            get { return Get("ResizesToContent", true); }
+            set { Set("ResizesToContent", value); }
+        }
+
+        public bool FollowsBottomEdge
+        {
+            get { return Get("FollowsBottomEdge", false); }
+            set { Set("FollowsBottomEdge", value); }
+        }
+
+        public bool FollowsRightEdge
+        {
+            get { return Get("FollowsRightEdge", false); }
+            set { Set("FollowsRightEdge", value); }
+        }
+    }
+
+    /// <summary>A radio button; the buttons of one group post which of them is on, and a click runs the rule.</summary>
+    public class RadioButton : WxControl, IPostBackDataHandler, IRuleControl
+    {
+        public RadioButton()
+            : base(HtmlTextWriterTag.Input)
+        {
+        }
+
+        public string Text
+        {
+            get { return Get("Text", string.Empty); }
+            set { Set("Text", value); }
+        }
+
+        public bool Checked
+        {
+            get { return Get("Checked", false); }
+            set { Set("Checked", value); }
+        }
+
+        public string GroupName
+        {
+            get { return Get("GroupName", string.Empty); }
+            set { Set("GroupName", value); }
+        }
+
+        public string ChangeRuleId
+        {
+            get { return Get("ChangeRuleId", string.Empty); }
+            set { Set("ChangeRuleId", value); }
+        }
+
+        string IRuleControl.Rule
+        {
+            get { return Enabled ? ChangeRuleId : string.Empty; }
+        }
+
+        string IRuleControl.RuleParameter
+        {
+            get { return string.Empty; }
+        }
+
+        private string PostName
+        {
+            get { return GroupName.Length > 0 ? "rb$" + GroupName : UniqueID; }
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (Page != null) Page.RegisterRequiresPostBack(this);
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            writer.Write("<label>");
+            base.Render(writer);
+            writer.Write(Text + "</label>");
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            writer.AddAttribute(HtmlTextWriterAttribute.Type, "radio");
+            writer.AddAttribute(HtmlTextWriterAttribute.Name, PostName);
+            writer.AddAttribute(HtmlTextWriterAttribute.Value, UniqueID);
+            if (Checked) writer.AddAttribute(HtmlTextWriterAttribute.Checked, "checked");
+            if (ChangeRuleId.Length > 0) writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "this.checked = true; " + PostScript(this, null).Replace(" return false;", string.Empty));
+        }
+
+        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+        {
+            bool posted = postCollection[PostName] == UniqueID;
+            if (posted == Checked) return false;
+            Checked = posted;
+            return true;
+        }
+
+        public void RaisePostDataChangedEvent()
+        {
+        }
+    }
+
+    /// <summary>A tick box; a change runs the rule.</summary>
+    public class CheckBox : WxControl, IPostBackDataHandler, IRuleControl
+    {
+        public CheckBox()
+            : base(HtmlTextWriterTag.Input)
+        {
+        }
+
+        public string Text
+        {
+            get { return Get("Text", string.Empty); }
+            set { Set("Text", value); }
+        }
+
+        public bool Checked
+        {
+            get { return Get("Checked", false); }
+            set { Set("Checked", value); }
+        }
+
+        public bool IsVisible
+        {
+            get { return Visible; }
+            set { Visible = value; }
+        }
+
+        public string ChangeRuleId
+        {
+            get { return Get("ChangeRuleId", string.Empty); }
+            set { Set("ChangeRuleId", value); }
+        }
+
+        string IRuleControl.Rule
+        {
+            get { return Enabled ? ChangeRuleId : string.Empty; }
+        }
+
+        string IRuleControl.RuleParameter
+        {
+            get { return string.Empty; }
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (Page != null) Page.RegisterRequiresPostBack(this);
+        }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            writer.Write("<label>");
+            base.Render(writer);
+            writer.Write(Text + "</label>");
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            writer.AddAttribute(HtmlTextWriterAttribute.Type, "checkbox");
+            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            writer.AddAttribute(HtmlTextWriterAttribute.Value, "on");
+            if (Checked) writer.AddAttribute(HtmlTextWriterAttribute.Checked, "checked");
+            if (ChangeRuleId.Length > 0) writer.AddAttribute(HtmlTextWriterAttribute.Onclick, PostScript(this, null).Replace(" return false;", string.Empty));
+        }
+
+        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+        {
+            // An unticked box posts nothing.
+            bool posted = postCollection[postDataKey] != null;
+            if (posted == Checked) return false;
+            Checked = posted;
+            return true;
+        }
+
+        public void RaisePostDataChangedEvent()
+        {
+        }
+    }
+
+    public class DropDownItem
+    {
+        public DropDownItem(string text, string value, string toolTip)
+        {
+            Text = text;
+            Value = value;
+            ToolTip = toolTip;
+        }
+
+        public string Text { get; set; }
+        public string Value { get; set; }
+        public string ToolTip { get; set; }
+    }
+
+    /// <summary>A drop-down list; the items live in ViewState as text and value pairs.</summary>
+    public class DropDownBox : WxControl, IPostBackDataHandler, IRuleControl
+    {
+        private DropDownItemCollection items;
+
+        public DropDownBox()
+            : base(HtmlTextWriterTag.Select)
+        {
+        }
+
+        public DropDownItemCollection Items
+        {
+            get { return items ?? (items = new DropDownItemCollection(ViewState)); }
+        }
+
+        public string SelectedValue
+        {
+            get { return Get("SelectedValue", Items.Count > 0 ? Items[0].Value : string.Empty); }
+            set { Set("SelectedValue", value); }
+        }
+
+        public string ChangeRuleId
+        {
+            get { return Get("ChangeRuleId", string.Empty); }
+            set { Set("ChangeRuleId", value); }
+        }
+
+        string IRuleControl.Rule
+        {
+            get { return Enabled ? ChangeRuleId : string.Empty; }
+        }
+
+        string IRuleControl.RuleParameter
+        {
+            get { return string.Empty; }
+        }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (Page != null) Page.RegisterRequiresPostBack(this);
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            base.AddAttributesToRender(writer);
+            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+            if (ChangeRuleId.Length > 0) writer.AddAttribute(HtmlTextWriterAttribute.Onchange, PostScript(this, null));
+        }
+
+        protected override void RenderContents(HtmlTextWriter writer)
+        {
+            foreach (DropDownItem item in Items)
+            {
+                writer.Write("<option value=\"" + HttpUtility.HtmlAttributeEncode(item.Value) + "\"" + (item.Value == SelectedValue ? " selected" : string.Empty) + ">" +
+                    HttpUtility.HtmlEncode(item.Text) + "</option>");
+            }
+        }
+
+        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+        {
+            string posted = postCollection[postDataKey];
+            if (posted == null || posted == SelectedValue) return false;
+            SelectedValue = posted;
+            return true;
+        }
+
+        public void RaisePostDataChangedEvent()
+        {
+        }
+    }
+
+    /// <summary>The items of a drop-down box, kept in its ViewState.</summary>
+    public class DropDownItemCollection : System.Collections.IEnumerable
+    {
+        private readonly StateBag state;
+
+        internal DropDownItemCollection(StateBag state)
+        {
+            this.state = state;
+        }
+
+        private System.Collections.ArrayList Pairs
+        {
+            get
+            {
+                var pairs = state["Items"] as System.Collections.ArrayList;
+                if (pairs == null)
+                {
+                    pairs = new System.Collections.ArrayList();
+                    state["Items"] = pairs;
+                }
+                return pairs;
+            }
+        }
+
+        public int Count
+        {
+            get { return Pairs.Count; }
+        }
+
+        public DropDownItem this[int index]
+        {
+            get
+            {
+                var pair = (Pair)Pairs[index];
+                return new DropDownItem((string)pair.First, (string)pair.Second, string.Empty);
+            }
+        }
+
+        public void Add(DropDownItem item)
+        {
+            Pairs.Add(new Pair(item.Text, item.Value));
+            state.SetDirty(true);
+        }
+
+        public void Clear()
+        {
+            Pairs.Clear();
+            state.SetDirty(true);
+        }
+
+        public System.Collections.IEnumerator GetEnumerator()
+        {
+            for (int i = 0; i < Count; i++) yield return this[i];
         }
     }
 
@@ -482,6 +866,9 @@ namespace Welririx.UI.Web.Controls
         public static object Get(Control control)
         {
             if (control is IValueControl) return ((IValueControl)control).Value;
+            if (control is RadioButton) return ((RadioButton)control).Checked;
+            if (control is CheckBox) return ((CheckBox)control).Checked;
+            if (control is DropDownBox) return ((DropDownBox)control).SelectedValue;
             var box = control as EditBox;
             if (box != null && box.Format == EditBox.TextFormats.Date) return ToDate(box.Text);
             if (box != null) return box.Text;
@@ -494,6 +881,9 @@ namespace Welririx.UI.Web.Controls
         {
             string text = value == null ? string.Empty : Convert.ToString(value);
             if (control is IValueControl) ((IValueControl)control).Value = value;
+            else if (control is RadioButton) ((RadioButton)control).Checked = Convert.ToBoolean(value);
+            else if (control is CheckBox) ((CheckBox)control).Checked = Convert.ToBoolean(value);
+            else if (control is DropDownBox) ((DropDownBox)control).SelectedValue = text;
             else if (control is EditBox) ((EditBox)control).Text = text;
             else if (control is Label) ((Label)control).Text = text;
             else if (control is TextTemplate) ((TextTemplate)control).Text = text;
@@ -548,6 +938,15 @@ namespace Welririx.UI.Web.Controls
                     break;
                 case "clickruleid":
                     if (web is Button) ((Button)web).ClickRuleId = Convert.ToString(value);
+                    break;
+                case "infoviewerenable":
+                    if (web is Label) ((Label)web).InfoViewerEnabled = Convert.ToBoolean(value);
+                    break;
+                case "labelclass":
+                    web.CssClass = Convert.ToString(value);
+                    break;
+                case "textvalue":
+                    Set(web, value);
                     break;
                 default:
                     web.Attributes[attribute] = Convert.ToString(value);

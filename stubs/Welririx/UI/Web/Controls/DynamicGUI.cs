@@ -62,9 +62,25 @@ namespace Welririx.UI.Web.Controls
             return null;
         }
 
-        public Result AddTextTemplate(string id, string text, int width, ControlAlignment alignment, bool visible)
+        public Result AddTextTemplate(string id, string text, int width)
         {
-            var template = new TextTemplate { ID = id, Text = text, Visible = visible };
+            return AddTextTemplate(id, text, width, ControlAlignment.None, true);
+        }
+
+        public Result AddTextTemplate(string id, string text, int width, bool wrap)
+        {
+            return AddTextTemplate(id, text, width, ControlAlignment.None, wrap);
+        }
+
+        public Result AddTextTemplate(string id, string text, int width, bool wrap, int top, int left)
+        {
+            return AddTextTemplate(id, text, width, ControlAlignment.None, wrap);
+        }
+
+        /// <summary>Adds a text template; the controls added under it fill its {0}, {1}, ... places.</summary>
+        public Result AddTextTemplate(string id, string text, int width, ControlAlignment alignment, bool wrap)
+        {
+            var template = new TextTemplate { ID = id, Text = text };
             if (width > 0) template.Width = Unit.Pixel(width);
             return Add(template);
         }
@@ -78,12 +94,61 @@ namespace Welririx.UI.Web.Controls
         }
 
         /// <summary>Adds a label; a label with a rule is a link that runs the rule.</summary>
-        public Result AddLabel(string id, string text, string rule, bool bold, ControlAlignment alignment, bool wrap, int width,
-            string toolTip, bool visible)
+        public Result AddLabel(string id, string text, string rule, bool bold, ControlAlignment alignment = ControlAlignment.None, bool wrap = false,
+            int width = 0, string toolTip = NullDefault.StringDefault, bool visible = true)
         {
             var label = new Label { ID = id, Text = text, InfoViewer = rule ?? string.Empty, ToolTip = toolTip ?? string.Empty, Visible = visible };
             if (width > 0) label.Width = Unit.Pixel(width);
             return Add(label);
+        }
+
+        /// <summary>Adds a label of several lines (a note); with a rule it is a link.</summary>
+        public Result AddLabel(string id, string text, bool wrap, string toolTip, string rule, bool bold, int width, int left, int top)
+        {
+            return AddLabel(id, text, rule, bold, ControlAlignment.None, wrap, width, toolTip, true);
+        }
+
+        /// <summary>Adds a radio button of the group; a click on it runs the rule.</summary>
+        public Result AddRadioButton(string id, string text, int width, bool isChecked, string rule, string group,
+            ControlAlignment alignment = ControlAlignment.None, bool visible = true)
+        {
+            var button = new RadioButton { ID = id, Text = text, Checked = isChecked, ChangeRuleId = rule ?? string.Empty, GroupName = group, Visible = visible };
+            if (width > 0) button.Width = Unit.Pixel(width);
+            return Add(button);
+        }
+
+        /// <summary>Adds a number box that keeps its value within the minimum and maximum; a change runs the rule.</summary>
+        public Result AddEditBox(string id, int width, int maxLength, bool visible, string text, bool enabled, EditBox.TextFormats format,
+            string minimum, string maximum, string rule, bool required, ControlAlignment alignment, bool wrap)
+        {
+            var box = new EditBox { ID = id, Text = text ?? string.Empty, MaxLength = maxLength, Visible = visible, Enabled = enabled, Format = format,
+                ChangeRuleId = rule ?? string.Empty, Required = required };
+            if (minimum.Length > 0) box.Attributes["min"] = minimum;
+            if (maximum.Length > 0) box.Attributes["max"] = maximum;
+            if (width > 0) box.Width = Unit.Pixel(width);
+            return Add(box);
+        }
+
+        /// <summary>Adds an edit box with its caption in front of it.</summary>
+        public Result AddEditBox(string id, string text, bool required, int maxLength, string componentId, string property,
+            EditBox.TextFormats format, bool readOnly, bool enabled, int width, string rule, string minimum, string maximum, string mask,
+            string caption, string toolTip, int captionWidth, bool wrap, int left, int top, int row)
+        {
+            var box = new EditBox { ID = id, Text = text ?? string.Empty, Required = required, MaxLength = maxLength, ComponentId = componentId ?? string.Empty,
+                Property = property ?? string.Empty, Format = format, Enabled = enabled && !readOnly, ChangeRuleId = rule ?? string.Empty,
+                Caption = caption ?? string.Empty, ToolTip = toolTip ?? string.Empty };
+            if (width > captionWidth) box.Width = Unit.Pixel(width - captionWidth);
+            return Add(box);
+        }
+
+        public Result AddGroupArea(string id, ControlAlignment alignment, bool visible)
+        {
+            return Add(new GroupArea { ID = id, Visible = visible });
+        }
+
+        public Result AddUserContrlContainer(UserControlContainer container)
+        {
+            return Add(container);
         }
 
         public Result AddColorGroupArea(ColorGroupArea groupArea)

@@ -44,6 +44,19 @@ namespace Welririx.UI.Web.Controls
             set { Set("Title", value); }
         }
 
+        public string DisplayName
+        {
+            get { return Title; }
+            set { Title = value; }
+        }
+
+        /// <summary>The rule that a click on a cell of the column runs, with the cell's row selected.</summary>
+        public string ClickRuleId
+        {
+            get { return Get("ClickRuleId", string.Empty); }
+            set { Set("ClickRuleId", value); }
+        }
+
         /// <summary>The property of the bound components that the column shows.</summary>
         public string Property
         {
@@ -117,6 +130,11 @@ namespace Welririx.UI.Web.Controls
             get { return grid.Controls.OfType<GridColumn>().Count(); }
         }
 
+        public GridColumn this[string id]
+        {
+            get { return grid.Controls.OfType<GridColumn>().FirstOrDefault(c => c.ID == id); }
+        }
+
         public void Add(GridColumn column)
         {
             grid.Controls.Add(column);
@@ -140,9 +158,24 @@ namespace Welririx.UI.Web.Controls
             public object Value { get; set; }
         }
 
+        /// <summary>The cells of a row by column id.</summary>
+        public class GridCellCollection : Dictionary<string, GridCell>
+        {
+            public GridCellCollection()
+                : base(StringComparer.OrdinalIgnoreCase)
+            {
+            }
+
+            public GridCell GetByInternalColumnID(string id)
+            {
+                GridCell cell;
+                return TryGetValue(id, out cell) ? cell : new GridCell();
+            }
+        }
+
         public class GridRow
         {
-            private readonly Dictionary<string, GridCell> cells = new Dictionary<string, GridCell>(StringComparer.OrdinalIgnoreCase);
+            private readonly GridCellCollection cells = new GridCellCollection();
 
             public GridRow(DataRow row)
             {
@@ -152,11 +185,13 @@ namespace Welririx.UI.Web.Controls
                 }
             }
 
-            public Dictionary<string, GridCell> Cells
+            public GridCellCollection Cells
             {
                 get { return cells; }
             }
         }
+
+        private DataTable table = new DataTable();
 
         public GridState()
         {
@@ -167,6 +202,42 @@ namespace Welririx.UI.Web.Controls
         public List<GridRow> Rows { get; private set; }
         public List<GridRow> SelectedRows { get; private set; }
 
+        /// <summary>The rows the grid was given, as a view of their table.</summary>
+        public DataView Data
+        {
+            get { return table.DefaultView; }
+        }
+
+        /// <summary>The primary key of the first selected row.</summary>
+        public object SelectedKey
+        {
+            get
+            {
+                if (SelectedRows.Count == 0 || table.PrimaryKey.Length == 0) return null;
+                GridCell cell;
+                return SelectedRows[0].Cells.TryGetValue(table.PrimaryKey[0].ColumnName, out cell) ? cell.Value : null;
+            }
+        }
+
+        /// <summary>Shows the table's rows in place of the old ones; no row stays selected.</summary>
+        public Result AddData(DataTable rows)
+        {
+            SetRows(rows);
+            return Result.Success;
+        }
+
+        public Result ClearData()
+        {
+            SetRows(new DataTable());
+            return Result.Success;
+        }
+
+        public Result ClearSelections()
+        {
+            SelectedRows = new List<GridRow>();
+            return Result.Success;
+        }
+
         /// <summary>Runs the pager and takes its rows in place of the old ones; no row stays ticked.</summary>
         public Result AddData(FreeFormPager pager)
         {
@@ -175,8 +246,9 @@ namespace Welririx.UI.Web.Controls
             return result;
         }
 
-        internal void SetRows(DataTable table)
+        internal void SetRows(DataTable rows)
         {
+            table = rows;
             Rows = table.Rows.Cast<DataRow>().Select(r => new GridRow(r)).ToList();
             SelectedRows = new List<GridRow>();
         }
@@ -256,6 +328,11 @@ namespace Welririx.UI.Web.Controls
             return State.AddData(pager);
         }
 
+        public Result AddData(DataTable rows)
+        {
+            return State.AddData(rows);
+        }
+
         private List<GridColumn> Shown
         {
             get { return Controls.OfType<GridColumn>().Where(c => !c.HideAlways).ToList(); }
@@ -313,7 +390,7 @@ namespace Welririx.UI.Web.Controls
                 {
                     GridState.GridCell cell;
                     string text = HttpUtility.HtmlEncode(row.Cells.TryGetValue(column.ID, out cell) ? column.Show(cell.Value) : string.Empty);
-                    if (column.Zoom.Length > 0)
+                    if (column.Zoom.Length > 0 || column.ClickRuleId.Length > 0)
                     {
                         text = "<a class=\"wx-link\" href=\"#\" onclick=\"" + HttpUtility.HtmlAttributeEncode(PostScript(this, i + ":" + column.ID)) + "\">" + text + "</a>";
                     }
@@ -325,6 +402,7 @@ namespace Welririx.UI.Web.Controls
 
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
+            if (!MultiSelect) return false;
             string[] ticked = postCollection.GetValues(postDataKey) ?? new string[0];
             State.Select(ticked.Select(Converter.CastToInt));
             return false;
@@ -334,16 +412,22 @@ namespace Welririx.UI.Web.Controls
         {
         }
 
-        /// <summary>A zoom: opens the column's applet for the key in the row's zoom column.</summary>
+        /// <summary>A zoom opens the column's applet for the key in the row's zoom column; a column with a rule selects the row and runs it.</summary>
         public Result HandlePost(string argument)
         {
             string[] parts = (argument ?? string.Empty).Split(new[] { ':' }, 2);
             int index = Converter.CastToInt(parts[0]);
             GridColumn column = parts.Length > 1 ? Controls.OfType<GridColumn>().FirstOrDefault(c => c.ID == parts[1]) : null;
             if (column == null || index < 0 || index >= State.Rows.Count) return Result.Success;
+            var page = (Page)Page;
+            if (column.ClickRuleId.Length > 0)
+            {
+                State.Select(new[] { index });
+                object target = page.Window != null && page.Window.Applet != null ? (object)page.Window.Applet : page;
+                return Rules.Run(target, column.ClickRuleId, null, null);
+            }
             GridState.GridCell cell;
             object key = State.Rows[index].Cells.TryGetValue(column.ZoomColumn.Length > 0 ? column.ZoomColumn : column.ID, out cell) ? cell.Value : null;
-            var page = (Page)Page;
             return Desktop.Current.StartApplet(column.Zoom, page.Window == null ? Desktop.StartWindowId : page.Window.Id, null, new[] { key });
         }
     }

@@ -110,6 +110,23 @@ namespace Welririx.UI.Web.Controls
             return Search(this, c => c.ID != null && (c.ID.Contains(id) || c.ClientID.Contains(id)));
         }
 
+        /// <summary>Every control of the type on the page.</summary>
+        public List<T> FindControls<T>() where T : Control
+        {
+            var found = new List<T>();
+            Collect(this, found);
+            return found;
+        }
+
+        private static void Collect<T>(Control parent, List<T> found) where T : Control
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child is T) found.Add((T)child);
+                Collect(child, found);
+            }
+        }
+
         private static Control Search(Control parent, Func<Control, bool> match)
         {
             foreach (Control child in parent.Controls)
