@@ -30,7 +30,7 @@ namespace Welririx.Billing
         protected Welririx.UI.Web.Controls.EditBox ebSAEveningPhone;
         protected Welririx.UI.Web.Controls.EditBox ebSAFax;
         protected Welririx.UI.Web.Controls.EditBox ebSAEffectiveFrom;
-        protected Welririx.UI.Web.Controls.EditBox ebEffectiveTo;
+        protected Welririx.UI.Web.Controls.EditBox ebSAEffectiveTo;
         protected Welririx.UI.Web.Controls.Label lblSAMonthFormat;
         protected Welririx.UI.Web.Controls.UserControlContainer UCCCommentsSA;
         protected void Page_Load(object sender, EventArgs e)

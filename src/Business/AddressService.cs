@@ -5,16 +5,19 @@ using Welririx.Core.Business;
 
 namespace Welririx.Billing
 {
-    /// <summary>How a service is offered at an address: started by default, or offered as an option.</summary>
+    /// <summary>
+    /// How a service is offered at move-in: provided (started by default for the occupants it is
+    /// for), or optional (started when the customer signs up); each under the names the screens use.
+    /// </summary>
     public enum ServiceAvailability
     {
         None = 0,
         Default = 1,
         Included = Default,
+        Mandatory = Default,
+        CalculatedOnSignUpOnlyIfTheOnlyActiveAccount = Default,
         Optional = 2,
-        OptionalForSignUp = Optional,
-        Mandatory = 3,
-        CalculatedOnSignUpOnlyIfTheOnlyActiveAccount = 4
+        OptionalForSignUp = Optional
     }
 
     /// <summary>A service offered at an address, to which occupants, with its field values and classes.</summary>

@@ -36,6 +36,26 @@ namespace Welririx.Billing.Tests
             return Int("INSERT INTO Property.ADDRESS (STREETNUMBER, STREETNAME, CITY, STATE, POSTALCODE) VALUES ('12', @p0, 'Springfield', 'ST', '12345') RETURNING ADDRESSKEY", street);
         }
 
+        /// <summary>An address where move-ins can happen: its account fields (class, owners and tenants allowed) and the setup's services.</summary>
+        public static int MoveInAddress(string street, int accountClass = 2, int maximumOwners = 1, int maximumTenants = 1)
+        {
+            int address = Address(street);
+            Scalar("INSERT INTO Billing.ADDRESSACCOUNTFIELDS (ADDRESS, ACCOUNTCLASS, MAXIMUMOWNERS, MAXIMUMTENANTS) VALUES (@p0, @p1, @p2, @p3)",
+                address, accountClass, maximumOwners, maximumTenants);
+            Scalar("INSERT INTO Billing.ADDRESSSERVICE (ADDRESS, SERVICEOPTIONS, ISFOROWNERS, ISFORTENANTS) VALUES (@p0, 2, true, true), (@p0, 4, true, true)", address);
+            return address;
+        }
+
+        /// <summary>An account of the occupant in the status at the address, with its responsible party.</summary>
+        public static int Occupant(int address, string occupant, string status, string firstName, string lastName)
+        {
+            int identity = Int("INSERT INTO Resources.IDENTITY (FIRSTNAME, LASTNAME) VALUES (@p0, @p1) RETURNING IDENTITYKEY", firstName, lastName);
+            int account = Int("INSERT INTO Billing.ACCOUNT (ACCOUNTNUMBER, ACCOUNTSTATUS, OCCUPANT, ADDRESS, MOVEINDATE) VALUES (@p0, @p1, @p2, @p3, @p4) RETURNING ACCOUNTKEY",
+                Unique(occupant.Substring(0, 1)), status, occupant, address, DateTime.Today.AddYears(-1));
+            Scalar("INSERT INTO Billing.RESPONSIBLEPARTYLOG (ACCOUNT, IDENTITY, EFFECTIVEDATE) VALUES (@p0, @p1, @p2)", account, identity, DateTime.Today.AddYears(-1));
+            return account;
+        }
+
         /// <summary>A service offered with its own move-in request type.</summary>
         public static int ServiceOptions(string service, bool moveOutDiffers)
         {

@@ -49,6 +49,13 @@ namespace Welririx.Property
             return Result.Success;
         }
 
+        /// <summary>Loads the address; a key that names no address fails.</summary>
+        public override Result LoadByKey()
+        {
+            Result result = base.LoadByKey();
+            return result.IsNoDataFound ? new Result(this, 1, ResultSeverity.Error, "There is no address " + AddressKey + ".") : result;
+        }
+
         /// <summary>The street as the first line of a mailing address; the second line stays empty.</summary>
         public Result ConvertStreetToContactStrings(ref string line1, ref string line2)
         {

@@ -17,12 +17,11 @@ namespace Welririx.UI.Web
 
         public Type Searched { get; private set; }
 
-        /// <summary>The class of the component at the end of a property path ("Account.BusinessType.Code" on the account gives BusinessType).</summary>
-        public static Type SearchedType(string moniker, string path)
+        /// <summary>The class of the component that holds the end of a property path ("BusinessType.Code" on the account gives BusinessType).</summary>
+        public static Type SearchedType(Type type, string path)
         {
-            Type type = ServerApplication.FindType(moniker);
             string[] parts = (path ?? string.Empty).Split('.');
-            for (int i = 1; type != null && i < parts.Length - 1; i++)
+            for (int i = 0; type != null && i < parts.Length - 1; i++)
             {
                 PropertyInfo property = type.GetProperty(parts[i]);
                 type = property == null ? null : BusinessComponentBase.ClassOf(property.PropertyType);

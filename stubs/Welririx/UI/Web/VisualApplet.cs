@@ -370,7 +370,8 @@ namespace Welririx.UI.Web
         public Result OpenGenericSearchWindow(EventDelegate onClose, bool singleSelect, bool closeOnSelect)
         {
             var box = FindControl(VContext.SourceID) as EditBox;
-            Type searched = box == null ? null : GenericSearchApplet.SearchedType(box.ComponentId, box.Property);
+            object component = box == null ? null : CompList.GetByID(box.ComponentId);
+            Type searched = component == null ? null : GenericSearchApplet.SearchedType(component.GetType(), box.Property);
             if (searched == null) return new Result(this, 8, ResultSeverity.Error, "There is nothing to search for " + VContext.SourceID + ".");
             return Desktop.StartApplet(typeof(GenericSearchApplet).FullName, CurrentWindowId, onClose, new object[] { searched.FullName });
         }

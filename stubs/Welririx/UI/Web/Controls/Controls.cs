@@ -154,6 +154,12 @@ namespace Welririx.UI.Web.Controls
             writer.AddAttribute(HtmlTextWriterAttribute.Class, "wx-group");
         }
 
+        /// <summary>A group area with no title and nothing in it takes no room.</summary>
+        protected override void Render(HtmlTextWriter writer)
+        {
+            if (Title.Length > 0 || Controls.Cast<Control>().Any(c => c.Visible)) base.Render(writer);
+        }
+
         protected override void RenderContents(HtmlTextWriter writer)
         {
             var headers = Controls.Cast<Control>().Where(c => c.ID != null && HeaderButtons.Contains(c.ID)).ToList();
@@ -201,7 +207,7 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    /// <summary>Text with {0}, {1}, ... places, each filled by the child control of that number.</summary>
+    /// <summary>Text with {0}, {1}, ... places, each filled by the child control of that number; an {img:name} place shows a bullet.</summary>
     [ParseChildren(false)]
     [PersistChildren(true)]
     public class TextTemplate : WxControl
@@ -222,11 +228,12 @@ namespace Welririx.UI.Web.Controls
             var children = Controls.Cast<Control>().Where(c => !(c is LiteralControl)).ToList();
             string text = Text.Length > 0 ? Text : string.Join(" ", children.Select((c, i) => "{" + i + "}"));
             int last = 0;
-            foreach (Match place in Regex.Matches(text, @"\{(\d+)\}"))
+            foreach (Match place in Regex.Matches(text, @"\{(\d+|img:[^}]*)\}"))
             {
                 writer.Write(text.Substring(last, place.Index - last));
-                int number = int.Parse(place.Groups[1].Value);
-                if (number < children.Count) children[number].RenderControl(writer);
+                int number;
+                if (!int.TryParse(place.Groups[1].Value, out number)) writer.Write("&bull; ");
+                else if (number < children.Count) children[number].RenderControl(writer);
                 last = place.Index + place.Length;
             }
             writer.Write(text.Substring(last));
@@ -462,9 +469,16 @@ namespace Welririx.UI.Web.Controls
             set { Set("ChangeRuleId", value); }
         }
 
+        /// <summary>The rule of the box's popup button (a lookup).</summary>
+        public string PopupRuleId
+        {
+            get { return Get("PopupRuleId", string.Empty); }
+            set { Set("PopupRuleId", value); }
+        }
+
         string IRuleControl.Rule
         {
-            get { return ChangeRuleId; }
+            get { return Page != null && Page.Request.Form[Welririx.UI.Web.Controls.Page.ArgumentField] == "popup" ? PopupRuleId : ChangeRuleId; }
         }
 
         string IRuleControl.RuleParameter
@@ -480,8 +494,14 @@ namespace Welririx.UI.Web.Controls
 
         protected override void Render(HtmlTextWriter writer)
         {
+            // The box stays in the flow of the page, after its caption, wherever it was placed.
+            Style.Remove("position");
             if (Caption.Length > 0) writer.Write("<label for=\"" + ClientID + "\">" + Caption + "</label> ");
             base.Render(writer);
+            if (PopupRuleId.Length > 0 && (Enabled || ShowPopupWhenDisabled))
+            {
+                writer.Write("<input type=\"button\" id=\"" + ClientID + "_popup\" value=\"...\" onclick=\"" + HttpUtility.HtmlAttributeEncode(PostScript(this, "popup")) + "\">");
+            }
         }
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)
@@ -541,6 +561,13 @@ namespace Welririx.UI.Web.Controls
         {
             get { return Get("ResizesToContent", true); }
             set { Set("ResizesToContent", value); }
+        }
+
+        /// <summary>A container that resizes to its content has no height of its own.</summary>
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            if (ResizesToContent) ControlStyle.Height = Unit.Empty;
+            base.AddAttributesToRender(writer);
         }
 
         public bool FollowsBottomEdge
@@ -896,6 +923,18 @@ namespace Welririx.UI.Web.Controls
             return DateTime.TryParse(text, out date) ? date : Welririx.Core.NullDefault.DateTimeDefault;
         }
 
+        /// <summary>The property at the end of a path ("Contact.DayPhone") and the component that holds it.</summary>
+        private static System.Reflection.PropertyInfo Resolve(ref object component, string path)
+        {
+            string[] parts = path.Split('.');
+            for (int i = 0; component != null && i < parts.Length - 1; i++)
+            {
+                var step = component.GetType().GetProperty(parts[i]);
+                component = step == null ? null : step.GetValue(component, null);
+            }
+            return component == null ? null : component.GetType().GetProperty(parts[parts.Length - 1]);
+        }
+
         /// <summary>Shows bound components in their edit boxes, or (after a post) takes the edits into the components.</summary>
         public static void Bind(Control parent, Welririx.UI.Web.ComponentList components, bool intoComponents)
         {
@@ -903,7 +942,7 @@ namespace Welririx.UI.Web.Controls
             {
                 var box = child as EditBox;
                 object component = box == null || box.ComponentId.Length == 0 ? null : components.GetByID(box.ComponentId);
-                var property = component == null ? null : component.GetType().GetProperty(box.Property);
+                var property = component == null ? null : Resolve(ref component, box.Property);
                 if (property != null && intoComponents && property.CanWrite)
                 {
                     object value = property.PropertyType == typeof(DateTime) ? (object)ToDate(box.Text) : box.Text;

@@ -129,14 +129,19 @@ namespace Welririx.UI.Web.Controls
             return Add(box);
         }
 
-        /// <summary>Adds an edit box with its caption in front of it.</summary>
-        public Result AddEditBox(string id, string text, bool required, int maxLength, string componentId, string property,
-            EditBox.TextFormats format, bool readOnly, bool enabled, int width, string rule, string minimum, string maximum, string mask,
+        /// <summary>
+        /// Adds an edit box with its caption in front of it; a path ("Account.MoveInDate") binds it
+        /// to that property of the component that the applet keeps under the path's first name, and
+        /// a popup rule gives it a button that runs the rule (a lookup), even while it is disabled.
+        /// </summary>
+        public Result AddEditBox(string id, string text, bool required, int maxLength, string componentMoniker, string path,
+            EditBox.TextFormats format, bool hasPopup, bool enabled, int width, string mask, string minimum, string maximum, string popupRule,
             string caption, string toolTip, int captionWidth, bool wrap, int left, int top, int row)
         {
-            var box = new EditBox { ID = id, Text = text ?? string.Empty, Required = required, MaxLength = maxLength, ComponentId = componentId ?? string.Empty,
-                Property = property ?? string.Empty, Format = format, Enabled = enabled && !readOnly, ChangeRuleId = rule ?? string.Empty,
-                Caption = caption ?? string.Empty, ToolTip = toolTip ?? string.Empty };
+            int dot = (path ?? string.Empty).IndexOf('.');
+            var box = new EditBox { ID = id, Text = text ?? string.Empty, Required = required, MaxLength = maxLength,
+                ComponentId = dot > 0 ? path.Substring(0, dot) : string.Empty, Property = dot > 0 ? path.Substring(dot + 1) : string.Empty,
+                Format = format, Enabled = enabled, PopupRuleId = popupRule ?? string.Empty, Caption = caption ?? string.Empty, ToolTip = toolTip ?? string.Empty };
             if (width > captionWidth) box.Width = Unit.Pixel(width - captionWidth);
             return Add(box);
         }

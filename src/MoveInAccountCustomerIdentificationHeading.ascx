@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<wx:GroupArea ID="gaCustIdentHead" runat="server" Title=""></wx:GroupArea>

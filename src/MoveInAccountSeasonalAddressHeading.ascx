@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<wx:GroupArea ID="gaSeasonalAddressHeading" runat="server" Title=""></wx:GroupArea>

@@ -1,0 +1,2 @@
+<%@ Control Language="C#" %>
+<wx:GroupArea ID="gaServices" runat="server" Title=""></wx:GroupArea>
