@@ -206,10 +206,12 @@ namespace Welririx.Billing.Tests
             return Submit("__WXSOURCE", UniqueIdOf(id), argument);
         }
 
-        /// <summary>Zooms on a grid's cell.</summary>
+        /// <summary>Clicks a grid's cell link (a zoom or the column's rule).</summary>
         public BrowserWindow Zoom(string gridId, int row, string columnId)
         {
-            return Submit("__WXSOURCE", UniqueIdOf(gridId), row + ":" + columnId);
+            string argument = row + ":" + columnId;
+            Match link = Regex.Match(Html, "wx\\.post\\(&#39;([^&]*" + Regex.Escape(gridId) + ")&#39;, &quot;" + Regex.Escape(argument) + "&quot;");
+            return Submit("__WXSOURCE", link.Success ? link.Groups[1].Value : UniqueIdOf(gridId), argument);
         }
 
         /// <summary>Presses a message box button.</summary>

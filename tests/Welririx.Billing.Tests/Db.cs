@@ -56,6 +56,18 @@ namespace Welririx.Billing.Tests
             return account;
         }
 
+        /// <summary>A customer: an identity with its contact, on an account at an address of its own; gives the identity.</summary>
+        public static int Customer(string firstName, string lastName, string phone, string email, string street)
+        {
+            int identity = Int("INSERT INTO Resources.IDENTITY (FIRSTNAME, LASTNAME, IDLAST4) VALUES (@p0, @p1, '1234') RETURNING IDENTITYKEY", firstName, lastName);
+            int contact = Int("INSERT INTO Resources.CONTACT (IDENTITY, ADDRESSLINE1, CITY, STATE, POSTALCODE, DAYPHONE, EMAILADDRESS) " +
+                "VALUES (@p0, @p1, 'Springfield', 'ST', '12345', @p2, @p3) RETURNING CONTACTKEY", identity, "12 " + street, phone, email);
+            int account = Int("INSERT INTO Billing.ACCOUNT (ACCOUNTNUMBER, ACCOUNTSTATUS, OCCUPANT, ADDRESS) VALUES (@p0, 'A', 'TENANT', @p1) RETURNING ACCOUNTKEY",
+                Unique("C"), Address(street));
+            Scalar("INSERT INTO Billing.ACCOUNTCONTACT (ACCOUNT, IDENTITY, CONTACT) VALUES (@p0, @p1, @p2)", account, identity, contact);
+            return identity;
+        }
+
         /// <summary>A service offered with its own move-in request type.</summary>
         public static int ServiceOptions(string service, bool moveOutDiffers)
         {

@@ -231,21 +231,29 @@ namespace Welririx.Core.Data
             return value is DateTime && (DateTime)value == NullDefault.DateTimeDefault ? null : value;
         }
 
+        /// <summary>The column of a property of the class: its name in capitals, or the column its attribute names.</summary>
+        private static string ColumnOf(Type type, string property)
+        {
+            PropertyInfo info = type.GetProperty(property);
+            var column = info == null ? null : (Business.ColumnAttribute)Attribute.GetCustomAttribute(info, typeof(Business.ColumnAttribute));
+            return column != null ? column.Name : property.ToUpperInvariant();
+        }
+
         private string Compare(MemberExpression member, ComparisonOperator comparison, object value)
         {
+            Expression owner = member.Expression;
+            Type itemType = owner.NodeType == ExpressionType.Parameter ? componentType : Business.BusinessComponentBase.ClassOf(((UnaryExpression)owner).Type);
+            string column = ColumnOf(itemType, member.Member.Name);
             string condition;
-            if (value == null) condition = member.Member.Name.ToUpperInvariant() + (comparison == ComparisonOperator.NotEqual ? " IS NOT NULL" : " IS NULL");
+            if (value == null) condition = column + (comparison == ComparisonOperator.NotEqual ? " IS NOT NULL" : " IS NULL");
             else
             {
                 string name = "x" + parameters.Count;
                 parameters[name] = value;
-                condition = member.Member.Name.ToUpperInvariant() + " " + Sql.Operator(comparison) + " @" + name;
+                condition = column + " " + Sql.Operator(comparison) + " @" + name;
             }
-            Expression owner = member.Expression;
             if (owner.NodeType == ExpressionType.Parameter) return alias + "." + condition;
             // ((IContact) x.Contacts).DayPhone: any of the owner's items.
-            var cast = (UnaryExpression)owner;
-            Type itemType = Business.BusinessComponentBase.ClassOf(cast.Type);
             string ownerTable = Business.BusinessComponentBase.TableOf(componentType);
             string itemTable = Business.BusinessComponentBase.TableOf(itemType);
             string link = ownerTable.Substring(ownerTable.IndexOf('.') + 1);

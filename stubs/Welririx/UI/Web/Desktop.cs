@@ -208,21 +208,43 @@ namespace Welririx.UI.Web
             records.Add(new ControlRecord { ParentId = parent.UniqueID, IsClear = true });
         }
 
-        /// <summary>Builds the page again as the applet left it; runs before ViewState and posted data load.</summary>
+        /// <summary>
+        /// Builds the page again as the applet left it; runs before ViewState and posted data load.
+        /// A view or an added control waits until its container is there (a view swapped into a
+        /// container that was itself added, a control added into a view), each parent's records in
+        /// their order.
+        /// </summary>
         public void Replay(Page page)
         {
-            foreach (var view in views.ToList())
+            var pendingViews = views.ToList();
+            var pendingRecords = records.ToList();
+            bool progress = true;
+            while (progress && (pendingViews.Count > 0 || pendingRecords.Count > 0))
             {
-                Control container = page.FindControl(view.Key);
-                if (container != null) LoadView(page, container, view.Value);
-            }
-            foreach (ControlRecord record in records)
-            {
-                Control parent = page.FindControl(record.ParentId);
-                if (parent == null) continue;
-                if (record.IsClear) parent.Controls.Clear();
-                else if (record.Index >= 0 && record.Index <= parent.Controls.Count) parent.Controls.AddAt(record.Index, record.Create());
-                else parent.Controls.Add(record.Create());
+                progress = false;
+                foreach (var view in pendingViews.ToList())
+                {
+                    Control container = page.FindControl(view.Key);
+                    if (container == null) continue;
+                    LoadView(page, container, view.Value);
+                    pendingViews.Remove(view);
+                    progress = true;
+                }
+                var waiting = new HashSet<string>();
+                foreach (ControlRecord record in pendingRecords.ToList())
+                {
+                    Control parent = waiting.Contains(record.ParentId) ? null : page.FindControl(record.ParentId);
+                    if (parent == null)
+                    {
+                        waiting.Add(record.ParentId);
+                        continue;
+                    }
+                    if (record.IsClear) parent.Controls.Clear();
+                    else if (record.Index >= 0 && record.Index <= parent.Controls.Count) parent.Controls.AddAt(record.Index, record.Create());
+                    else parent.Controls.Add(record.Create());
+                    pendingRecords.Remove(record);
+                    progress = true;
+                }
             }
         }
     }

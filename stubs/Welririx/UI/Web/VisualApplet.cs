@@ -456,10 +456,11 @@ namespace Welririx.UI.Web
             return Result.Success;
         }
 
+        /// <summary>Changes an attribute of the control; with no such control on the page there is nothing to change.</summary>
         public Result SetControlAttribute(string id, string attribute, object value)
         {
             Control control = FindControl(id);
-            if (control == null) return new Result(this, 4, ResultSeverity.Error, "There is no control " + id + ".");
+            if (control == null) return Result.Success;
             Controls.ControlValues.SetAttribute(control, attribute, value);
             return Result.Success;
         }

@@ -378,6 +378,7 @@ namespace Welririx.UI.Web.Controls
             if (MultiSelect) writer.Write("<th></th>");
             foreach (GridColumn column in shown) writer.Write("<th title=\"" + HttpUtility.HtmlAttributeEncode(column.ToolTip) + "\">" + HttpUtility.HtmlEncode(column.Title) + "</th>");
             writer.Write("</tr>");
+            if (state.Rows.Count == 0) writer.Write("<tr><td colspan=\"" + (shown.Count + (MultiSelect ? 1 : 0)) + "\">No rows found.</td></tr>");
             for (int i = 0; i < state.Rows.Count; i++)
             {
                 GridState.GridRow row = state.Rows[i];
