@@ -339,7 +339,9 @@ namespace Welririx.Billing
                 .GroupBy(r => new { Type = Convert.ToString(r["FieldType"]), Field = Converter.CastToInt(r["FieldKey"]), Item = Converter.CastToInt(r["ItemKey"]) });
             foreach (var item in chosen)
             {
-                int count = item.Sum(r => Converter.CastToInt(r["NumericTotal"]) > 0 ? Converter.CastToInt(r["NumericTotal"]) : 1);
+                // A number box's row holds how many; each row of a link or radio button is one.
+                int count = item.Sum(r => Converter.CastToString(r["EditBoxId"]).Length > 0 ? Converter.CastToInt(r["NumericTotal"]) : 1);
+                if (count <= 0) continue;
                 if (item.Key.Type == "Q")
                 {
                     var field = new QuantityField { User = User, QuantityFieldKey = item.Key.Field };

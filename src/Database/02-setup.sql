@@ -99,7 +99,41 @@ INSERT INTO Billing.SERVICEOPTIONS (SERVICEOPTIONSKEY, SERVICEDEFINITION, MOVEIN
     (4, 4, NULL, 2, 'Container delivery', 'Container pick-up', true, 5, 2, true, true, 'Containers are delivered within two days.')
 ON CONFLICT DO NOTHING;
 
--- A sample address that offers the three services, owned by nobody yet.
+-- Internet is optional, at a speed the customer chooses; electricity asks the size of the home
+-- (radio buttons), water the people living there (numbers), waste collection the containers
+-- (links: add, remove, add another).
+INSERT INTO Billing.SERVICEDEFINITION (SERVICEDEFINITIONKEY, SERVICE) VALUES (5, 'Internet') ON CONFLICT DO NOTHING;
+INSERT INTO Billing.SERVICEFIELD (SERVICEFIELDKEY, DESCRIPTION, MOVEINPROMPT) VALUES (2, 'Speed', 'Which speed does the customer want?') ON CONFLICT DO NOTHING;
+INSERT INTO Billing.SERVICEFIELDRBOPTION (SERVICEFIELDRBOPTIONKEY, SERVICEFIELD, DISPLAYORDER, OPTIONTEXT, VALUE, ISDEFAULT) VALUES
+    (2, 2, 1, 'Basic', 25, true), (3, 2, 2, 'Fast', 45, false) ON CONFLICT DO NOTHING;
+INSERT INTO Billing.SERVICEOPTIONS (SERVICEOPTIONSKEY, SERVICEDEFINITION, MOVEINREQUESTTYPE, MOVEINREQUESTTEXT, MOVEOUTREQUESTTEXT,
+        TITLEBARCOLOR, AVAILABILITY, ISFOROWNERS, ISFORTENANTS, MOVEINNOTES, SERVICEFIELD1) VALUES
+    (5, 5, 2, 'Connect request', 'Disconnect request', 6, 2, true, true, 'The router is sent by post.', 2)
+ON CONFLICT DO NOTHING;
+INSERT INTO Billing.QUANTITYFIELD (QUANTITYFIELDKEY, SERVICEOPTIONS, DISPLAYORDER, MOVEINPROMPT, PROMPTTYPE, MINIMUMQUANTITY, MAXIMUMQUANTITY,
+        ISSHOWMINMAXRANGE, TOTALFIELDTEXT, INCREMENTLINKTEXT, DECREMENTLINKTEXT, POSTINCREMENTLINKTEXT) VALUES
+    (2, 3, 1, 'How many people live at the address?', 3, 1, 8, true, 'People in all', '', '', ''),
+    (3, 2, 1, 'What kind of home is it?', 2, 1, 1, false, '', '', '', '')
+ON CONFLICT DO NOTHING;
+INSERT INTO Billing.QUANTITYITEM (QUANTITYITEMKEY, QUANTITYFIELD, DISPLAYORDER, TITLE, RADIOBUTTONTEXT, NUMERICFIELDTEXT, INCREMENTLINKTEXT,
+        POSTINCREMENTLINKTEXT, ISDEFAULT, MINUMUMQUANTITY, MAXIMUMQUANTITY) VALUES
+    (2, 2, 1, 'Adults', '', 'Adults', '', '', false, 1, 6),
+    (3, 2, 2, 'Children', '', 'Children', '', '', false, 0, 6),
+    (4, 3, 1, 'Apartment', 'Apartment', '', '', '', true, 0, 1),
+    (5, 3, 2, 'House', 'House', '', '', '', false, 0, 1)
+ON CONFLICT DO NOTHING;
+INSERT INTO Billing.GARBAGEFIELD (GARBAGEFIELDKEY, SERVICEOPTIONS, DISPLAYORDER, MOVEINPROMPT, PROMPTTYPE, MINIMUMQUANTITY, MAXIMUMQUANTITY,
+        ISSHOWMINMAXRANGE, TOTALFIELDTEXT, INCREMENTLINKTEXT, DECREMENTLINKTEXT, POSTINCREMENTLINKTEXT, PICKUPTEXT) VALUES
+    (2, 4, 1, 'Which containers does the customer need?', 1, 1, 3, true, 'Containers in all', 'Add a container', 'Remove', 'Add another container',
+        'Containers are emptied on the route''s pick-up day.')
+ON CONFLICT DO NOTHING;
+INSERT INTO Billing.GARBAGEITEM (GARBAGEITEMKEY, GARBAGEFIELD, DISPLAYORDER, DESCRIPTION, RADIOBUTTONTEXT, NUMERICFIELDTEXT, INCREMENTLINKTEXT,
+        POSTINCREMENTLINKTEXT, ISDEFAULT, MINIMUMQUANTITY, MAXIMUMQUANTITY) VALUES
+    (2, 2, 1, 'Refuse bin', 'Refuse bin', 'Refuse bins', 'Refuse bin', 'refuse bin', true, 0, 2),
+    (3, 2, 2, 'Recycling bin', 'Recycling bin', 'Recycling bins', 'Recycling bin', 'recycling bin', false, 0, 2)
+ON CONFLICT DO NOTHING;
+
+-- A sample address that offers the services, owned by nobody yet.
 INSERT INTO Property.ADDRESS (ADDRESSKEY, STREETNUMBER, STREETNAME, CITY, STATE, POSTALCODE) VALUES (2, '1', 'Sample Street', 'Springfield', 'ST', '12345')
     ON CONFLICT DO NOTHING;
 INSERT INTO Billing.ADDRESSACCOUNTFIELDS (ADDRESSACCOUNTFIELDSKEY, ADDRESS, ACCOUNTCLASS, MAXIMUMOWNERS, MAXIMUMTENANTS) VALUES (2, 2, 2, 1, 1)
@@ -107,8 +141,20 @@ INSERT INTO Billing.ADDRESSACCOUNTFIELDS (ADDRESSACCOUNTFIELDSKEY, ADDRESS, ACCO
 INSERT INTO Billing.ADDRESSSERVICE (ADDRESSSERVICEKEY, ADDRESS, SERVICEOPTIONS, ISFOROWNERS, ISFORTENANTS, MOVEININSTRUCTIONS) VALUES
     (2, 2, 2, true, true, 'The meter is in the garage.'),
     (3, 2, 3, true, true, ''),
-    (4, 2, 4, true, true, '')
+    (4, 2, 4, true, true, ''),
+    (5, 2, 5, true, true, '')
 ON CONFLICT DO NOTHING;
+
+-- A sample business address, whose earlier retail shop had electricity and waste collection: a
+-- retail shop moving in gets those services (its business type's), and an initial deposit.
+INSERT INTO Property.ADDRESS (ADDRESSKEY, STREETNUMBER, STREETNAME, CITY, STATE, POSTALCODE) VALUES (3, '2', 'Market Square', 'Springfield', 'ST', '12345')
+    ON CONFLICT DO NOTHING;
+INSERT INTO Billing.ADDRESSACCOUNTFIELDS (ADDRESSACCOUNTFIELDSKEY, ADDRESS, ACCOUNTCLASS, MAXIMUMOWNERS, MAXIMUMTENANTS) VALUES (3, 3, 3, 1, 1)
+    ON CONFLICT DO NOTHING;
+INSERT INTO Billing.ACCOUNT (ACCOUNTKEY, ACCOUNTNUMBER, ACCOUNTSTATUS, OCCUPANT, ADDRESS, BUSINESSTYPE, CLASS, CUSTOMER, AVERAGEUSAGE) VALUES
+    (2, 'SHOP-1', 'P', 'OWNER', 3, 2, 3, 'Corner Shop', 1200)
+ON CONFLICT DO NOTHING;
+INSERT INTO Billing.ACCOUNTSERVICE (ACCOUNTSERVICEKEY, ACCOUNT, SERVICEOPTIONS, STATUS) VALUES (2, 2, 2, 'A'), (3, 2, 4, 'A') ON CONFLICT DO NOTHING;
 
 -- Rows above were given their keys: new rows get keys after the highest.
 DO $$

@@ -184,6 +184,28 @@ namespace Welririx.Billing.Tests
             return rows.FindIndex(r => r.Value.Contains(text));
         }
 
+        /// <summary>Chooses a radio button: the others of its group are no longer chosen.</summary>
+        public BrowserWindow Choose(string id)
+        {
+            string element = ElementId(id);
+            Match input = Regex.Match(Html, "<input[^>]*id=\"" + Regex.Escape(element) + "\"[^>]*>");
+            string name = names[element];
+            string value = HttpUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
+            ticks.RemoveAll(t => t.Key == name);
+            ticks.Add(new KeyValuePair<string, string>(name, value));
+            return this;
+        }
+
+        /// <summary>The messages of the controls that failed validation.</summary>
+        public List<string> Validations
+        {
+            get
+            {
+                return Regex.Matches(Html, "<div class=\"wx-validation\">(.*?)</div>", RegexOptions.Singleline).Cast<Match>()
+                    .Select(m => HttpUtility.HtmlDecode(m.Groups[1].Value)).ToList();
+            }
+        }
+
         /// <summary>Ticks the row of a grid (counting from 0).</summary>
         public BrowserWindow Tick(string gridId, int row)
         {

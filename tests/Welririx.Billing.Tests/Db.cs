@@ -42,7 +42,8 @@ namespace Welririx.Billing.Tests
             int address = Address(street);
             Scalar("INSERT INTO Billing.ADDRESSACCOUNTFIELDS (ADDRESS, ACCOUNTCLASS, MAXIMUMOWNERS, MAXIMUMTENANTS) VALUES (@p0, @p1, @p2, @p3)",
                 address, accountClass, maximumOwners, maximumTenants);
-            Scalar("INSERT INTO Billing.ADDRESSSERVICE (ADDRESS, SERVICEOPTIONS, ISFOROWNERS, ISFORTENANTS) VALUES (@p0, 2, true, true), (@p0, 4, true, true)", address);
+            Scalar("INSERT INTO Billing.ADDRESSSERVICE (ADDRESS, SERVICEOPTIONS, ISFOROWNERS, ISFORTENANTS) " +
+                "SELECT @p0, SERVICEOPTIONSKEY, true, true FROM Billing.SERVICEOPTIONS WHERE SERVICEOPTIONSKEY BETWEEN 2 AND 5", address);
             return address;
         }
 

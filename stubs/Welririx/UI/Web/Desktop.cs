@@ -195,6 +195,27 @@ namespace Welririx.UI.Web
             records.Add(ControlRecord.Of(parent.UniqueID, child, index));
         }
 
+        /// <summary>The control with the unique id, found by walking the page (a renamed control is found by its new name).</summary>
+        private static Control Find(Control parent, string uniqueId)
+        {
+            foreach (Control child in parent.Controls)
+            {
+                if (child.ID != null && child.UniqueID == uniqueId) return child;
+                if (child.ID == null || uniqueId.StartsWith(child.UniqueID, StringComparison.Ordinal) || !(child is INamingContainer))
+                {
+                    Control found = Find(child, uniqueId);
+                    if (found != null) return found;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>A control of the page that was renamed is renamed again on replay.</summary>
+        public void RecordRename(string uniqueId, string newId)
+        {
+            records.Add(new ControlRecord { ParentId = uniqueId, Rename = newId });
+        }
+
         /// <summary>Drops what was added under the container, and clears it again on replay.</summary>
         public void RecordClear(Control parent)
         {
@@ -224,7 +245,7 @@ namespace Welririx.UI.Web
                 progress = false;
                 foreach (var view in pendingViews.ToList())
                 {
-                    Control container = page.FindControl(view.Key);
+                    Control container = Find(page, view.Key);
                     if (container == null) continue;
                     LoadView(page, container, view.Value);
                     pendingViews.Remove(view);
@@ -233,13 +254,14 @@ namespace Welririx.UI.Web
                 var waiting = new HashSet<string>();
                 foreach (ControlRecord record in pendingRecords.ToList())
                 {
-                    Control parent = waiting.Contains(record.ParentId) ? null : page.FindControl(record.ParentId);
+                    Control parent = waiting.Contains(record.ParentId) ? null : Find(page, record.ParentId);
                     if (parent == null)
                     {
                         waiting.Add(record.ParentId);
                         continue;
                     }
-                    if (record.IsClear) parent.Controls.Clear();
+                    if (record.Rename != null) parent.ID = record.Rename;
+                    else if (record.IsClear) parent.Controls.Clear();
                     else if (record.Index >= 0 && record.Index <= parent.Controls.Count) parent.Controls.AddAt(record.Index, record.Create());
                     else parent.Controls.Add(record.Create());
                     pendingRecords.Remove(record);
@@ -255,6 +277,7 @@ namespace Welririx.UI.Web
         public string ParentId { get; set; }
         public string UniqueId { get; set; }
         public bool IsClear { get; set; }
+        public string Rename { get; set; }
         public int Index { get; set; }
         public Type Type { get; set; }
         public string Id { get; set; }

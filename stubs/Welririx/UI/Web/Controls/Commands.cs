@@ -145,9 +145,11 @@ namespace Welririx.UI.Web.Controls
             this.message = message;
         }
 
+        /// <summary>Marks the control and shows the message at the top of the window.</summary>
         public override void Render(Page page, StringBuilder script, StringBuilder html)
         {
             var control = page.FindControlById(controlId);
+            html.Append("<div class=\"wx-validation\">" + HttpUtility.HtmlEncode(message) + "</div>");
             script.AppendLine("wx.validation(" + Js(control == null ? controlId : control.ClientID) + ", " + Js(message) + ");");
         }
     }

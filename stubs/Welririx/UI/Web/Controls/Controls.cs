@@ -66,6 +66,19 @@ namespace Welririx.UI.Web.Controls
             TrackViewState();
         }
 
+        /// <summary>A control on the page that an applet renames keeps the new name on the window's later requests.</summary>
+        public override string ID
+        {
+            get { return base.ID; }
+            set
+            {
+                var page = Page as Page;
+                string old = base.ID != null && page != null && page.Recording && page.Window != null ? UniqueID : null;
+                base.ID = value;
+                if (old != null && old != UniqueID) page.Window.RecordRename(old, value);
+            }
+        }
+
         protected T Get<T>(string name, T defaultValue)
         {
             object value = ViewState[name];

@@ -169,7 +169,7 @@ namespace Welririx.UI.Web.Controls
                 "a.wx-link{color:#0645ad;text-decoration:underline;cursor:pointer}" +
                 "input[disabled],.wx-disabled{color:#999;background:#eee}" +
                 ".wx-msgbox{border:2px solid #555;background:#ffd;padding:8px;margin:8px 0}" +
-                ".wx-msgbox-title{font-weight:bold}.wx-error{color:#b00;border:1px solid #b00;padding:4px;margin:4px 0}" +
+                ".wx-msgbox-title{font-weight:bold}.wx-error,.wx-validation{color:#b00;border:1px solid #b00;padding:4px;margin:4px 0}" +
                 "</style>\n<script type=\"text/javascript\">\n" +
                 "var wx = {\n" +
                 " wid: " + HttpUtility.JavaScriptStringEncode(Window == null ? string.Empty : Window.Id, true) + ",\n" +
