@@ -318,12 +318,15 @@ namespace Welririx.Billing
                 if (result.IsSuccess) result += NewMoveInRequest(service, MoveInDate);
                 if (result.IsSuccess && quantities != null) result += SaveChosenItems(service, quantities);
             }
-            if (result.IsSuccess && directDebit != null && directDebit.IsDirectDebit)
+            // A direct debit was chosen when its bank details were given: the account gets its own,
+            // on the identity's bank details.
+            if (result.IsSuccess && directDebit != null && directDebit.IdentityBankingInformation.BankRoutingNumber.Length > 0)
             {
                 IIdentityBanking banking = directDebit.IdentityBankingInformation;
                 if (banking.Identity.IdentityKey <= 1 && responsible != null) banking.Identity = responsible;
-                if (banking.BankRoutingNumber.Length > 0) result += banking.Save();
+                result += banking.Save();
                 directDebit.IdentityBankingInformation = banking;
+                directDebit.AccountDirectDebitKey = NullDefault.IntDefault;
                 directDebit.Account = this;
                 result += directDebit.Save();
             }

@@ -48,13 +48,12 @@ namespace Welririx.Billing
         }
 
         /// <summary>
-        /// Makes the loaded contact of another account ready to join a new one: it is no longer
-        /// that account's link, while its identity and contact stay.
+        /// Makes the loaded contact of another account ready to join a new one: saved, it becomes a
+        /// new link, while its identity, contact and the account it came from stay.
         /// </summary>
         public Result InitializeEntitlementFields()
         {
             AccountContactKey = NullDefault.IntDefault;
-            SetReferenceKey("Account", NullDefault.IntDefault);
             return Result.Success;
         }
     }

@@ -83,7 +83,7 @@ namespace Welririx.Billing
         {
             Result result = Result.Success;
             decimal demand = 0;
-            IAccount account = null;
+            int accountKey = 0;
             foreach (DepositCharge charge in this)
             {
                 if (IsStored(charge)) continue;
@@ -95,12 +95,15 @@ namespace Welririx.Billing
                 if (result.IsSuccess && lines != null) result += lines.SaveFor("DepositCharge", charge.DepositChargeKey);
                 if (!result.IsSuccess) return result;
                 demand += waived ? 0 : charge.Amount;
-                account = charge.Account;
+                accountKey = charge.Account.AccountKey;
             }
-            if (account != null && account.AccountKey > 1)
+            if (accountKey > 1)
             {
+                var account = ServerApplication.NewComponent<IAccount>(User);
+                account.AccountKey = accountKey;
+                result += account.LoadByKey();
                 account.DepositDemand = demand;
-                result += ((BusinessComponent)account).Save();
+                if (result.IsSuccess) result += ((BusinessComponent)account).Save();
             }
             return result;
         }

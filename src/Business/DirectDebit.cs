@@ -12,7 +12,6 @@ namespace Welririx.Billing
         int AccountDirectDebitKey { get; set; }
         IAccount Account { get; set; }
         IIdentityBanking IdentityBankingInformation { get; set; }
-        bool IsDirectDebit { get; set; }
         int DirectDebitCycleDay { get; set; }
         Result Save();
     }
@@ -38,8 +37,6 @@ namespace Welririx.Billing
             get { return GetReference<IIdentityBanking>("IdentityBankingInformation"); }
             set { SetReference("IdentityBankingInformation", value); }
         }
-
-        public bool IsDirectDebit { get; set; }
 
         /// <summary>The day of the month the debit runs; 0 runs it on the bill's due date.</summary>
         public int DirectDebitCycleDay { get; set; }

@@ -151,6 +151,13 @@ namespace Welririx.Billing.Tests
                     fields[name] = value;
                 }
             }
+            foreach (Match select in Regex.Matches(html, "<select id=\"([^\"]*)\" name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+            {
+                names[select.Groups[1].Value] = select.Groups[2].Value;
+                Match chosen = Regex.Match(select.Groups[3].Value, "<option value=\"([^\"]*)\" selected");
+                if (!chosen.Success) chosen = Regex.Match(select.Groups[3].Value, "<option value=\"([^\"]*)\"");
+                fields[select.Groups[2].Value] = HttpUtility.HtmlDecode(chosen.Groups[1].Value);
+            }
             browser.RunCommands(this, html);
         }
 
@@ -193,6 +200,15 @@ namespace Welririx.Billing.Tests
             string value = HttpUtility.HtmlDecode(Regex.Match(input.Value, "value=\"([^\"]*)\"").Groups[1].Value);
             ticks.RemoveAll(t => t.Key == name);
             ticks.Add(new KeyValuePair<string, string>(name, value));
+            return this;
+        }
+
+        /// <summary>Ticks or clears a tick box.</summary>
+        public BrowserWindow Check(string id, bool on)
+        {
+            string name = names[ElementId(id)];
+            ticks.RemoveAll(t => t.Key == name);
+            if (on) ticks.Add(new KeyValuePair<string, string>(name, "on"));
             return this;
         }
 

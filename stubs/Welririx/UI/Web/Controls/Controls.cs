@@ -79,6 +79,20 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
+        /// <summary>The control's own class, rendered after the class the applet gave it.</summary>
+        protected virtual string OwnClass
+        {
+            get { return null; }
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            string given = CssClass;
+            if (OwnClass != null) CssClass = (given + " " + OwnClass).Trim();
+            base.AddAttributesToRender(writer);
+            CssClass = given;
+        }
+
         protected T Get<T>(string name, T defaultValue)
         {
             object value = ViewState[name];
@@ -161,10 +175,9 @@ namespace Welririx.UI.Web.Controls
             }
         }
 
-        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        protected override string OwnClass
         {
-            base.AddAttributesToRender(writer);
-            writer.AddAttribute(HtmlTextWriterAttribute.Class, "wx-group");
+            get { return "wx-group"; }
         }
 
         /// <summary>A group area with no title and nothing in it takes no room.</summary>
@@ -302,12 +315,16 @@ namespace Welririx.UI.Web.Controls
             get { return InfoViewer.Length > 0 && Enabled && InfoViewerEnabled ? HtmlTextWriterTag.A : HtmlTextWriterTag.Span; }
         }
 
+        protected override string OwnClass
+        {
+            get { return TagKey == HtmlTextWriterTag.A ? "wx-link" : null; }
+        }
+
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             base.AddAttributesToRender(writer);
             if (TagKey == HtmlTextWriterTag.A)
             {
-                writer.AddAttribute(HtmlTextWriterAttribute.Class, "wx-link");
                 writer.AddAttribute(HtmlTextWriterAttribute.Href, "#");
                 writer.AddAttribute(HtmlTextWriterAttribute.Onclick, PostScript(this, null));
             }
@@ -549,10 +566,9 @@ namespace Welririx.UI.Web.Controls
         {
         }
 
-        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        protected override string OwnClass
         {
-            base.AddAttributesToRender(writer);
-            writer.AddAttribute(HtmlTextWriterAttribute.Class, "wx-nav");
+            get { return "wx-nav"; }
         }
     }
 
@@ -793,6 +809,19 @@ namespace Welririx.UI.Web.Controls
             set { Set("SelectedValue", value); }
         }
 
+        /// <summary>The id under which the applet keeps the component whose property the list shows and sets.</summary>
+        public string ComponentId
+        {
+            get { return Get("ComponentId", string.Empty); }
+            set { Set("ComponentId", value); }
+        }
+
+        public string Property
+        {
+            get { return Get("Property", string.Empty); }
+            set { Set("Property", value); }
+        }
+
         public string ChangeRuleId
         {
             get { return Get("ChangeRuleId", string.Empty); }
@@ -954,19 +983,34 @@ namespace Welririx.UI.Web.Controls
             foreach (Control child in parent.Controls)
             {
                 var box = child as EditBox;
-                object component = box == null || box.ComponentId.Length == 0 ? null : components.GetByID(box.ComponentId);
-                var property = component == null ? null : Resolve(ref component, box.Property);
-                if (property != null && intoComponents && property.CanWrite)
+                var list = child as DropDownBox;
+                string componentId = box != null ? box.ComponentId : (list != null ? list.ComponentId : string.Empty);
+                object component = componentId.Length == 0 ? null : components.GetByID(componentId);
+                var property = component == null ? null : Resolve(ref component, box != null ? box.Property : list.Property);
+                if (property != null && intoComponents && property.CanWrite && ((WebControl)child).Enabled)
                 {
-                    object value = property.PropertyType == typeof(DateTime) ? (object)ToDate(box.Text) : box.Text;
-                    property.SetValue(component, Convert.ChangeType(value, property.PropertyType), null);
+                    // What was posted into the component; a box left empty gives the property's empty value.
+                    string text = box != null ? box.Text : list.SelectedValue;
+                    Type type = property.PropertyType;
+                    object value = type == typeof(DateTime) ? (object)ToDate(text) : text;
+                    try
+                    {
+                        if (text.Trim().Length == 0 && type != typeof(string)) value = type.IsValueType ? Activator.CreateInstance(type) : null;
+                        property.SetValue(component, Convert.ChangeType(value, type, System.Globalization.CultureInfo.InvariantCulture), null);
+                    }
+                    catch (FormatException)
+                    {
+                    }
                 }
                 else if (property != null && !intoComponents)
                 {
                     object value = property.GetValue(component, null);
-                    box.Text = value is DateTime
+                    string text = value is DateTime
                         ? ((DateTime)value == Welririx.Core.NullDefault.DateTimeDefault ? string.Empty : ((DateTime)value).ToShortDateString())
-                        : Convert.ToString(value);
+                        : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+                    if (box != null) box.Text = text;
+                    // A list keeps its own choice while the component has no value yet.
+                    else if (value != null && !value.Equals(property.PropertyType.IsValueType ? Activator.CreateInstance(property.PropertyType) : string.Empty)) list.SelectedValue = text;
                 }
                 Bind(child, components, intoComponents);
             }

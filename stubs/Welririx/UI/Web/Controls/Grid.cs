@@ -363,10 +363,14 @@ namespace Welririx.UI.Web.Controls
             return table;
         }
 
+        protected override string OwnClass
+        {
+            get { return "wx-grid"; }
+        }
+
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             base.AddAttributesToRender(writer);
-            writer.AddAttribute(HtmlTextWriterAttribute.Class, "wx-grid");
             writer.AddAttribute(HtmlTextWriterAttribute.Border, "1");
         }
 
