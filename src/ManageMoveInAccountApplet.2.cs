@@ -82,8 +82,8 @@ namespace Welririx.Billing
 									if ((objAddressServices != null) && (objAccountServices != null)) 
 									{
 										// With no address or account services at all, nothing is
-										// added to the account. The selected-services load and the
-										// confirmation page still run.
+										// added to the account. The selected-services load still
+										// runs, and the confirmation without services opens.
 										if (objAddressServices.Count > 0 || objAccountServices.Count > 0) 
 										{
 											if (objAddressServices.Count > 0)
@@ -273,8 +273,8 @@ namespace Welririx.Billing
 											{
 												if (bNeedConfirmationPage) 
 												{
-													this.SaveStateValue (ManageMoveInAccountApplet.m_SVPAGEType, ManageMoveInAccountApplet.m_CONFIRMATIONPageUrl);
-													objResult += OpenModalWindow (PagePath + "/" + ManageMoveInAccountApplet.m_CONFIRMATIONPageUrl, 665, ManageMoveInAccountApplet.m_CONFIRMHeight, ManageMoveInAccountApplet.m_CONFIRMATIONPageTitle);
+													this.SaveStateValue (ManageMoveInAccountApplet.m_SVPAGEType, ManageMoveInAccountApplet.m_CONFIRMATIONWITHNOSERVICEPageUrl);
+													objResult += OpenModalWindow (PagePath + "/" + ManageMoveInAccountApplet.m_CONFIRMATIONWITHNOSERVICEPageUrl, 665, ManageMoveInAccountApplet.m_CONFIRMHeight, ManageMoveInAccountApplet.m_CONFIRMATIONPageTitle);
 												}
 											}
 										}

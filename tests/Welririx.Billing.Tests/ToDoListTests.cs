@@ -28,7 +28,7 @@ namespace Welririx.Billing.Tests
             Db.Account(second, "I", 3, 1, new DateTime(2026, 1, 6));
             var browser = new Browser(server);
             BrowserWindow list = OpenList(browser);
-            Assert.Contains(first + " 01/05/2026 TENANT Administrative hold placed 01/06/2026 by Move-In Clerk: Credit check pending", list.Text);
+            Assert.Contains(first + " 1/5/2026 TENANT Administrative hold placed 1/6/2026 by Move-In Clerk: Credit check pending", list.Text);
             Assert.Contains(second, list.Text);
 
             list.Tick(Grid, list.RowOf(Grid, first)).Click("btnCommand1");

@@ -19,6 +19,8 @@ namespace Welririx.Billing.Tests
 
         public WebServer()
         {
+            // The pages write dates and amounts as en-US (web.config); the tests read them the same way.
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("en-US");
             string root = FindRoot();
             folder = Path.Combine(Path.GetTempPath(), "welririx-tests-" + Process.GetCurrentProcess().Id);
             string web = Path.Combine(folder, "web");

@@ -168,7 +168,7 @@ namespace Welririx.UI.Web.Controls
             MsgBoxError,
             MsgBoxTextWindow,
             YesNo,
-            YESNO
+            YESNO = YesNo
         }
 
         [Flags]
@@ -194,7 +194,7 @@ namespace Welririx.UI.Web.Controls
             this.callId = callId;
             MessageBoxButton chosen = 0;
             foreach (MessageBoxButton button in buttons ?? new MessageBoxButton[0]) chosen |= button;
-            if (chosen == 0) chosen = type == MessageBoxType.YesNo || type == MessageBoxType.YESNO ? MessageBoxButton.Yes | MessageBoxButton.No : MessageBoxButton.Ok;
+            if (chosen == 0) chosen = type == MessageBoxType.YesNo ? MessageBoxButton.Yes | MessageBoxButton.No : MessageBoxButton.Ok;
             this.buttons = chosen;
         }
 
