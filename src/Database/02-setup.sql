@@ -93,10 +93,10 @@ INSERT INTO WorkManagement.ACTIVITYDEFINITION (ACTIVITYDEFINITIONKEY, DESCRIPTIO
 INSERT INTO Billing.SERVICEDEFINITION (SERVICEDEFINITIONKEY, SERVICE) VALUES (2, 'Electricity'), (3, 'Water'), (4, 'Waste Collection') ON CONFLICT DO NOTHING;
 -- Electricity and water start by default for owners and tenants; waste collection is optional.
 INSERT INTO Billing.SERVICEOPTIONS (SERVICEOPTIONSKEY, SERVICEDEFINITION, MOVEINREQUESTTYPE, MOVEINWOACTIVITY, MOVEINREQUESTTEXT,
-        MOVEOUTREQUESTTEXT, ISMOVEINREQUESTDIFFERENTFROMMOVEOUT, TITLEBARCOLOR, AVAILABILITY, ISFOROWNERS, ISFORTENANTS, MOVEINNOTES) VALUES
-    (2, 2, 2, NULL, 'Connect request', 'Disconnect request', true, 2, 1, true, true, 'Power is connected on the move-in date.'),
-    (3, 3, 2, NULL, 'Connect request', 'Connect request', false, 3, 1, true, true, ''),
-    (4, 4, NULL, 2, 'Container delivery', 'Container pick-up', true, 5, 2, true, true, 'Containers are delivered within two days.')
+        MOVEOUTREQUESTTEXT, ISMOVEINREQUESTDIFFERENTFROMMOVEOUT, TITLEBARCOLOR, AVAILABILITY, ISFOROWNERS, ISFORTENANTS, MOVEINNOTES, MOVEINKNOWLEDGEBASE) VALUES
+    (2, 2, 2, NULL, 'Connect request', 'Disconnect request', true, 2, 1, true, true, 'Power is connected on the move-in date.', 7),
+    (3, 3, 2, NULL, 'Connect request', 'Connect request', false, 3, 1, true, true, '', NULL),
+    (4, 4, NULL, 2, 'Container delivery', 'Container pick-up', true, 5, 2, true, true, 'Containers are delivered within two days.', NULL)
 ON CONFLICT DO NOTHING;
 
 -- Internet is optional, at a speed the customer chooses; electricity asks the size of the home
