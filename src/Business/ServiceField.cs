@@ -1,6 +1,5 @@
 using Welririx.Core;
 using Welririx.Core.Business;
-using Welririx.CRM;
 
 namespace Welririx.Billing
 {
@@ -52,12 +51,9 @@ namespace Welririx.Billing
         }
     }
 
-    /// <summary>A help link of a service field, opening a knowledge base entry.</summary>
-    public interface IServiceFieldHelp : IBusinessComponent
+    public interface IServiceFieldHelp : IHelpLink
     {
         int ServiceFieldHelpKey { get; set; }
-        string HelpLinkText { get; set; }
-        IKnowledgeBase KnowledgeBase { get; set; }
     }
 
     public interface IServiceFieldHelpCollection : IComponentCollection
@@ -65,18 +61,10 @@ namespace Welririx.Billing
         int ServiceField { get; set; }
     }
 
-    public class ServiceFieldHelp : BusinessComponent, IServiceFieldHelp
+    public class ServiceFieldHelp : HelpLink, IServiceFieldHelp
     {
         public int ServiceFieldHelpKey { get; set; }
         public int ServiceField { get; set; }
-        public int DisplayOrder { get; set; }
-        public string HelpLinkText { get; set; }
-
-        public IKnowledgeBase KnowledgeBase
-        {
-            get { return GetReference<IKnowledgeBase>("KnowledgeBase"); }
-            set { SetReference("KnowledgeBase", value); }
-        }
     }
 
     public class ServiceFieldHelpCollection : BusinessCollection<ServiceFieldHelp, IServiceFieldHelp>, IServiceFieldHelpCollection
@@ -88,12 +76,9 @@ namespace Welririx.Billing
         }
     }
 
-    /// <summary>A help link of a service field's option.</summary>
-    public interface IServiceFieldRBOptionHelp : IBusinessComponent
+    public interface IServiceFieldRBOptionHelp : IHelpLink
     {
         int ServiceFieldRBOptionHelpKey { get; set; }
-        string HelpLinkText { get; set; }
-        IKnowledgeBase KnowledgeBase { get; set; }
     }
 
     public interface IServiceFieldRBOptionHelpCollection : IComponentCollection
@@ -101,18 +86,10 @@ namespace Welririx.Billing
         int ServiceFieldRBOption { get; set; }
     }
 
-    public class ServiceFieldRBOptionHelp : BusinessComponent, IServiceFieldRBOptionHelp
+    public class ServiceFieldRBOptionHelp : HelpLink, IServiceFieldRBOptionHelp
     {
         public int ServiceFieldRBOptionHelpKey { get; set; }
         public int ServiceFieldRBOption { get; set; }
-        public int DisplayOrder { get; set; }
-        public string HelpLinkText { get; set; }
-
-        public IKnowledgeBase KnowledgeBase
-        {
-            get { return GetReference<IKnowledgeBase>("KnowledgeBase"); }
-            set { SetReference("KnowledgeBase", value); }
-        }
     }
 
     public class ServiceFieldRBOptionHelpCollection : BusinessCollection<ServiceFieldRBOptionHelp, IServiceFieldRBOptionHelp>, IServiceFieldRBOptionHelpCollection

@@ -612,10 +612,10 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    /// <summary>A radio button; the buttons of one group post which of them is on, and a click runs the rule.</summary>
-    public class RadioButton : WxControl, IPostBackDataHandler, IRuleControl
+    /// <summary>A box that is ticked or not (a radio button, a tick box), with its text after it; a click runs the rule.</summary>
+    public abstract class ChoiceControl : WxControl, IPostBackDataHandler, IRuleControl
     {
-        public RadioButton()
+        protected ChoiceControl()
             : base(HtmlTextWriterTag.Input)
         {
         }
@@ -630,12 +630,6 @@ namespace Welririx.UI.Web.Controls
         {
             get { return Get("Checked", false); }
             set { Set("Checked", value); }
-        }
-
-        public string GroupName
-        {
-            get { return Get("GroupName", string.Empty); }
-            set { Set("GroupName", value); }
         }
 
         public string ChangeRuleId
@@ -654,10 +648,12 @@ namespace Welririx.UI.Web.Controls
             get { return string.Empty; }
         }
 
-        private string PostName
-        {
-            get { return GroupName.Length > 0 ? "rb$" + GroupName : UniqueID; }
-        }
+        protected abstract string InputType { get; }
+
+        /// <summary>The name the box posts under and the value it posts when ticked.</summary>
+        protected abstract string PostName { get; }
+
+        protected abstract string PostValue { get; }
 
         protected override void OnPreRender(EventArgs e)
         {
@@ -675,16 +671,23 @@ namespace Welririx.UI.Web.Controls
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             base.AddAttributesToRender(writer);
-            writer.AddAttribute(HtmlTextWriterAttribute.Type, "radio");
+            writer.AddAttribute(HtmlTextWriterAttribute.Type, InputType);
             writer.AddAttribute(HtmlTextWriterAttribute.Name, PostName);
-            writer.AddAttribute(HtmlTextWriterAttribute.Value, UniqueID);
+            writer.AddAttribute(HtmlTextWriterAttribute.Value, PostValue);
             if (Checked) writer.AddAttribute(HtmlTextWriterAttribute.Checked, "checked");
-            if (ChangeRuleId.Length > 0) writer.AddAttribute(HtmlTextWriterAttribute.Onclick, "this.checked = true; " + PostScript(this, null).Replace(" return false;", string.Empty));
+            if (ChangeRuleId.Length > 0) writer.AddAttribute(HtmlTextWriterAttribute.Onclick, ClickScript);
         }
 
+        /// <summary>A click posts the form, the box's new state with it.</summary>
+        protected virtual string ClickScript
+        {
+            get { return PostScript(this, null).Replace(" return false;", string.Empty); }
+        }
+
+        /// <summary>A box that posted nothing is not ticked.</summary>
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
-            bool posted = postCollection[PostName] == UniqueID;
+            bool posted = postCollection.GetValues(PostName) != null && postCollection.GetValues(PostName).Contains(PostValue);
             if (posted == Checked) return false;
             Checked = posted;
             return true;
@@ -695,82 +698,58 @@ namespace Welririx.UI.Web.Controls
         }
     }
 
-    /// <summary>A tick box; a change runs the rule.</summary>
-    public class CheckBox : WxControl, IPostBackDataHandler, IRuleControl
+    /// <summary>A radio button; the buttons of one group post which of them is on.</summary>
+    public class RadioButton : ChoiceControl
     {
-        public CheckBox()
-            : base(HtmlTextWriterTag.Input)
+        public string GroupName
         {
+            get { return Get("GroupName", string.Empty); }
+            set { Set("GroupName", value); }
         }
 
-        public string Text
+        protected override string InputType
         {
-            get { return Get("Text", string.Empty); }
-            set { Set("Text", value); }
+            get { return "radio"; }
         }
 
-        public bool Checked
+        protected override string PostName
         {
-            get { return Get("Checked", false); }
-            set { Set("Checked", value); }
+            get { return GroupName.Length > 0 ? "rb$" + GroupName : UniqueID; }
         }
 
+        protected override string PostValue
+        {
+            get { return UniqueID; }
+        }
+
+        protected override string ClickScript
+        {
+            get { return "this.checked = true; " + base.ClickScript; }
+        }
+    }
+
+    /// <summary>A tick box.</summary>
+    public class CheckBox : ChoiceControl
+    {
         public bool IsVisible
         {
             get { return Visible; }
             set { Visible = value; }
         }
 
-        public string ChangeRuleId
+        protected override string InputType
         {
-            get { return Get("ChangeRuleId", string.Empty); }
-            set { Set("ChangeRuleId", value); }
+            get { return "checkbox"; }
         }
 
-        string IRuleControl.Rule
+        protected override string PostName
         {
-            get { return Enabled ? ChangeRuleId : string.Empty; }
+            get { return UniqueID; }
         }
 
-        string IRuleControl.RuleParameter
+        protected override string PostValue
         {
-            get { return string.Empty; }
-        }
-
-        protected override void OnPreRender(EventArgs e)
-        {
-            base.OnPreRender(e);
-            if (Page != null) Page.RegisterRequiresPostBack(this);
-        }
-
-        protected override void Render(HtmlTextWriter writer)
-        {
-            writer.Write("<label>");
-            base.Render(writer);
-            writer.Write(Text + "</label>");
-        }
-
-        protected override void AddAttributesToRender(HtmlTextWriter writer)
-        {
-            base.AddAttributesToRender(writer);
-            writer.AddAttribute(HtmlTextWriterAttribute.Type, "checkbox");
-            writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
-            writer.AddAttribute(HtmlTextWriterAttribute.Value, "on");
-            if (Checked) writer.AddAttribute(HtmlTextWriterAttribute.Checked, "checked");
-            if (ChangeRuleId.Length > 0) writer.AddAttribute(HtmlTextWriterAttribute.Onclick, PostScript(this, null).Replace(" return false;", string.Empty));
-        }
-
-        public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
-        {
-            // An unticked box posts nothing.
-            bool posted = postCollection[postDataKey] != null;
-            if (posted == Checked) return false;
-            Checked = posted;
-            return true;
-        }
-
-        public void RaisePostDataChangedEvent()
-        {
+            get { return "on"; }
         }
     }
 
