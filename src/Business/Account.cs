@@ -128,6 +128,7 @@ namespace Welririx.Billing
         private IBillCollection bills;
         private IAccountContactCollection contacts;
         private IDepositChargeCollection depositCharges;
+        private IResponsiblePartyLog responsibleParty;
 
         public int AccountKey { get; set; }
         public string AccountNumber { get; set; }
@@ -191,6 +192,7 @@ namespace Welririx.Billing
             bills = null;
             contacts = null;
             depositCharges = null;
+            responsibleParty = null;
         }
 
         /// <summary>
@@ -283,7 +285,7 @@ namespace Welririx.Billing
             var fields = ServerApplication.NewComponent<IAddressAccountFields>(User);
             Result found = fields.LoadAddressAccountFields(Address.AddressKey);
             if (found.IsSuccess && !found.IsNoDataFound && Class.AccountClassKey <= 1) Class = fields.AccountClass;
-            if (BusinessType.BusinessTypeKey <= 1 && BusinessType.Code.Trim().Length > 0) result += BusinessType.LoadByCode(BusinessType.Code.Trim());
+            result += LoadBusinessTypeByCode();
             if (OpenDate == NullDefault.DateTimeDefault) OpenDate = ServerApplication.GetDateToday();
             if (MoveInDate == NullDefault.DateTimeDefault) MoveInDate = ServerApplication.GetDateToday();
             if (result.IsSuccess) result += Save();
@@ -473,12 +475,7 @@ namespace Welririx.Billing
         /// <summary>Who is responsible for the account today.</summary>
         public IResponsiblePartyLog CurrentResponsibleParty
         {
-            get
-            {
-                var log = ServerApplication.NewComponent<IResponsiblePartyLog>(User);
-                log.GetResponsiblePartyLogForAccount(AccountKey, ServerApplication.GetDateToday());
-                return log;
-            }
+            get { return LoadedOnce(ref responsibleParty, l => l.GetResponsiblePartyLogForAccount(AccountKey, ServerApplication.GetDateToday())); }
         }
 
         public bool HasFinalBill
@@ -545,9 +542,15 @@ namespace Welririx.Billing
         /// <summary>The initial deposit charges that apply to the account's business type.</summary>
         public Result LoadInitialDepositChargeSetups(ref ILineItemSetupCollection setups)
         {
-            string code = BusinessType.Code;
-            if (BusinessType.BusinessTypeKey <= 1 && code.Trim().Length > 0) BusinessType.LoadByCode(code);
+            LoadBusinessTypeByCode();
             return setups.LoadInitialDepositCharges(BusinessType.BusinessTypeKey);
+        }
+
+        /// <summary>A business type that the clerk gave only by its code is loaded by it.</summary>
+        private Result LoadBusinessTypeByCode()
+        {
+            string code = BusinessType.Code.Trim();
+            return BusinessType.BusinessTypeKey <= 1 && code.Length > 0 ? BusinessType.LoadByCode(code) : Result.Success;
         }
 
         /// <summary>The text of the account's move-in exception.</summary>

@@ -342,19 +342,8 @@ namespace Welririx.Core.Business
         public Result Load(DBOperativeCollection conditions)
         {
             var parameters = new Dictionary<string, object>();
-            string where = conditions.ToWhere(GetType(), "t", parameters);
-            try
-            {
-                DataTable table = Provider.Query("SELECT t.* FROM " + Map.Table + " t" + (where.Length > 0 ? " WHERE " + where : string.Empty) +
-                    " ORDER BY t." + Map.Key.Column + " LIMIT 1", parameters);
-                if (table.Rows.Count == 0) return Result.NoDataFound;
-                Fill(table.Rows[0]);
-                return Result.Success;
-            }
-            catch (Exception ex)
-            {
-                return new Result(this, 1, ResultSeverity.Error, "Could not load " + GetType().Name + ".", ex);
-            }
+            string where = conditions.ToWhere(GetType(), Map.Table, parameters);
+            return LoadFirst(where.Length > 0 ? where : "TRUE", Map.Key.Column, parameters);
         }
 
         /// <summary>The collection in the field, created and loaded the first time it is asked for.</summary>

@@ -914,8 +914,7 @@ namespace Welririx.UI.Web.Controls
         public static object Get(Control control)
         {
             if (control is IValueControl) return ((IValueControl)control).Value;
-            if (control is RadioButton) return ((RadioButton)control).Checked;
-            if (control is CheckBox) return ((CheckBox)control).Checked;
+            if (control is ChoiceControl) return ((ChoiceControl)control).Checked;
             if (control is DropDownBox) return ((DropDownBox)control).SelectedValue;
             var box = control as EditBox;
             if (box != null && box.Format == EditBox.TextFormats.Date) return ToDate(box.Text);
@@ -929,8 +928,7 @@ namespace Welririx.UI.Web.Controls
         {
             string text = value == null ? string.Empty : Convert.ToString(value);
             if (control is IValueControl) ((IValueControl)control).Value = value;
-            else if (control is RadioButton) ((RadioButton)control).Checked = Convert.ToBoolean(value);
-            else if (control is CheckBox) ((CheckBox)control).Checked = Convert.ToBoolean(value);
+            else if (control is ChoiceControl) ((ChoiceControl)control).Checked = Convert.ToBoolean(value);
             else if (control is DropDownBox) ((DropDownBox)control).SelectedValue = text;
             else if (control is EditBox) ((EditBox)control).Text = text;
             else if (control is Label) ((Label)control).Text = text;
