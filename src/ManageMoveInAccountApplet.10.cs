@@ -460,9 +460,9 @@ namespace Welririx.Billing
                                     detailsBuilder.Replace(",", "</B> and <B>", l_index, 1);
                                 }
 
-                                // Plural wording is used whenever the text contains "and"
-                                // anywhere, including inside a service name.
-                                Boolean l_bOK = detailsBuilder.ToString().Contains("and");
+                                // Plural wording is used when the text holds the "and" joiner
+                                // put between two services above.
+                                Boolean l_bOK = detailsBuilder.ToString().Contains("</B> and <B>");
 
                                 if (l_bOK)
                                 {

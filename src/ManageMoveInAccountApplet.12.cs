@@ -22,7 +22,8 @@ namespace Welririx.Billing
 		{			
 			Result result = Result.Success;
 			// This stays NullDefault.DoubleDefault when no option's radio button reads true. That
-			// value is then written as the price if the field has a MoveInPrompt.
+			// value is then written as the price if the field has a MoveInPrompt; a failed load of
+			// the options leaves the account value untouched and is returned.
 			double dblSelectedPrice = NullDefault.DoubleDefault;
 
 			if ( p_objAddressService.ServiceOptions.ServiceField1.MoveInPrompt != NullDefault.StringDefault )
@@ -36,6 +37,7 @@ namespace Welririx.Billing
 					objServiceFieldRBOptions.ServiceField = p_objAddressService.ServiceOptions.ServiceField1.ServiceFieldKey;
 					objServiceFieldRBOptions.SetOrderBy("DisplayOrder",OrderByDirection.Ascending);
 					optionsResult += objServiceFieldRBOptions.Load();
+					result += optionsResult;
 				}
 			
 				// Options load in ascending DisplayOrder and every checked option overwrites the
@@ -109,6 +111,7 @@ namespace Welririx.Billing
 					objServiceFieldRBOptions.ServiceField = p_objAddressService.ServiceOptions.ServiceField2.ServiceFieldKey;
 					objServiceFieldRBOptions.SetOrderBy("DisplayOrder",OrderByDirection.Ascending);
 					optionsResult += objServiceFieldRBOptions.Load();
+					result += optionsResult;
 				}
 			
 				foreach (IServiceFieldRBOption objServiceFieldRBOption in objServiceFieldRBOptions)
@@ -176,6 +179,7 @@ namespace Welririx.Billing
 					objServiceFieldRBOptions.ServiceField = p_objAddressService.ServiceOptions.ServiceField3.ServiceFieldKey;
 					objServiceFieldRBOptions.SetOrderBy("DisplayOrder",OrderByDirection.Ascending);
 					optionsResult += objServiceFieldRBOptions.Load();
+					result += optionsResult;
 				}
 			
 				foreach (IServiceFieldRBOption objServiceFieldRBOption in objServiceFieldRBOptions)
@@ -596,9 +600,8 @@ namespace Welririx.Billing
                     {
 						sbService.Replace(",", "</B> and <B>", lastIndex, 1);
 					}
-					// Plural wording is used whenever the text contains "and" anywhere, whether
-					// from the inserted joiner or from a service name.
-					bool containsAnd = sbService.ToString().Contains("and");
+					// Plural wording is used when the text holds the inserted "and" joiner.
+					bool containsAnd = sbService.ToString().Contains("</B> and <B>");
 					if (containsAnd)
 					{
 						sbService.AppendFormat(" </B > services.");
@@ -628,7 +631,7 @@ namespace Welririx.Billing
 			Result result = Result.Success;
 			StringBuilder sbServices = new StringBuilder();
 			sbServices.Append(p_sbServices);
-			bool containsAnd = p_sbServices.ToString().Contains("and");
+			bool containsAnd = p_sbServices.ToString().Contains("</B> and <B>");
 			if (containsAnd)
 			{
 				sbServices.Append(" services are billed to the owner.");
@@ -653,12 +656,12 @@ namespace Welririx.Billing
 			// TENANT services selected
 			// OWNER active services exist
 			Result result = Result.Success;
-			bool containsAnd = p_sbServices.ToString().Contains("and");
+			bool containsAnd = p_sbServices.ToString().Contains("</B> and <B>");
 
 			StringBuilder sbServices = new StringBuilder();
 			if (containsAnd)
 			{
-				// Singular or plural is chosen by whether the owner list contains "and".
+				// Singular or plural is chosen by whether the owner list holds the "and" joiner.
 				sbServices.AppendFormat(p_sbServices.ToString() + " are billed to the owner.");
 			}
 			else
@@ -744,7 +747,7 @@ namespace Welririx.Billing
 						localServices.Replace(",", "</B> and <B>", lastIndex, 1);
 					}
 
-					bool containsAnd2 = localServices.ToString().Contains("and");
+					bool containsAnd2 = localServices.ToString().Contains("</B> and <B>");
 					if (containsAnd2)
 					{
 						localServices.AppendFormat("</B> are billed to you.");

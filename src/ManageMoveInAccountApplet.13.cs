@@ -106,15 +106,15 @@ namespace Welririx.Billing
                             // the body of a field-level message if the field's limits fail.
                             if (objQuantityField.PromptType == MoveInItemPromptType.CheckBox)
                             {
-                                sbItem.AppendFormat(qi.Title + "(" + drQty.Length + ")", new object[0]);
+                                sbItem.Append(qi.Title + "(" + drQty.Length + ")");
                             }
                             else if (objQuantityField.PromptType == MoveInItemPromptType.RadioButton)
                             {
-                                sbItem.AppendFormat(qi.RadioButtonText + "(" + drQty.Length + ")", new object[0]);
+                                sbItem.Append(qi.RadioButtonText + "(" + drQty.Length + ")");
                             }
                             else if (objQuantityField.PromptType == MoveInItemPromptType.EditBox)
                             {
-                                sbItem.AppendFormat(qi.NumericFieldText + "(" + Converter.CastToInt(drQty[0]["NumericTotal"]) + ")", new object[0]);
+                                sbItem.Append(qi.NumericFieldText + "(" + Converter.CastToInt(drQty[0]["NumericTotal"]) + ")");
                                 // The field total sums the first-row NumericTotal of each EditBox
                                 // item. Items showing 3 and 4 add 7 to it.
                                 nFieldTotal += Converter.CastToInt(drQty[0]["NumericTotal"]);
@@ -336,15 +336,15 @@ namespace Welririx.Billing
 
                             if (objGarbageField.PromptType == MoveInItemPromptType.CheckBox)
                             {
-                                sbItem.AppendFormat(gi.Description + "(" + drGarbage.Length + ")", new object[0]);
+                                sbItem.Append(gi.Description + "(" + drGarbage.Length + ")");
                             }
                             else if (objGarbageField.PromptType == MoveInItemPromptType.RadioButton)
                             {
-                                sbItem.AppendFormat(gi.RadioButtonText + "(" + drGarbage.Length + ")", new object[0]);
+                                sbItem.Append(gi.RadioButtonText + "(" + drGarbage.Length + ")");
                             }
                             else if (objGarbageField.PromptType == MoveInItemPromptType.EditBox)
                             {
-                                sbItem.AppendFormat(gi.NumericFieldText + "(" + Converter.CastToInt(drGarbage[0]["NumericTotal"]) + ")", new object[0]);
+                                sbItem.Append(gi.NumericFieldText + "(" + Converter.CastToInt(drGarbage[0]["NumericTotal"]) + ")");
                                 // Sums each EditBox item's first-row NumericTotal into the field
                                 // total. Items showing 2 and 5 add 7.
                                 nFieldTotal += Converter.CastToInt(drGarbage[0]["NumericTotal"]);

@@ -181,17 +181,17 @@ namespace Welririx.Billing {
 										// each additional block keeps its own single selection.
 										// The width is 8 per character plus 15; a 10-character
 										// text gives 95.
-										levelResult += p_dgQuantityService.AddRadioButton("rbQuantityItemAdditional," + p_iControlIdCount + "," + objQuantityItem.QuantityItemKey + "," + p_objQuantityField.QuantityFieldKey, objQuantityItem.RadioButtonText, (((objQuantityItem.RadioButtonText.Length) * 8) + 15), true, "OnQuantityRadioSelectRule", "QuantityItemAdditional" + p_iControlIdCount + p_objQuantityField.QuantityFieldKey, DynamicGUI.ControlAlignment.Horizontal, true);
+										levelResult += p_dgQuantityService.AddRadioButton("rbQuantityItemAdditional," + p_iControlIdCount + "," + objQuantityItem.QuantityItemKey + "," + p_objQuantityField.QuantityFieldKey, objQuantityItem.RadioButtonText, (((objQuantityItem.RadioButtonText.Length) * 8) + 15), true, "OnQuantityRadioSelectRule", "QuantityItemAdditional" + p_iControlIdCount + "," + p_objQuantityField.QuantityFieldKey, DynamicGUI.ControlAlignment.Horizontal, true);
 									}
 									else {
-										levelResult += p_dgQuantityService.AddRadioButton("rbQuantityItemAdditional," + p_iControlIdCount + "," + objQuantityItem.QuantityItemKey + "," + p_objQuantityField.QuantityFieldKey, objQuantityItem.RadioButtonText, (((objQuantityItem.RadioButtonText.Length) * 8) + 15), false, "OnQuantityRadioSelectRule", "QuantityItemAdditional" + p_iControlIdCount + p_objQuantityField.QuantityFieldKey, DynamicGUI.ControlAlignment.Horizontal, true);
+										levelResult += p_dgQuantityService.AddRadioButton("rbQuantityItemAdditional," + p_iControlIdCount + "," + objQuantityItem.QuantityItemKey + "," + p_objQuantityField.QuantityFieldKey, objQuantityItem.RadioButtonText, (((objQuantityItem.RadioButtonText.Length) * 8) + 15), false, "OnQuantityRadioSelectRule", "QuantityItemAdditional" + p_iControlIdCount + "," + p_objQuantityField.QuantityFieldKey, DynamicGUI.ControlAlignment.Horizontal, true);
 									}
 								}
 								else if (objQuantityItem.IsDefault) {
-									levelResult += p_dgQuantityService.AddRadioButton("rbQuantityItemAdditional," + p_iControlIdCount + "," + objQuantityItem.QuantityItemKey + "," + p_objQuantityField.QuantityFieldKey, objQuantityItem.RadioButtonText, (((objQuantityItem.RadioButtonText.Length) * 8) + 15), true, "OnQuantityRadioSelectRule", "QuantityItemAdditional" + p_iControlIdCount + p_objQuantityField.QuantityFieldKey, DynamicGUI.ControlAlignment.Horizontal, true);
+									levelResult += p_dgQuantityService.AddRadioButton("rbQuantityItemAdditional," + p_iControlIdCount + "," + objQuantityItem.QuantityItemKey + "," + p_objQuantityField.QuantityFieldKey, objQuantityItem.RadioButtonText, (((objQuantityItem.RadioButtonText.Length) * 8) + 15), true, "OnQuantityRadioSelectRule", "QuantityItemAdditional" + p_iControlIdCount + "," + p_objQuantityField.QuantityFieldKey, DynamicGUI.ControlAlignment.Horizontal, true);
 								}
 								else {
-									levelResult += p_dgQuantityService.AddRadioButton("rbQuantityItemAdditional," + p_iControlIdCount + "," + objQuantityItem.QuantityItemKey + "," + p_objQuantityField.QuantityFieldKey, objQuantityItem.RadioButtonText, (((objQuantityItem.RadioButtonText.Length) * 8) + 15), false, "OnQuantityRadioSelectRule", "QuantityItemAdditional" + p_iControlIdCount + p_objQuantityField.QuantityFieldKey, DynamicGUI.ControlAlignment.Horizontal, true);
+									levelResult += p_dgQuantityService.AddRadioButton("rbQuantityItemAdditional," + p_iControlIdCount + "," + objQuantityItem.QuantityItemKey + "," + p_objQuantityField.QuantityFieldKey, objQuantityItem.RadioButtonText, (((objQuantityItem.RadioButtonText.Length) * 8) + 15), false, "OnQuantityRadioSelectRule", "QuantityItemAdditional" + p_iControlIdCount + "," + p_objQuantityField.QuantityFieldKey, DynamicGUI.ControlAlignment.Horizontal, true);
 								}
 
 							}

@@ -74,25 +74,25 @@ namespace Welririx.Billing
                   DataRow[] dataRows1 = dtQty.Select("FieldKey = '" + p_objGarbageField.GarbageFieldKey + "' AND ItemKey = '" + objGarbageItem.GarbageItemKey + "' AND Key = '" + p_iControlIdCount + "' AND Selected = 'Y' AND FieldType = 'G'");
                   if (dataRows1.Length > 0)
                   {
-                    // Every item shares the group name, field key plus control count, so the
-                    // buttons are mutually exclusive. The control id is comma separated: count,
+                    // Every item shares the group name, control count and field key apart by a
+                    // comma, so the buttons are mutually exclusive. The control id is comma separated: count,
                     // item key, field key. Width is 8 per character plus 15, so a 10 character
                     // text gives 95.
-                    res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, true, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
+                    res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, true, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
                   }
                   else
                   {
-                    res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, false, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
+                    res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, false, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
                   }
 
                 }
                 else if (objGarbageItem.IsDefault)
                 {
-                  res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, true, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
+                  res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, true, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
                 }
                 else
                 {
-                  res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, false, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
+                  res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, false, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
                 }
               }
 

@@ -200,14 +200,14 @@ namespace Welririx.Billing
 													}
 
 													string strAccountServiceOccupant = NullDefault.StringDefault;
-													// This switch has no BUILDER case, so a builder gets
-													// the default property name here.
 													switch (objAccount.Occupant)
 													{
 														case "OWNER":
 															strAccountServiceOccupant = "IsForOwners"; break;
 														case "TENANT":
 															strAccountServiceOccupant = "IsForTenants"; break;
+														case "BUILDER":
+															strAccountServiceOccupant = "IsForBuilders"; break;
 														default:
 															break;
 													}

@@ -132,10 +132,12 @@ namespace Welririx.Billing
                                     }
                                 }
 
-                                // The subtotal is assigned even when the recalculation failed, so
-                                // after a failure it can hold the default rather than the earlier
-                                // subtotal.
-                                depCharge.Subtotal = newSubtotal;
+                                // The subtotal is assigned only when the recalculation succeeded, so
+                                // after a failure it keeps the earlier subtotal.
+                                if (result.IsSuccess)
+                                {
+                                    depCharge.Subtotal = newSubtotal;
+                                }
                                 double calculatedAmount = NullDefault.DoubleDefault;
 
                                 if (result.IsSuccess)
@@ -218,9 +220,8 @@ namespace Welririx.Billing
                     string strPiece2 = strDetails.Substring(0, strDetails.IndexOf('$'));
                     string strPiece3 = strDetails.Replace(strPiece2, "");
 
-                    // Only a single-charge page has its amount text replaced here; with more than
-                    // one charge the label text is written back with the same pieces in the same
-                    // order, so its shown amount is left as it was.
+                    // A single-charge page has the amount inside its sentence; with more than one
+                    // charge the label is "code : amount", so everything from the '$' is the amount.
                     if (currentAccount.DepositCharges.Count <= 1)
                     {
                         // The amount is taken as the text from the '$' up to the first space, so
@@ -232,6 +233,10 @@ namespace Welririx.Billing
                         // Replace swaps every occurrence of the old amount text, not only the
                         // first one, and the new text uses the current culture's currency format.
                         strPiece3 = strPiece3.Replace(strPiece1, depCharge.Amount.ToString("C"));
+                    }
+                    else
+                    {
+                        strPiece3 = depCharge.Amount.ToString("C");
                     }
 
                     strDetails = strPiece2 + strPiece3;
@@ -907,9 +912,9 @@ namespace Welririx.Billing
             // runs on the bill due date.
             if (nCycle != NullDefault.IntDefault)
             {
-                // Only 1, 21, 2, 22, 3 and 23 get "st", "nd" and "rd"; every other day, including
+                // Only 1, 21, 31, 2, 22, 3 and 23 get "st", "nd" and "rd"; every other day, including
                 // 11, 12 and 13, ends in "th". For example, 22 gives "22nd" and 12 gives "12th".
-                if (nCycle == 1 || nCycle == 21)
+                if (nCycle == 1 || nCycle == 21 || nCycle == 31)
                 {
                     strCycle = nCycle.ToString() + "st";
                 }

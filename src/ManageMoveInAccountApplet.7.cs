@@ -215,12 +215,12 @@ namespace Welririx.Billing
                     objEditBox.Style[m_POSITIONStyle] = "absolute";
                     objEditBox.Width = 300;
                     objEditBox.MaxLength = 35;
+                    // p_iSpaces is the box's right edge: its width plus the numeric part of Left, with the
+                    // two-character "px" suffix removed. Here that is 300 + 20 = 320. This only works
+                    // while Left keeps the "NNpx" form.
+                    p_iSpaces = Converter.CastToInt(objEditBox.Width.Value) + Converter.CastToInt((objEditBox.Left.Remove(objEditBox.Left.Length - 2)));
                 }
             }
-            // p_iSpaces is the box's right edge: its width plus the numeric part of Left, with the
-            // two-character "px" suffix removed. Here that is 300 + 20 = 320. This only works
-            // while Left keeps the "NNpx" form.
-            p_iSpaces = Converter.CastToInt(objEditBox.Width.Value) + Converter.CastToInt((objEditBox.Left.Remove(objEditBox.Left.Length - 2)));
                               
             return rslt;
         }         

@@ -44,9 +44,8 @@ namespace Welririx.Billing
                 {
                     // The local string may hold {0} for the service and {1} for the quantity.
                     sLocalString = string.Format(sLocalString, p_sService, p_MinMaxQty);
-                    // AppendFormat is given the already formatted text, so any remaining braces in
-                    // it are parsed again as format items.
-                    p_sItemsErrorMessage.AppendFormat(sLocalString);
+                    // The formatted text is appended as it is, braces included.
+                    p_sItemsErrorMessage.Append(sLocalString);
                     p_sItemsErrorMessage.AppendFormat("<BR>");
                 }
             }

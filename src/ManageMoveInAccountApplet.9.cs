@@ -89,9 +89,8 @@ namespace Welririx.Billing
                             else
                             {
                                 // A failed load, such as an address with no account yet, falls
-                                // back to Owner. The load failure still remains in the combined
-                                // result.
-                                l_result += RenderTenantOwnerLinks(p_dgOccupantDetail, "OWNER");
+                                // back to Owner, and the result is that of the fallback.
+                                l_result = RenderTenantOwnerLinks(p_dgOccupantDetail, "OWNER");
                                 if (l_result.IsSuccess)
                                 {
                                     p_OccupantTypeSelected="OWNER";

@@ -116,6 +116,28 @@ namespace Welririx.Billing.Tests
         }
 
         [Fact]
+        public void AModifiedChargeAmongSeveralShowsItsNewAmount()
+        {
+            string type = Db.Unique("TWO");
+            int businessType = Db.Int("INSERT INTO Billing.BUSINESSTYPE (CODE, DESCRIPTION, ALLOWINITIALDEPOSITCHARGEOVERRIDE) VALUES (@p0, 'Two charges', true) RETURNING BUSINESSTYPEKEY", type);
+            Db.Scalar("INSERT INTO Billing.LINEITEMSETUP (CODE, BUSINESSTYPE, ISINITIALDEPOSITCHARGE, DEFAULTQUANTITY, RATE, DEFAULTVALUE, UNITOFMEASURE, ROUNDINGDECIMALS) " +
+                "VALUES ('POWER', @p0, true, 1, 0.25, 800, 'kWh', 2), ('WATER', @p0, true, 1, 0.10, 500, 'kWh', 2)", businessType);
+            var browser = new Browser(server);
+            BrowserWindow moveIn = Open(browser, Db.MoveInAddress(Db.Unique("Two Charge Street"), accountClass: 3));
+            moveIn.Click("ebBusinessType", "popup");
+            browser.Last.Zoom("gdSearch", browser.Last.RowOf("gdSearch", type), "Code");
+            Done(browser, moveIn, "Tia", Db.Unique("Twofold")).Click("btContinue");
+            BrowserWindow deposit = browser.Last;
+            Assert.Contains("WATER : $50.00", deposit.Text);
+
+            deposit.Click("lblModify101");
+            browser.Last.Set("ebAverageUsage", "1000").Click("btnCalculate").Click("btnDone");
+
+            Assert.Contains("POWER : $200.00", deposit.Text);
+            Assert.Contains("WATER : $100.00", deposit.Text);
+        }
+
+        [Fact]
         public void TheMoveInDateChangedOnTheConfirmationIsTheOneSaved()
         {
             string lastName = Db.Unique("Later");
