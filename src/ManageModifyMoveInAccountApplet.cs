@@ -1417,9 +1417,7 @@ namespace Welririx.Billing
 
                 if (result.IsSuccess)
                 {
-                    // Only an opening bold tag is added here, so the bold applies to the rest of
-                    // the label's markup.
-                    serviceAddressLabel.Text = "<b>" + serviceAddress;
+                    serviceAddressLabel.Text = "<b>" + serviceAddress + "</b>";
                 }
             }
             else
@@ -3128,9 +3126,9 @@ namespace Welririx.Billing
                 }
                 else
                 {
-                    // On failure, result is replaced by the outcome of showing the message. The
-                    // window still closes, and the error text goes to the caller.
-                    result = base.OpenMessageBox(result.Description, CmdShowMessageBox.MessageBoxType.MsgBoxError, "Modify Move-In Account");
+                    // On failure the message is shown and added to the result. The window still
+                    // closes, and the error text goes to the caller.
+                    result += base.OpenMessageBox(result.Description, CmdShowMessageBox.MessageBoxType.MsgBoxError, "Modify Move-In Account");
                     result += base.CloseModalView("OnCloseModifyMoveInAccount", result.Description);
                 }
             }
