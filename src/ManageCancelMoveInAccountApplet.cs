@@ -2171,10 +2171,9 @@ namespace Welririx.Billing
 				}
 				else
 				{
-					// On failure the result is replaced rather than added to, so the returned
-					// result reflects the message box and close calls. The caller still gets the
-					// failure text through CloseModalView.
-					result = this.OpenMessageBox(result.Description, CmdShowMessageBox.MessageBoxType.Warning,
+					// On failure the message box and close results are added to the failure, and
+					// the caller gets the failure text through CloseModalView.
+					result += this.OpenMessageBox(result.Description, CmdShowMessageBox.MessageBoxType.Warning,
 					                          "Cancel Move-In Account", NullDefault.StringDefault, null, null);
 					
 					result += this.CloseModalView("OnCloseCancelMoveInAccount", result.Description);
