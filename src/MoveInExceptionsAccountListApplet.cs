@@ -95,11 +95,11 @@ namespace Welririx.Billing
             column.ToolTip = "Exception";
             p_grid.Columns.Add(column);
 
-            result += p_grid.AddData(GetFreeFormPagerForMovinGrid());
+            result += p_grid.AddData(GetFreeFormPagerForMoveInGrid());
             return result;
         }
 
-        private FreeFormPager GetFreeFormPagerForMovinGrid()
+        private FreeFormPager GetFreeFormPagerForMoveInGrid()
         {
             Result result = Result.Success;
 
@@ -112,12 +112,12 @@ namespace Welririx.Billing
             FreeFormPager grdAccountPager = new FreeFormPager(sSelectStmt, sFromStmt, sWhereStmt, sOrderStmt, this.CurrentUser.GetProvider());
             // Every new pager gets its own AfterPage subscription, so the descriptions are filled
             // each time the grid is loaded or refreshed.
-            grdAccountPager.AfterPage += new EventHandler<PagerEventArgs>(this.MovinGridDelegate);
+            grdAccountPager.AfterPage += new EventHandler<PagerEventArgs>(this.MoveInGridDelegate);
 
             return grdAccountPager;
         }
 
-        private void MovinGridDelegate(object sender, PagerEventArgs e)
+        private void MoveInGridDelegate(object sender, PagerEventArgs e)
         {
             Result result = Result.Success;
             DataTable dataTable = ((FreeFormPager)e.Pager).DataTable;
@@ -161,7 +161,7 @@ namespace Welririx.Billing
 
             // Refreshing rebuilds the pager with the same query, so newly finalized accounts drop
             // out of the list.
-            result += p_gsState.AddData(GetFreeFormPagerForMovinGrid());
+            result += p_gsState.AddData(GetFreeFormPagerForMoveInGrid());
 
             return result;
         }
@@ -231,7 +231,7 @@ namespace Welririx.Billing
             // result already holds an error, so this never dereferences null.
             if (result.IsSuccess)
             {
-                result += grdState.AddData(this.GetFreeFormPagerForMovinGrid());
+                result += grdState.AddData(this.GetFreeFormPagerForMoveInGrid());
             }
 
             return result;
