@@ -176,27 +176,27 @@ namespace Welririx.Billing
             {
                 if (grdState.SelectedRows.Count > 0)
                 {
-                    bool moveInSetupExists = true;
+                    bool setupsExist = true;
                     IMoveInSetup moveInSetup = null;
                     IMoveOutSetup moveOutSetup = null;
 
                     // Load MoveInSetup
-                    result += this.LoadMoveInSetup(ref moveInSetupExists, out moveInSetup);
+                    result += this.LoadMoveInSetup(ref setupsExist, out moveInSetup);
 
                     // A missing setup still counts as success after the message box is shown, so
                     // the flag, not the result, is what stops processing.
                     if (result.IsSuccess)
                     {
-                        if (moveInSetupExists)
+                        if (setupsExist)
                         {
                             // Load MoveOutSetup
-                            result += this.LoadMoveOutSetup(ref moveInSetupExists, out moveOutSetup);
+                            result += this.LoadMoveOutSetup(ref setupsExist, out moveOutSetup);
                         }
                     }
 
                     if (result.IsSuccess)
                     {
-                        if (moveInSetupExists)
+                        if (setupsExist)
                         {
                             foreach (GridState.GridRow row in grdState.SelectedRows)
                             {
