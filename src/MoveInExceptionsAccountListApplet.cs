@@ -260,7 +260,7 @@ namespace Welririx.Billing
 
         private String GetExceptionText
             (Int32 accountKey,
-             Welririx.Billing.MoveInExceptionType moveInExceptionType)
+             MoveInExceptionType moveInExceptionType)
         {
             // Each call loads the full account by key, one load per displayed row; the
             // moveInExceptionType argument is not used, and the text comes from the account
