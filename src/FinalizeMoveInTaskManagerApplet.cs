@@ -16,7 +16,7 @@ namespace Welririx.Billing
         /// The control file name; both PageUrl and TaskConfigPageName read it, so renaming it
         /// changes both.
         /// </summary>
-        string m_FINALIZEMOVEINTASKCONDITIONAscx = "FinalizeMoveInTaskManager.ascx";
+        string m_FINALIZEMOVEINTASKMANAGERAscx = "FinalizeMoveInTaskManager.ascx";
 
         /// <summary>
         /// Joins PagePath and the file name with a slash, giving PagePath plus
@@ -24,7 +24,7 @@ namespace Welririx.Billing
         /// </summary>
         protected override string PageUrl
         {
-            get { return this.PagePath + "/" + m_FINALIZEMOVEINTASKCONDITIONAscx; }
+            get { return this.PagePath + "/" + m_FINALIZEMOVEINTASKMANAGERAscx; }
         }
 
 
@@ -49,7 +49,7 @@ namespace Welririx.Billing
         /// </summary>
         public string TaskConfigPageName
         {
-            get { return m_FINALIZEMOVEINTASKCONDITIONAscx; }
+            get { return m_FINALIZEMOVEINTASKMANAGERAscx; }
         }
 
         /// <summary>
