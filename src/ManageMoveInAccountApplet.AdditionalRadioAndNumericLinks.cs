@@ -272,12 +272,12 @@ namespace Welririx.Billing
                   {
                     p_dgQuantityService.SetParent("ttQuantityFieldItem" + objQuantityItem.QuantityItemKey);
                     String strRangeText = NullDefault.StringDefault;
-                    int iColumIndex = NullDefault.IntDefault;
+                    int iColumnIndex = NullDefault.IntDefault;
                     String strCurly = NullDefault.StringDefault;
 
                     if (p_objQuantityField.IsShowMinMaxRange)
                     {
-                      strCurly = "{" + iColumIndex + "}";
+                      strCurly = "{" + iColumnIndex + "}";
                       strRangeText = strRangeText + "( " + objQuantityItem.MinumumQuantity + "-";
                       // A maximum of zero or less is shown as "?", so min 1 and max 5 give "( 1-5
                       // )", and min 1 with no maximum gives "( 1-? )".
@@ -294,7 +294,7 @@ namespace Welririx.Billing
                       {
                         res += p_dgQuantityService.AddLabel("lblRangeText" + objQuantityItem.QuantityItemKey, "<Font Color = Red >" + strRangeText + "</Font>", NullDefault.StringDefault, true, DynamicGUI.ControlAlignment.BottomCenter, false, 0, NullDefault.StringDefault, true);
 
-                        iColumIndex++;
+                        iColumnIndex++;
                       }
                     }
 
@@ -303,7 +303,7 @@ namespace Welririx.Billing
                       // When the range label was added, this extends the template to two
                       // placeholders; otherwise it starts with one. Either way, the hidden min/max
                       // label gets the next slot.
-                      strCurly = strCurly + "{" + iColumIndex + "}";
+                      strCurly = strCurly + "{" + iColumnIndex + "}";
                       res += p_dgQuantityService.SetTextTemplateText("ttQuantityFieldItem" + objQuantityItem.QuantityItemKey, strCurly);
                       //adds Minimum/Maximum Quantity as a hidden label
                       if (res.IsSuccess)
@@ -313,7 +313,7 @@ namespace Welririx.Billing
                         // service option key as the matching edit box.
                         res += p_dgQuantityService.AddLabel("lblMinMaxRange" + iQuantityRange + "_" + p_iServiceOptionKey, objQuantityItem.MinumumQuantity + "_" + objQuantityItem.MaximumQuantity, NullDefault.StringDefault, true, DynamicGUI.ControlAlignment.BottomCenter, false, 0, NullDefault.StringDefault, false);
 
-                        iColumIndex++;
+                        iColumnIndex++;
                       }
                     }
 
@@ -330,13 +330,13 @@ namespace Welririx.Billing
                         foreach (IQuantityItemHelp objQuantityItemHelp in colQuantityItemHelps)
                         {
                           // One more space-separated placeholder is appended per help label, in
-                          // step with iColumIndex, so each label has its own slot in the template.
-                          strCurly = strCurly + " " + "{" + iColumIndex + "}";
+                          // step with iColumnIndex, so each label has its own slot in the template.
+                          strCurly = strCurly + " " + "{" + iColumnIndex + "}";
                           res += p_dgQuantityService.SetTextTemplateText("ttQuantityFieldItem" + objQuantityItem.QuantityItemKey, strCurly);
 
                           res += p_dgQuantityService.AddLabel("lblQuantityItemHelp" + objQuantityItemHelp.QuantityItemHelpKey + "_" + objQuantityItemHelp.KnowledgeBase.KnowledgeBaseKey, "<Font Color = Green >" + objQuantityItemHelp.HelpLinkText + "</Font>", "OnClickHelpLink", true, DynamicGUI.ControlAlignment.BottomCenter, false, 0, NullDefault.StringDefault, true);
 
-                          iColumIndex++;
+                          iColumnIndex++;
                         }
                       }
                     }

@@ -529,10 +529,10 @@ namespace Welririx.Billing
 
 		/// <summary>
 		/// Lists services once per ServiceOptionsKey, with "(xN)" when N &gt; 1, each followed by
-		/// ", ". The list is prefixed with stringToAppend. When inlcudeOptionalServices is false,
+		/// ", ". The list is prefixed with stringToAppend. When includeOptionalServices is false,
 		/// only mandatory services are listed.
 		/// </summary>
-		private StringBuilder GetMoveinSummaryServiceString(IAccountServiceCollection accountServices, string stringToAppend, bool inlcudeOptionalServices)
+		private StringBuilder GetMoveinSummaryServiceString(IAccountServiceCollection accountServices, string stringToAppend, bool includeOptionalServices)
 		{
 			StringBuilder sbService = new StringBuilder();
 
@@ -541,26 +541,26 @@ namespace Welririx.Billing
 			IEnumerable<GroupedService> query;
 
 			// include all optional and mandatory services
-			if (inlcudeOptionalServices)
+			if (includeOptionalServices)
 			{
-				query = accServices.GroupBy(accser => new { SvrOptionskey = accser.ServiceOptions.ServiceOptionsKey })
+				query = accServices.GroupBy(accser => new { ServiceOptionsKey = accser.ServiceOptions.ServiceOptionsKey })
 				.Select(
 				grp =>
 				new GroupedService
 				{
-					ServiceOptionsKey = grp.Key.SvrOptionskey,
+					ServiceOptionsKey = grp.Key.ServiceOptionsKey,
 					Count = grp.Count()
 				});
 			}
 			else
-			{ // only inlcude mandatory services
+			{ // only include mandatory services
 				query = accServices.Where(accser => accser.ServiceOptions.Availability.Equals(ServiceAvailability.Mandatory))
-				.GroupBy(accser => new { SvrOptionskey = accser.ServiceOptions.ServiceOptionsKey })
+				.GroupBy(accser => new { ServiceOptionsKey = accser.ServiceOptions.ServiceOptionsKey })
 				.Select(
 				grp =>
 				new GroupedService
 				{
-					ServiceOptionsKey = grp.Key.SvrOptionskey,
+					ServiceOptionsKey = grp.Key.ServiceOptionsKey,
 					Count = grp.Count()
 				});
 			}
