@@ -78,21 +78,21 @@ namespace Welririx.Billing
                     // comma, so the buttons are mutually exclusive. The control id is comma separated: count,
                     // item key, field key. Width is 8 per character plus 15, so a 10 character
                     // text gives 95.
-                    res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, true, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
+                    res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, objGarbageItem.RadioButtonText.Length * 8 + 15, true, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
                   }
                   else
                   {
-                    res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, false, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
+                    res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, objGarbageItem.RadioButtonText.Length * 8 + 15, false, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
                   }
 
                 }
                 else if (objGarbageItem.IsDefault)
                 {
-                  res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, true, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
+                  res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, objGarbageItem.RadioButtonText.Length * 8 + 15, true, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
                 }
                 else
                 {
-                  res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, (int)objGarbageItem.RadioButtonText.Length * 8 + 15, false, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
+                  res += p_dgGarbageService.AddRadioButton("rbGarbageItemAdditional," + p_iControlIdCount + "," + objGarbageItem.GarbageItemKey + "," + p_objGarbageField.GarbageFieldKey, objGarbageItem.RadioButtonText, objGarbageItem.RadioButtonText.Length * 8 + 15, false, "OnGarbageRadioSelectRule", "GarbageItemAdditional" + p_iControlIdCount + "," + p_objGarbageField.GarbageFieldKey, DynamicGUI.ControlAlignment.BottomCenter, true);
                 }
               }
 

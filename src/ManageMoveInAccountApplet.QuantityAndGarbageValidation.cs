@@ -119,7 +119,7 @@ namespace Welririx.Billing
                                 // item. Items showing 3 and 4 add 7 to it.
                                 nFieldTotal += Converter.CastToInt(drQty[0]["NumericTotal"]);
                             }
-                            sbItem.AppendFormat("<BR>", new object[0]);
+                            sbItem.AppendFormat("<BR>");
                         }
                         // Display the error
                         if (!p_bContinue)
@@ -139,7 +139,7 @@ namespace Welririx.Billing
                                 {
                                     // The message lists every item line, then a dashed separator,
                                     // then the field total that broke the minimum.
-                                    sbItem.AppendFormat("---------------------------------------------------------<BR>" + nFieldTotal, new object[0]);
+                                    sbItem.AppendFormat("---------------------------------------------------------<BR>" + nFieldTotal);
                                     res += DisplayMessage("InvalidQuantityFieldMinQty", sbItem.ToString(), objQuantityField.MinimumQuantity);
                                     p_bContinue = false;
                                     // Stops at the first field whose total fails, after its
@@ -152,7 +152,7 @@ namespace Welririx.Billing
                                 // minimum has no such guard.
                                 if (objQuantityField.MaximumQuantity > 0 && nFieldTotal > objQuantityField.MaximumQuantity)
                                 {
-                                    sbItem.AppendFormat("---------------------------------------------------------<BR>" + nFieldTotal, new object[0]);
+                                    sbItem.AppendFormat("---------------------------------------------------------<BR>" + nFieldTotal);
                                     res += DisplayMessage("InvalidQuantityFieldMaxQty", sbItem.ToString(), objQuantityField.MaximumQuantity);
                                     p_bContinue = false;
                                     break;
@@ -164,14 +164,14 @@ namespace Welririx.Billing
                                 // number of rows across all its items. Rows of 2 and 1 give 3.
                                 if (drQuantityField.Length < objQuantityField.MinimumQuantity)
                                 {
-                                    sbItem.AppendFormat("---------------------------------------------------------<BR>" + drQuantityField.Length, new object[0]);
+                                    sbItem.AppendFormat("---------------------------------------------------------<BR>" + drQuantityField.Length);
                                     res += DisplayMessage("InvalidQuantityFieldMinQty", sbItem.ToString(), objQuantityField.MinimumQuantity);
                                     p_bContinue = false;
                                     break;
                                 }
                                 else if (objQuantityField.MaximumQuantity > 0 && drQuantityField.Length > objQuantityField.MaximumQuantity)
                                 {
-                                    sbItem.AppendFormat("---------------------------------------------------------<BR>" + drQuantityField.Length, new object[0]);
+                                    sbItem.AppendFormat("---------------------------------------------------------<BR>" + drQuantityField.Length);
                                     res += DisplayMessage("InvalidQuantityFieldMaxQty", sbItem.ToString(), objQuantityField.MaximumQuantity);
                                     p_bContinue = false;
                                     break;
@@ -349,7 +349,7 @@ namespace Welririx.Billing
                                 // total. Items showing 2 and 5 add 7.
                                 nFieldTotal += Converter.CastToInt(drGarbage[0]["NumericTotal"]);
                             }
-                            sbItem.AppendFormat("<BR>", new object[0]);
+                            sbItem.AppendFormat("<BR>");
                         }
                         // Display the error
                         if (!p_bContinue)
@@ -365,7 +365,7 @@ namespace Welririx.Billing
                         {
                             if (nFieldTotal < objGarbageField.MinimumQuantity)
                             {
-                                sbItem.AppendFormat("---------------------------------------------------------<BR>" + nFieldTotal, new object[0]);
+                                sbItem.AppendFormat("---------------------------------------------------------<BR>" + nFieldTotal);
                                 res += DisplayMessage("InvalidGarbageFieldMinQty", sbItem.ToString(), objGarbageField.MinimumQuantity);
                                 p_bContinue = false;
                                 break;
@@ -373,7 +373,7 @@ namespace Welririx.Billing
 
                             if (objGarbageField.MaximumQuantity > 0 && nFieldTotal > objGarbageField.MaximumQuantity)
                             {
-                                sbItem.AppendFormat("---------------------------------------------------------<BR>" + nFieldTotal, new object[0]);
+                                sbItem.AppendFormat("---------------------------------------------------------<BR>" + nFieldTotal);
                                 res += DisplayMessage("InvalidGarbageFieldMaxQty", sbItem.ToString(), objGarbageField.MaximumQuantity);
                                 p_bContinue = false;
                                 break;
@@ -383,14 +383,14 @@ namespace Welririx.Billing
                         {
                             if (drGarbageField.Length < objGarbageField.MinimumQuantity)
                             {
-                                sbItem.AppendFormat("---------------------------------------------------------<BR>" + drGarbageField.Length, new object[0]);
+                                sbItem.AppendFormat("---------------------------------------------------------<BR>" + drGarbageField.Length);
                                 res += DisplayMessage("InvalidGarbageFieldMinQty", sbItem.ToString(), objGarbageField.MinimumQuantity);
                                 p_bContinue = false;
                                 break;
                             }
                             else if (objGarbageField.MaximumQuantity > 0 && drGarbageField.Length > objGarbageField.MaximumQuantity)
                             {
-                                sbItem.AppendFormat("---------------------------------------------------------<BR>" + drGarbageField.Length, new object[0]);
+                                sbItem.AppendFormat("---------------------------------------------------------<BR>" + drGarbageField.Length);
                                 res += DisplayMessage("InvalidGarbageFieldMaxQty", sbItem.ToString(), objGarbageField.MaximumQuantity);
                                 p_bContinue = false;
                                 break;
