@@ -113,17 +113,17 @@ namespace Welririx.Billing
                   if (res.IsSuccess)
                   {
                     p_dgGarbageService.SetParent("ttGarbageFieldItemAdditional" + p_iControlIdCount + objGarbageItem.GarbageItemKey);
-                    int iFirstColumn = NullDefault.IntDefault;
-                    String strFirstColumn = "{" + iFirstColumn + "}";
+                    int iHelpIndex = NullDefault.IntDefault;
+                    String strHelpTemplate = "{" + iHelpIndex + "}";
                     foreach (IGarbageItemHelp objGarbageItemHelp in colGarbageItemHelps)
                     {
                       // The template text is reset before each label so that it always has exactly
                       // as many placeholders as labels added so far. After the third help link it
                       // holds three placeholders with consecutive indexes.
-                      p_dgGarbageService.SetTextTemplateText("ttGarbageFieldItemAdditional" + p_iControlIdCount + objGarbageItem.GarbageItemKey, strFirstColumn);
+                      p_dgGarbageService.SetTextTemplateText("ttGarbageFieldItemAdditional" + p_iControlIdCount + objGarbageItem.GarbageItemKey, strHelpTemplate);
                       res += p_dgGarbageService.AddLabel("lblGarbageItemHelpAdditional" + p_iControlIdCount + objGarbageItemHelp.GarbageItemHelpKey + "_" + objGarbageItemHelp.KnowledgeBase.KnowledgeBaseKey, "<Font Color = Green>" + objGarbageItemHelp.HelpLinkText + "</Font>", "OnClickHelpLink", true, DynamicGUI.ControlAlignment.BottomCenter, false, 0, NullDefault.StringDefault, true);
-                      iFirstColumn++;
-                      strFirstColumn = strFirstColumn + " " + "{" + iFirstColumn + "}";
+                      iHelpIndex++;
+                      strHelpTemplate = strHelpTemplate + " " + "{" + iHelpIndex + "}";
                     }
                   }
                 }

@@ -391,14 +391,14 @@ namespace Welririx.Billing
             Result objResult = Result.Success;
 
             // Load Applet Decorator based on the selection chosen on the Current service page
-            IGarbageFieldCollection obrGarbageFieldCollection = NewComponent(m_GARBAGEFIELDMoniker, CurrentUser) as IGarbageFieldCollection;
-            if (obrGarbageFieldCollection != null)
+            IGarbageFieldCollection obsGarbageFields = NewComponent(m_GARBAGEFIELDMoniker, CurrentUser) as IGarbageFieldCollection;
+            if (obsGarbageFields != null)
             {
                 //MOL-152 changed the GarbageFieldCollection to have int paramaater instead of the string
-                obrGarbageFieldCollection.ServiceOptions = Converter.CastToInt(p_iServiceOptionKey);
+                obsGarbageFields.ServiceOptions = Converter.CastToInt(p_iServiceOptionKey);
                 //ENDMOL-152
-                obrGarbageFieldCollection.SetOrderBy("DisplayOrder", OrderByDirection.Ascending);
-                objResult += obrGarbageFieldCollection.Load();
+                obsGarbageFields.SetOrderBy("DisplayOrder", OrderByDirection.Ascending);
+                objResult += obsGarbageFields.Load();
                 if (objResult.IsSuccess)
                 {
                     // Get the yesLabel id
@@ -428,7 +428,7 @@ namespace Welririx.Billing
                             dgServices.SetToDefaultParent();
 
                             // Iterate through each  garbage field
-                            foreach (IGarbageField obrGarbageField in obrGarbageFieldCollection)
+                            foreach (IGarbageField obrGarbageField in obsGarbageFields)
                             {
                                 // Pass the  garbage field in as a parameter and load the quantity field
                                 // Only load the  garbage field if it has a Prompt

@@ -231,21 +231,21 @@ namespace Welririx.Billing
             // Without the state table, nothing is validated and the result stays successful.
             if (dtAddedServiceQuantity != null)
             {
-                IGarbageFieldCollection al = NewComponent(m_GARBAGEFIELDMoniker, CurrentUser) as IGarbageFieldCollection;
+                IGarbageFieldCollection objGarbageFields = NewComponent(m_GARBAGEFIELDMoniker, CurrentUser) as IGarbageFieldCollection;
                 {
-                    if (al != null)
+                    if (objGarbageFields != null)
                     {
                         // Only the garbage fields of the address service's service options are
                         // loaded, in display order.
-                        al.ServiceOptions = objAddressService.ServiceOptions.ServiceOptionsKey;
-                        al.SetOrderBy("DisplayOrder", OrderByDirection.Ascending);
-                        res += al.Load();
+                        objGarbageFields.ServiceOptions = objAddressService.ServiceOptions.ServiceOptionsKey;
+                        objGarbageFields.SetOrderBy("DisplayOrder", OrderByDirection.Ascending);
+                        res += objGarbageFields.Load();
                         if (res.IsSuccess)
                         {
                             IGarbageItemCollection gic = NewComponent(m_GARBAGEITEMSMoniker, CurrentUser) as IGarbageItemCollection;
                             if (gic != null)
                             {
-                                res += this.ValidateGarbageFieldAndItems(dtAddedServiceQuantity, al, gic, ref p_bContinue);
+                                res += this.ValidateGarbageFieldAndItems(dtAddedServiceQuantity, objGarbageFields, gic, ref p_bContinue);
                             }
                         }
                     }

@@ -105,16 +105,16 @@ namespace Welririx.Billing {
 									// With start value d, after three helps the text is "{d} {d+1}
 									// {d+2}".
 									int iQuantityItemHelpCount = NullDefault.IntDefault;
-									string sQuantityItemHelpCount = "{" + iQuantityItemHelpCount + "}";
+									string sQuantityItemHelpTemplate = "{" + iQuantityItemHelpCount + "}";
 									foreach (IQuantityItemHelp objQuantityItemHelp in objQuantityItemHelps) {
-										p_dgQuantityService.SetTextTemplateText("ttQuantityFieldItem" + objQuantityItem.QuantityItemKey, sQuantityItemHelpCount);
+										p_dgQuantityService.SetTextTemplateText("ttQuantityFieldItem" + objQuantityItem.QuantityItemKey, sQuantityItemHelpTemplate);
 										// The label id joins the help key and knowledge base key
 										// with an underscore, and OnClickHelpLink handles the
 										// click. KnowledgeBase must not be null. The link text is
 										// wrapped in a green Font tag.
 										levelResult += p_dgQuantityService.AddLabel("lblQuantityItemHelp" + objQuantityItemHelp.QuantityItemHelpKey + "_" + objQuantityItemHelp.KnowledgeBase.KnowledgeBaseKey, "<Font Color = Green>" + objQuantityItemHelp.HelpLinkText + "</Font>", "OnClickHelpLink", true, DynamicGUI.ControlAlignment.Horizontal, false, 0, NullDefault.StringDefault, true);
 										iQuantityItemHelpCount = iQuantityItemHelpCount + 1;
-										sQuantityItemHelpCount = sQuantityItemHelpCount + " {" + iQuantityItemHelpCount + "}";
+										sQuantityItemHelpTemplate = sQuantityItemHelpTemplate + " {" + iQuantityItemHelpCount + "}";
 									}
 								}
 							}
@@ -213,12 +213,12 @@ namespace Welririx.Billing {
 										p_dgQuantityService.SetParent("ttQuantityFieldItemAdditional" + p_iControlIdCount + objQuantityItem.QuantityItemKey);
 
 										int iQuantityItemHelpCount = NullDefault.IntDefault;
-										string sQuantityItemHelpCount = "{" + iQuantityItemHelpCount + "}";
+										string sQuantityItemHelpTemplate = "{" + iQuantityItemHelpCount + "}";
 										foreach (IQuantityItemHelp objQuantityItemHelp in objQuantityItemHelps) {
-											levelResult += p_dgQuantityService.SetTextTemplateText("ttQuantityFieldItemAdditional" + p_iControlIdCount + objQuantityItem.QuantityItemKey, sQuantityItemHelpCount);
+											levelResult += p_dgQuantityService.SetTextTemplateText("ttQuantityFieldItemAdditional" + p_iControlIdCount + objQuantityItem.QuantityItemKey, sQuantityItemHelpTemplate);
 											levelResult += p_dgQuantityService.AddLabel("lblQuantityItemHelpAdditional" + p_iControlIdCount + objQuantityItemHelp.QuantityItemHelpKey + "_" + objQuantityItemHelp.KnowledgeBase.KnowledgeBaseKey, "<Font Color = Green>" + objQuantityItemHelp.HelpLinkText + "</Font>", "OnClickHelpLink", true, DynamicGUI.ControlAlignment.Horizontal, false, 0, NullDefault.StringDefault, true);
 											iQuantityItemHelpCount = iQuantityItemHelpCount + 1;
-											sQuantityItemHelpCount = sQuantityItemHelpCount + " {" + iQuantityItemHelpCount + "}";
+											sQuantityItemHelpTemplate = sQuantityItemHelpTemplate + " {" + iQuantityItemHelpCount + "}";
 										}
 									}
 								}
@@ -313,12 +313,12 @@ namespace Welririx.Billing {
 										// The template text grows by one placeholder per label, as
 										// in the quantity loaders.
 										int iGarbageItemHelpCount = NullDefault.IntDefault;
-										string sGarbageItemHelpCount = "{" + iGarbageItemHelpCount + "}";
+										string sGarbageItemHelpTemplate = "{" + iGarbageItemHelpCount + "}";
 										foreach (IGarbageItemHelp objGarbageItemHelp in objGarbageItemHelps) {
-											levelResult += p_dgGarbageService.SetTextTemplateText("ttGarbageFieldItem" + objGarbageItem.GarbageItemKey, sGarbageItemHelpCount);
+											levelResult += p_dgGarbageService.SetTextTemplateText("ttGarbageFieldItem" + objGarbageItem.GarbageItemKey, sGarbageItemHelpTemplate);
 											levelResult += p_dgGarbageService.AddLabel("lblGarbageItemHelp" + objGarbageItemHelp.GarbageItemHelpKey + "_" + objGarbageItemHelp.KnowledgeBase.KnowledgeBaseKey, "<Font Color = Green>" + objGarbageItemHelp.HelpLinkText + "</Font>", "OnClickHelpLink", true, DynamicGUI.ControlAlignment.Horizontal, false, 0, NullDefault.StringDefault, true);
 											iGarbageItemHelpCount = iGarbageItemHelpCount + 1;
-											sGarbageItemHelpCount = sGarbageItemHelpCount + " {" + iGarbageItemHelpCount + "}";
+											sGarbageItemHelpTemplate = sGarbageItemHelpTemplate + " {" + iGarbageItemHelpCount + "}";
 										}
 									}
 								}

@@ -21,14 +21,14 @@ namespace Welririx.Billing
 		Result LoadQuantityTextLinks(IQuantityField p_objQuantityField, DynamicGUI p_dgQuantityService, int p_iServiceOptionKey, ref int p_iControlIdCount)
 		{
 			Result	result					=	Result.Success;
-			IQuantityItemCollection obj		=	NewComponent(m_QUANTITYITEMSMoniker, base.CurrentUser) as IQuantityItemCollection;
+			IQuantityItemCollection objQuantityItems		=	NewComponent(m_QUANTITYITEMSMoniker, base.CurrentUser) as IQuantityItemCollection;
 
-			if(obj != null)
+			if(objQuantityItems != null)
 			{
-				obj.QuantityField = p_objQuantityField.QuantityFieldKey;
-				obj.SetOrderBy("DisplayOrder", OrderByDirection.Ascending);
+				objQuantityItems.QuantityField = p_objQuantityField.QuantityFieldKey;
+				objQuantityItems.SetOrderBy("DisplayOrder", OrderByDirection.Ascending);
 							
-				result	+=	obj.Load();
+				result	+=	objQuantityItems.Load();
 						
 				// A field whose item load finds no rows gets no group area and no labels.
 				if(result.IsSuccess && !result.IsNoDataFound)
@@ -41,7 +41,7 @@ namespace Welririx.Billing
 
 					if(result.IsSuccess)
 					{
-						foreach(IQuantityItem mi in obj)
+						foreach(IQuantityItem mi in objQuantityItems)
 						{
 							// The parent must be set again on every pass because the previous item
 							// left it pointing at its own text template.
@@ -152,14 +152,14 @@ namespace Welririx.Billing
 		Result LoadAdditionalQuantityTextLinks(IQuantityField p_objQuantityField, DynamicGUI p_dgQuantityService, int p_iServiceOptionKey, ref int p_iControlIdCount)
 		{
 			Result	result					=	Result.Success;
-			IQuantityItemCollection obj		=	NewComponent(m_QUANTITYITEMSMoniker, base.CurrentUser) as IQuantityItemCollection;
+			IQuantityItemCollection objQuantityItems		=	NewComponent(m_QUANTITYITEMSMoniker, base.CurrentUser) as IQuantityItemCollection;
 
-			if(obj != null)
+			if(objQuantityItems != null)
 			{
-				obj.QuantityField = p_objQuantityField.QuantityFieldKey;
-				obj.SetOrderBy("DisplayOrder", OrderByDirection.Ascending);
+				objQuantityItems.QuantityField = p_objQuantityField.QuantityFieldKey;
+				objQuantityItems.SetOrderBy("DisplayOrder", OrderByDirection.Ascending);
 							
-				result	+=	obj.Load();
+				result	+=	objQuantityItems.Load();
 						
 				// Unlike LoadQuantityTextLinks, there is no IsNoDataFound check, so the group area
 				// is added even when the field has no items.
@@ -173,7 +173,7 @@ namespace Welririx.Billing
 					{
 						p_dgQuantityService.SetParent("gaQuantityItemsAdditional" + p_iControlIdCount + p_objQuantityField.QuantityFieldKey);
 
-						foreach(IQuantityItem mi in obj)
+						foreach(IQuantityItem mi in objQuantityItems)
 						{
 							p_dgQuantityService.SetParent("gaQuantityItemsAdditional" + p_iControlIdCount + p_objQuantityField.QuantityFieldKey);
 							result	+=	p_dgQuantityService.AddTextTemplate("ttQuantityFieldItemAdditional" + p_iControlIdCount + mi.QuantityItemKey, NullDefault.StringDefault, 730, false);
@@ -272,14 +272,14 @@ namespace Welririx.Billing
 		Result LoadGarbageTextLinks(IGarbageField p_objGarbageField, DynamicGUI p_dgGarbageService, int p_iServiceOptionKey, ref int p_iControlIdCount)
 		{
 			Result	result					=	Result.Success;
-			IGarbageItemCollection obj		=	NewComponent(m_GARBAGEITEMSMoniker, base.CurrentUser) as IGarbageItemCollection;
+			IGarbageItemCollection objGarbageItems		=	NewComponent(m_GARBAGEITEMSMoniker, base.CurrentUser) as IGarbageItemCollection;
 
-			if(obj != null)
+			if(objGarbageItems != null)
 			{
-				obj.GarbageField = p_objGarbageField.GarbageFieldKey;
-				obj.SetOrderBy("DisplayOrder", OrderByDirection.Ascending);
+				objGarbageItems.GarbageField = p_objGarbageField.GarbageFieldKey;
+				objGarbageItems.SetOrderBy("DisplayOrder", OrderByDirection.Ascending);
 							
-				result	+=	obj.Load();
+				result	+=	objGarbageItems.Load();
 						
 				// A waste-collection field with no items gets no group area.
 				if(result.IsSuccess && !result.IsNoDataFound)
@@ -292,7 +292,7 @@ namespace Welririx.Billing
 
 					if(result.IsSuccess)
 					{
-						foreach(IGarbageItem mi in obj)
+						foreach(IGarbageItem mi in objGarbageItems)
 						{
 							p_dgGarbageService.SetParent("gaGarbageItems" + p_objGarbageField.GarbageFieldKey);
 							result	+=	p_dgGarbageService.AddTextTemplate("ttGarbageFieldItem" + p_iControlIdCount + mi.GarbageItemKey, NullDefault.StringDefault, 730, false);
