@@ -444,8 +444,8 @@ namespace Welririx.Billing
         /// <summary>
         /// Loads the provided service field in the Dynagui
         /// </summary>
-        /// <param name="objServiceField">Service Field object in the Service Field Object Collection</param>
-        /// <param name="dgProvidedServices">DynaGUI object</param>
+        /// <param name="p_objServiceField">Service Field object in the Service Field Object Collection</param>
+        /// <param name="p_dgProvidedServices">DynaGUI object</param>
         /// <returns></returns>
         private Result LoadServiceField(IServiceField p_objServiceField, DynamicGUI p_dgProvidedServices, string p_sParentid)
         {
