@@ -235,7 +235,7 @@ namespace Welririx.Billing
         private Result LoadCustomerIdentificationAlerts(bool p_bShowAlerts)
         {
             Result l_objResult = Result.Success;
-            int l_iTotalTotalAlert = NullDefault.IntDefault;
+            int l_iTotalAlert = NullDefault.IntDefault;
 
             String l_sDecoratorID = NullDefault.StringDefault;
             // The decorator ID is read before the show flag is checked because the blank-view swap
@@ -277,12 +277,12 @@ namespace Welririx.Billing
                                             }
                                             // The running count makes each label ID unique, for
                                             // example the alert text label with suffix 0, then 1.
-                                            l_objResult += l_dgCIAlerts.AddLabel(m_ALERTTEXTLabel + l_iTotalTotalAlert, "<IMG src = '" + this.VContext.AppPath +
+                                            l_objResult += l_dgCIAlerts.AddLabel(m_ALERTTEXTLabel + l_iTotalAlert, "<IMG src = '" + this.VContext.AppPath +
                                                 "\\Client\\Images\\BulletImage.gif'>&nbsp;&nbsp;&nbsp;&nbsp;" + l_objIdentityAlert.AlertDefinition.Text + " - " +
                                                 l_objIdentityAlert.AppendedAlertText, NullDefault.StringDefault, true, DynamicGUI.ControlAlignment.Middle, true,
                                                 0, NullDefault.StringDefault, true);
 
-                                            l_iTotalTotalAlert++;
+                                            l_iTotalAlert++;
                                         }
                                     }
                                 }
@@ -301,7 +301,7 @@ namespace Welririx.Billing
             }
             // The blank view also replaces the alerts view when every alert was filtered out, so
             // the alerts view is not left empty.
-            if (l_iTotalTotalAlert < 1 && l_objResult.IsSuccess)
+            if (l_iTotalAlert < 1 && l_objResult.IsSuccess)
             {
                 l_objResult += this.SwapView(l_sDecoratorID + m_CIALERTSUserControl, this.PagePath + "/MoveInAccountBlank.ascx");
             }

@@ -372,13 +372,13 @@ namespace Welririx.Billing
                                 if (objAccountDirectDebit != null)
                                 {
                                     // Only occurred when there was data save to identity bank ( null is 0 )
-                                    IIdentityBanking objIndentityBank = CompList.GetByID(ManageMoveInAccountApplet.m_IDENTITYBANKING) as IIdentityBanking;
+                                    IIdentityBanking objIdentityBank = CompList.GetByID(ManageMoveInAccountApplet.m_IDENTITYBANKING) as IIdentityBanking;
 
                                     // Banking details are copied onto the direct debit only when a
                                     // routing number was entered. An empty routing number means no
                                     // banking data was captured, but the account is still saved
                                     // below.
-                                    if (objIndentityBank != null && objIndentityBank.BankRoutingNumber != NullDefault.StringDefault)
+                                    if (objIdentityBank != null && objIdentityBank.BankRoutingNumber != NullDefault.StringDefault)
                                     {
                                         // The direct-debit key must be above 1 before the banking
                                         // record is moved to the contact's identity. At 1 or
@@ -386,9 +386,9 @@ namespace Welririx.Billing
                                         // already had.
                                         if (objAccountDirectDebit.AccountDirectDebitKey > 1)
                                         {
-                                            objIndentityBank.Identity.IdentityKey = objAccountContact.Identity.IdentityKey;
+                                            objIdentityBank.Identity.IdentityKey = objAccountContact.Identity.IdentityKey;
                                         }
-                                        objResult += objAccountDirectDebit.IdentityBankingInformation.CopyFrom(objIndentityBank);
+                                        objResult += objAccountDirectDebit.IdentityBankingInformation.CopyFrom(objIdentityBank);
                                     }
                                     // The quantity table read from state is passed as is and may
                                     // be null if it was never stored. The save runs only when a

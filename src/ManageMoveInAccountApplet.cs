@@ -18,7 +18,7 @@ namespace Welririx.Billing
         private const string m_SERVICEFIELDMoniker                      = "Welririx.Billing.ServiceField";
         private const string m_SERVICEFIELDRBOPTIONSMoniker             = "Welririx.Billing.ServiceFieldRBOptionCollection";
         private const string m_SERVICEFIELDRBOPTIONHELPSMoniker         = "Welririx.Billing.ServiceFieldRBOptionHelpCollection";
-        private const string m_MOVEINHELPMniker                         = "Welririx.Billing.MoveInHelpCollection";
+        private const string m_MOVEINHELPMoniker                        = "Welririx.Billing.MoveInHelpCollection";
         private const string m_GARBAGEFIELDMoniker                      = "Welririx.Billing.GarbageFieldCollection";
         private const string m_GARBAGEFIELDHELPMoniker                  = "Welririx.Billing.GarbageFieldHelpCollection";
         private const string m_GARBAGEITEMSMoniker                      = "Welririx.Billing.GarbageItemCollection";
