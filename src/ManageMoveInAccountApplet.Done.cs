@@ -261,7 +261,7 @@ namespace Welririx.Billing
 													// The page type is saved before the modal opens, so
 													// the state tells which page is on screen.
 													this.SaveStateValue (ManageMoveInAccountApplet.m_SVPAGEType, ManageMoveInAccountApplet.m_CONFIRMATIONPageUrl);
-													objResult += OpenModalWindow (PagePath + "/" + ManageMoveInAccountApplet.m_CONFIRMATIONPageUrl, 665, ManageMoveInAccountApplet.m_CONFIRMHeight, ManageMoveInAccountApplet.m_CONFIRMATIONPageTitle);
+													objResult += OpenModalWindow (PagePath + "/" + ManageMoveInAccountApplet.m_CONFIRMATIONPageUrl, ManageMoveInAccountApplet.m_CONFIRMWidth, ManageMoveInAccountApplet.m_CONFIRMHeight, ManageMoveInAccountApplet.m_CONFIRMATIONPageTitle);
 												}
 											}
 										}
@@ -274,7 +274,7 @@ namespace Welririx.Billing
 												if (bNeedConfirmationPage) 
 												{
 													this.SaveStateValue (ManageMoveInAccountApplet.m_SVPAGEType, ManageMoveInAccountApplet.m_CONFIRMATIONWITHNOSERVICEPageUrl);
-													objResult += OpenModalWindow (PagePath + "/" + ManageMoveInAccountApplet.m_CONFIRMATIONWITHNOSERVICEPageUrl, 665, ManageMoveInAccountApplet.m_CONFIRMHeight, ManageMoveInAccountApplet.m_CONFIRMATIONPageTitle);
+													objResult += OpenModalWindow (PagePath + "/" + ManageMoveInAccountApplet.m_CONFIRMATIONWITHNOSERVICEPageUrl, ManageMoveInAccountApplet.m_CONFIRMWidth, ManageMoveInAccountApplet.m_CONFIRMHeight, ManageMoveInAccountApplet.m_CONFIRMATIONPageTitle);
 												}
 											}
 										}
@@ -918,7 +918,7 @@ namespace Welririx.Billing
 
             SaveStateValue (ManageMoveInAccountApplet.m_SVPAGEType, ManageMoveInAccountApplet.m_MOVEINDATEPageUrl);
             // The page type is saved before the modal opens so the date page can be recognised.
-            objResult += OpenModalWindow(PagePath + "/" + ManageMoveInAccountApplet.m_MOVEINDATEPageUrl, 400, ManageMoveInAccountApplet.m_MOVEINDATEHeight, ManageMoveInAccountApplet.m_MOVEINDATEPageTitle);
+            objResult += OpenModalWindow(PagePath + "/" + ManageMoveInAccountApplet.m_MOVEINDATEPageUrl, ManageMoveInAccountApplet.m_MOVEINDATEWidth, ManageMoveInAccountApplet.m_MOVEINDATEHeight, ManageMoveInAccountApplet.m_MOVEINDATEPageTitle);
 
             return objResult;
         }
