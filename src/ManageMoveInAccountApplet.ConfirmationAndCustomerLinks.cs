@@ -160,12 +160,12 @@ namespace Welririx.Billing
         {
             Result result = Result.Success;
 
-            string addressKeyName = NullDefault.StringDefault;
+            string addressText = NullDefault.StringDefault;
 
             IAccount account = CompList.GetByID(m_ACCOUNT) as IAccount;
 
             if (account != null)
-                result += account.Address.AsString(ref addressKeyName);
+                result += account.Address.AsString(ref addressText);
             else
                 result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null Account object in RenderConfirmationMoveInAddress().");
 
@@ -175,7 +175,7 @@ namespace Welririx.Billing
 
                 if (addressLabel != null)
                 {
-                    addressLabel.Text = "<B>" + HttpUtility.HtmlEncode(addressKeyName) + "</B>";
+                    addressLabel.Text = "<B>" + HttpUtility.HtmlEncode(addressText) + "</B>";
                 }
             }
 
@@ -1006,14 +1006,14 @@ namespace Welririx.Billing
         public Result OnClickOwnerLinkOccupantPrompt()
         {
             Result result = Result.Success;
-			bool bOwnerMovingInAddressExists = NullDefault.BoolDefault;
+			bool bCanProceedFurther = NullDefault.BoolDefault;
 
             IAccount account = CompList.GetByID(m_ACCOUNT) as IAccount;
-			IAccountContact accContext = CompList.GetByID(m_ACCOUNTCONTACT) as IAccountContact;
+			IAccountContact accContact = CompList.GetByID(m_ACCOUNTCONTACT) as IAccountContact;
 
-            if (account != null && accContext !=null)
+            if (account != null && accContact !=null)
             {
-                result += accContext.Clear();
+                result += accContact.Clear();
                 if (result.IsSuccess)
                 {
                     // The Done button action and the account occupant are both set to OWNER before
@@ -1022,27 +1022,27 @@ namespace Welririx.Billing
                     account.Occupant = "OWNER";
 
                     // 2) Check for owner's services that have been moved in with same effective date
-                    result += RenderOwnerMovingIn(account.Address.AddressKey, ref bOwnerMovingInAddressExists);
+                    result += RenderOwnerMovingIn(account.Address.AddressKey, ref bCanProceedFurther);
 
-					bool bTenantService = NullDefault.BoolDefault;
-					// When the owner is already moving in at this address and no tenant service is
-					// being opened, the services are loaded through the "no" path with a value of
-					// 1.
-					if ( bOwnerMovingInAddressExists && result.IsSuccess)
+					bool bErrorInMoveInSetup = NullDefault.BoolDefault;
+					// When the owner may move in at this address and the move-in setup loads
+					// without error, the services are loaded through the "no owner moving in" path
+					// with a group area count of 1.
+					if ( bCanProceedFurther && result.IsSuccess)
 					{
 						// Load service problem when customer is not opening tenant service
 						IMoveInSetup objMoveInSetup;
-						result += LoadMoveInSetup(out objMoveInSetup, ref bTenantService);
+						result += LoadMoveInSetup(out objMoveInSetup, ref bErrorInMoveInSetup);
 
-						if (result.IsSuccess && !bTenantService)
+						if (result.IsSuccess && !bErrorInMoveInSetup)
 						{
 							// Call Load Address Services on no
-							const int iNoTenantMoveIn = 1;
-							result += LoadAddressServicesOnNoOwnerMovingIn(objMoveInSetup, iNoTenantMoveIn);
+							const int iGroupAreaCount = 1;
+							result += LoadAddressServicesOnNoOwnerMovingIn(objMoveInSetup, iGroupAreaCount);
 						}
 					}
                     // 3) select the links for Tenant and Owner
-					if (!bTenantService)
+					if (!bErrorInMoveInSetup)
 					{
                     if (result.IsSuccess)
                     {

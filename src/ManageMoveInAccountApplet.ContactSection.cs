@@ -28,7 +28,7 @@ namespace Welririx.Billing
 		public Welririx.Core.Result OnClickTenantLinkOccupantPrompt()
 		{
 			Welririx.Core.Result result = Welririx.Core.Result.Success;
-			bool buSearchAContact = NullDefault.BoolDefault;
+			bool buCanProceedFurther = NullDefault.BoolDefault;
 			
 			IAccount account = this.CompList.GetByID(m_ACCOUNT) as IAccount;
 			IAccountContact accountContact = this.CompList.GetByID(m_ACCOUNTCONTACT) as IAccountContact;
@@ -43,7 +43,7 @@ namespace Welririx.Billing
 					SaveStateValue(m_SVDONEButtonAction, "TENANT");
 					// Fills in the moving-in content for this address. The remaining steps run
 					// only if it succeeded.
-					result += RenderTenantMovingIn(account.Address.AddressKey, ref buSearchAContact);
+					result += RenderTenantMovingIn(account.Address.AddressKey, ref buCanProceedFurther);
 				}
 				
 				if(result.IsSuccess)

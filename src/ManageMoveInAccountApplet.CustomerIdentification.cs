@@ -29,11 +29,11 @@ namespace Welririx.Billing
                 {
                     // The selected key must match the primary key of the grid table. Rows.Find
                     // returns null when there is no match, and the indexer would then throw.
-                    int l_iContactID = Converter.CastToInt(l_objGrid.Data.Table.Rows.Find(l_objGrid.SelectedKey)["gcAccountContactKey"]);
+                    int l_iAccountContactKey = Converter.CastToInt(l_objGrid.Data.Table.Rows.Find(l_objGrid.SelectedKey)["gcAccountContactKey"]);
                     // AccountContactKey > 1 if Customer is contact.
-                    if (l_iContactID > 1)
+                    if (l_iAccountContactKey > 1)
                     {
-                        p_objAccountContact.AccountContactKey = l_iContactID;
+                        p_objAccountContact.AccountContactKey = l_iAccountContactKey;
                         l_objResult += p_objAccountContact.LoadByKey();
                         if (l_objResult.IsSuccess)
                         {

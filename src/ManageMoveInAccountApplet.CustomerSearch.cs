@@ -350,10 +350,10 @@ namespace Welririx.Billing
 
 			if (!p_bForExistingCustomer)
 			{
-				IAccountContact account = CompList.GetByID(m_ACCOUNTCONTACT) as IAccountContact;	
-				if(account != null )
+				IAccountContact accountContact = CompList.GetByID(m_ACCOUNTCONTACT) as IAccountContact;	
+				if(accountContact != null )
 				{
-					result += SetsContactInformationAddress(ref account);
+					result += SetsContactInformationAddress(ref accountContact);
 				}
 			}
 			if (result.IsSuccess)

@@ -34,37 +34,37 @@ namespace Welririx.Billing
 				    // Each check runs only while the result is a success and the previous check
 				    // left the flag true. The first failing check stops the rest, and no services
 				    // are built.
-				    bool bIsMoveInDateValid = NullDefault.BoolDefault;
+				    bool bIsValid = NullDefault.BoolDefault;
 				    bool bNeedConfirmationPage = true;
-				    objResult += ValidateMoveInDate(ref bIsMoveInDateValid);
+				    objResult += ValidateMoveInDate(ref bIsValid);
                 
 					if (objResult.IsSuccess) 
 					{
-						if (bIsMoveInDateValid) 
+						if (bIsValid) 
 						{
-							objResult += GetEffectiveDate(ref bIsMoveInDateValid);
+							objResult += GetEffectiveDate(ref bIsValid);
 						}
 					}
                     
 					if (objResult.IsSuccess) 
 					{
-						if (bIsMoveInDateValid) 
+						if (bIsValid) 
 						{
-							objResult += ValidateContactName(ref bIsMoveInDateValid);
+							objResult += ValidateContactName(ref bIsValid);
 						}
 					}
                     
 					if (objResult.IsSuccess) 
 					{
-						if (bIsMoveInDateValid) 
+						if (bIsValid) 
 						{
-							objResult += ValidateContactEmail(ref bIsMoveInDateValid);
+							objResult += ValidateContactEmail(ref bIsValid);
 						}
 					}                    
                     
 					if (objResult.IsSuccess) 
 					{
-						if (bIsMoveInDateValid) 
+						if (bIsValid) 
 						{
 							IAccount objAccount = CompList.GetByID(ManageMoveInAccountApplet.m_ACCOUNT) as IAccount;
 							if (objAccount != null) 
@@ -90,7 +90,7 @@ namespace Welririx.Billing
 											{
 												foreach (IAddressService objAddressService in objAddressServices) 
 												{
-													bool objUserServiceSignup = NullDefault.BoolDefault;
+													bool bUserServiceSignup = NullDefault.BoolDefault;
 
 													if (objAddressService.ServiceOptions.Availability.Equals(ServiceAvailability.Optional)) 
 													{
@@ -102,7 +102,7 @@ namespace Welririx.Billing
 
 														if (objUserSignup != null) 
 														{
-															objUserServiceSignup = Converter.StringToBoolean(Converter.CastToString(objUserSignup));
+															bUserServiceSignup = Converter.StringToBoolean(Converter.CastToString(objUserSignup));
 														}
 													}
 
@@ -129,7 +129,7 @@ namespace Welririx.Billing
                                                     // clerk chose it, or when it is a default service
                                                     // flagged for this occupant type. Services with any
                                                     // other availability are never added.
-                                                    if ((objAddressService.ServiceOptions.Availability.Equals(ServiceAvailability.Optional) && objUserServiceSignup) || (objAddressService.ServiceOptions.Availability.Equals(ServiceAvailability.Default) && Convert.ToBoolean(objAddressService.GetProperty(strAddressServiceOccupant)))) 
+                                                    if ((objAddressService.ServiceOptions.Availability.Equals(ServiceAvailability.Optional) && bUserServiceSignup) || (objAddressService.ServiceOptions.Availability.Equals(ServiceAvailability.Default) && Convert.ToBoolean(objAddressService.GetProperty(strAddressServiceOccupant)))) 
 													{
 														IAccountService objAccountService = NewComponent(m_ACCOUNTSERVICEMoniker, CurrentUser) as IAccountService;
 														if (objAccountService != null) 
@@ -187,7 +187,7 @@ namespace Welririx.Billing
 											{
 												foreach (IAccountService objAccountService in objAccountServices) 
 												{
-													bool objUserServiceSignup = NullDefault.BoolDefault;
+													bool bUserServiceSignup = NullDefault.BoolDefault;
 
 													if (objAccountService.ServiceOptions.Availability.Equals(ServiceAvailability.Optional)) 
 													{
@@ -195,7 +195,7 @@ namespace Welririx.Billing
 
 														if (objUserSignup != null) 
 														{
-															objUserServiceSignup = Converter.StringToBoolean(Converter.CastToString(objUserSignup));
+															bUserServiceSignup = Converter.StringToBoolean(Converter.CastToString(objUserSignup));
 														}
 													}
 
@@ -215,7 +215,7 @@ namespace Welririx.Billing
 													// For existing account services, the occupant flag
 													// is read from ServiceOptions rather than from the
 													// service itself.
-													if ((objAccountService.ServiceOptions.Availability.Equals(ServiceAvailability.Optional) && objUserServiceSignup) || (objAccountService.ServiceOptions.Availability.Equals(ServiceAvailability.Default) && Convert.ToBoolean(objAccountService.ServiceOptions.GetProperty(strAccountServiceOccupant)))) 
+													if ((objAccountService.ServiceOptions.Availability.Equals(ServiceAvailability.Optional) && bUserServiceSignup) || (objAccountService.ServiceOptions.Availability.Equals(ServiceAvailability.Default) && Convert.ToBoolean(objAccountService.ServiceOptions.GetProperty(strAccountServiceOccupant)))) 
 													{
 														IAccountService objAcctService = NewComponent(m_ACCOUNTSERVICEMoniker, CurrentUser) as IAccountService;
 														if (objAcctService != null) 
@@ -693,11 +693,11 @@ namespace Welririx.Billing
             {
                 // Throw message. Address Account Fields component need to be configured on the Address before move in process.
                 // Exit from process. Check if Address Account Fields component is configured
-                IAddressAccountFields objAccAdrsServices = NewComponent("Welririx.Billing.AddressAccountFields", CurrentUser) as IAddressAccountFields;
-                if (objAccAdrsServices != null)
+                IAddressAccountFields objAddressAccountFields = NewComponent("Welririx.Billing.AddressAccountFields", CurrentUser) as IAddressAccountFields;
+                if (objAddressAccountFields != null)
                 {
                     // To Load the current Address Account Fields for the Address
-                    objResult += objAccAdrsServices.LoadAddressAccountFields(objAccount.Address.AddressKey);
+                    objResult += objAddressAccountFields.LoadAddressAccountFields(objAccount.Address.AddressKey);
 
                     if (objResult.IsSuccess)
                     {
