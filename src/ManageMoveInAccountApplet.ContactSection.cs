@@ -16,7 +16,7 @@ using Welririx.Resources;
 
 namespace Welririx.Billing
 {
-	public partial class ManageMoveInAccountApplet : Welririx.UI.Web.ChildVisualApplet
+	public partial class ManageMoveInAccountApplet : ChildVisualApplet
 	{
 		#region EventsHandlers
 		
@@ -25,9 +25,9 @@ namespace Welririx.Billing
 		/// for another occupant type are not kept. The choice is saved in state for the Done
 		/// action.
 		/// </summary>
-		public Welririx.Core.Result OnClickTenantLinkOccupantPrompt()
+		public Result OnClickTenantLinkOccupantPrompt()
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			bool buCanProceedFurther = NullDefault.BoolDefault;
 			
 			IAccount account = this.CompList.GetByID(m_ACCOUNT) as IAccount;
@@ -65,7 +65,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				result += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Error, "Null AccountContact or Account object in OnClickTenantLinkOccupantPrompt().");
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null AccountContact or Account object in OnClickTenantLinkOccupantPrompt().");
 			}
 			
 			return result;
@@ -75,9 +75,9 @@ namespace Welririx.Billing
 
 		#region Private Methods
 
-		private Welririx.Core.Result RenderContactSection(IMoveInSetup p_objMoveInSetup, ref int p_iGroupAreaCount)
+		private Result RenderContactSection(IMoveInSetup p_objMoveInSetup, ref int p_iGroupAreaCount)
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			
 			GroupArea gaMoveInOwner = this.FindControl(m_MOVEINOWNERGroupArea + p_iGroupAreaCount) as GroupArea;
 			
@@ -97,7 +97,7 @@ namespace Welririx.Billing
 						
 						if(result.IsSuccess)
 						{
-							Welririx.UI.Web.Controls.TextTemplate txtTemplate = (Welririx.UI.Web.Controls.TextTemplate)this.FindControl(m_CONTACTSECTIONTextTemplate);
+							TextTemplate txtTemplate = (TextTemplate)this.FindControl(m_CONTACTSECTIONTextTemplate);
 							if(txtTemplate != null)
 							{
 								// Later controls are placed inside the text template, filling its
@@ -193,12 +193,12 @@ namespace Welririx.Billing
 				}
 				else
 				{
-					result += new Welririx.Core.Result(this, ResultCodesApplet.FAILEDOperation, Welririx.Core.ResultSeverity.Error, "dgMoveInOwner not found in RenderContactSection().");
+					result += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, "dgMoveInOwner not found in RenderContactSection().");
 				}
 			}
 			else
 			{
-				result += new Welririx.Core.Result(this, ResultCodesApplet.FAILEDOperation, Welririx.Core.ResultSeverity.Error, "gaMoveInOwner not found in RenderContactSection().");
+				result += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, "gaMoveInOwner not found in RenderContactSection().");
 			}
 			
 			return result;
@@ -207,9 +207,9 @@ namespace Welririx.Billing
 		/// <summary>
 		/// The No and add new contact labels always take the opposite info viewer setting from Yes.
 		/// </summary>
-		private Welririx.Core.Result ChangeYesNoLinkTitle(bool p_bEnableYesInfoviewer)
+		private Result ChangeYesNoLinkTitle(bool p_bEnableYesInfoviewer)
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			
 			result += SetControlAttribute(GetDecoratedName(m_YESLabel), "InfoViewerEnable", p_bEnableYesInfoviewer);
 			result += SetControlAttribute(GetDecoratedName(m_NOLabel), "InfoViewerEnable", !p_bEnableYesInfoviewer);
@@ -218,18 +218,18 @@ namespace Welririx.Billing
 			return result;
 		}
 		
-		private Welririx.Core.Result SetSelectedControlBold(string p_sControlName)
+		private Result SetSelectedControlBold(string p_sControlName)
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			
 			result += SetControlAttribute(GetDecoratedName(p_sControlName), "LabelClass", "BoldBlackText");
 			
 			return result;
 		}
 		
-		private Welririx.Core.Result SetSelectedControlNormal(string p_sControlName)
+		private Result SetSelectedControlNormal(string p_sControlName)
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			
 			result += SetControlAttribute(GetDecoratedName(p_sControlName), "LabelClass", "HtmlLink");
 			
@@ -240,9 +240,9 @@ namespace Welririx.Billing
 		/// Empties every seasonal address field on the contact, including both effective dates. The
 		/// effective date is then set again from the current input.
 		/// </summary>
-		private Welririx.Core.Result ClearSeasonalAddressSection()
+		private Result ClearSeasonalAddressSection()
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			
 			IAccountContact accountContact = this.CompList.GetByID(m_ACCOUNTCONTACT) as IAccountContact;
 			
@@ -267,18 +267,18 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				result += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Error, "Null AccountContact object in ClearSeasonalAddressSection().");
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null AccountContact object in ClearSeasonalAddressSection().");
 			}
 			
 			return result;
 		}
 		
-		private Welririx.Core.Result CreateSearchOption(out System.Data.DataTable p_dtSearchResult)
+		private Result CreateSearchOption(out DataTable p_dtSearchResult)
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			// Assigned before the try so the caller always receives a table, even when building
 			// the columns fails.
-			p_dtSearchResult = new System.Data.DataTable("SearchResult");
+			p_dtSearchResult = new DataTable("SearchResult");
 			
 			try
 			{
@@ -317,20 +317,20 @@ namespace Welririx.Billing
 			} 
 			catch
 			{
-				result += new Welririx.Core.Result(this, ResultCodesApplet.FAILEDOperation, Welririx.Core.ResultSeverity.Error, "Unable to create Move In Help DataTable in CreateSearchOption().");
+				result += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, "Unable to create Move In Help DataTable in CreateSearchOption().");
 			}
 			
 			return result;
 		}
 		
-		private Welririx.Core.Result DisplayMessage(string p_sMsgID, Welririx.UI.Web.Controls.CmdShowMessageBox.MessageBoxType p_msgType, string p_strControlID)
+		private Result DisplayMessage(string p_sMsgID, CmdShowMessageBox.MessageBoxType p_msgType, string p_strControlID)
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			string sMsgStr = NullDefault.StringDefault;
 
-			if(Welririx.Core.ServerApplication.Strings != null)
+			if(ServerApplication.Strings != null)
 			{
-				result += Welririx.Core.ServerApplication.Strings.LoadLocalString(ref sMsgStr, this, p_sMsgID, new string[0]);
+				result += ServerApplication.Strings.LoadLocalString(ref sMsgStr, this, p_sMsgID, new string[0]);
 			}
 			
 			// A message is shown only when a non-empty localized string was loaded. Otherwise an
@@ -340,15 +340,15 @@ namespace Welririx.Billing
 				// A Yes/No box routes the answer to OnConfirmInCorrectAddress. Other types either
 				// attach the text as a validation message to the given control or open a plain box
 				// when no control is named.
-				if(p_msgType == Welririx.UI.Web.Controls.CmdShowMessageBox.MessageBoxType.YesNo)
+				if(p_msgType == CmdShowMessageBox.MessageBoxType.YesNo)
 				{
-					result += this.OpenMessageBox(sMsgStr, p_msgType, m_MOVEINACCOUNTPageTitle, NullDefault.StringDefault, new Welririx.UI.Web.Events.EventDelegate(OnConfirmInCorrectAddress), new Welririx.UI.Web.Controls.CmdShowMessageBox.MessageBoxButton[] {Welririx.UI.Web.Controls.CmdShowMessageBox.MessageBoxButton.Yes | Welririx.UI.Web.Controls.CmdShowMessageBox.MessageBoxButton.No});
+					result += this.OpenMessageBox(sMsgStr, p_msgType, m_MOVEINACCOUNTPageTitle, NullDefault.StringDefault, new EventDelegate(OnConfirmInCorrectAddress), new CmdShowMessageBox.MessageBoxButton[] {CmdShowMessageBox.MessageBoxButton.Yes | CmdShowMessageBox.MessageBoxButton.No});
 				}
 				else
 				{
 					if(p_strControlID != null)
 					{
-						result += this.Page.AddCommand(new Welririx.UI.Web.Controls.CmdSetValidationMsg(p_strControlID, sMsgStr));
+						result += this.Page.AddCommand(new CmdSetValidationMsg(p_strControlID, sMsgStr));
 					}
 					else
 					{
@@ -358,15 +358,15 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				result += new Welririx.Core.Result(this, ResultCodesApplet.UNABLEToReadResourceFile, Welririx.Core.ResultSeverity.Error, "Unable to read resource file in DisplayMessage().");
+				result += new Result(this, ResultCodesApplet.UNABLEToReadResourceFile, ResultSeverity.Error, "Unable to read resource file in DisplayMessage().");
 			}
 			
 			return result;
 		}
 		
-		private Welririx.Core.Result GetDecoratorID(string p_ControlName, out string p_sDecoratorID)
+		private Result GetDecoratorID(string p_ControlName, out string p_sDecoratorID)
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			p_sDecoratorID = NullDefault.StringDefault;
 			string sControlName = NullDefault.StringDefault;
 			
@@ -394,9 +394,9 @@ namespace Welririx.Billing
 		/// grows, so the caller's starting value acts as a minimum. For example, starting at 0 with
 		/// "First Name" (10) and "Phone" (5) enabled gives 10.
 		/// </summary>
-		private Welririx.Core.Result GetLabelOffSetLength(IMoveInSetup p_objMoveInSetup, ref int p_Length)
+		private Result GetLabelOffSetLength(IMoveInSetup p_objMoveInSetup, ref int p_Length)
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			
 			if(p_objMoveInSetup.UseFirstNameAsSearchParameter && p_objMoveInSetup.FirstNameTitleForSearchParameter.Length > p_Length)
 			{
@@ -431,9 +431,9 @@ namespace Welririx.Billing
 			return result;
 		}
 		
-		private Welririx.Core.Result LoadAddressServicesOnNoOwnerMovingIn(IMoveInSetup p_objMoveInSetup, int p_iGroupAreaCount)
+		private Result LoadAddressServicesOnNoOwnerMovingIn(IMoveInSetup p_objMoveInSetup, int p_iGroupAreaCount)
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			
 			result += this.SwapView("uccContainsGroupArea", this.PagePath + "/MoveInAccountGroupArea.ascx");
 			
@@ -514,21 +514,21 @@ namespace Welririx.Billing
 					}
 					else
 					{
-						result += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Error, "Account component is null in LoadAddressServicesOnNoOwnerMovingIn().");
+						result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Account component is null in LoadAddressServicesOnNoOwnerMovingIn().");
 					}
 				}
 				else
 				{
-					result += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Error, "Address Service Collection component is null in LoadAddressServicesOnNoOwnerMovingIn().");
+					result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Address Service Collection component is null in LoadAddressServicesOnNoOwnerMovingIn().");
 				}
 			}
 			
 			return result;
 		}
 		
-		private Welririx.Core.Result RenderNoServicesMessage()
+		private Result RenderNoServicesMessage()
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			
 			// The group area view is swapped in only when the occupant prompt is not already on
 			// the page, so existing content is not replaced.
@@ -578,7 +578,7 @@ namespace Welririx.Billing
 								dgDirectDebitHeading.SetParent(m_DIRECTDEBITHEADINGTextTemplate);	
 								
 								string noServicePrompt = NullDefault.StringDefault;
-								result += Welririx.Core.ServerApplication.Strings.LoadLocalString(ref noServicePrompt, this, "NoServiceAtAddress", new string[0]);
+								result += ServerApplication.Strings.LoadLocalString(ref noServicePrompt, this, "NoServiceAtAddress", new string[0]);
 								
 								// The prompt label is added only when a localized text exists.
 								if(result.IsSuccess && noServicePrompt != NullDefault.StringDefault)
@@ -594,9 +594,9 @@ namespace Welririx.Billing
 			return result;
 		}
 
-		private Welririx.Core.Result LoadAccountContact(ref System.Data.DataTable searchOption, Welririx.Resources.IContactIdentity contactIdentity)
+		private Result LoadAccountContact(ref DataTable searchOption, IContactIdentity contactIdentity)
 		{
-			Welririx.Core.Result result = Welririx.Core.Result.Success;
+			Result result = Result.Success;
 			
 			IAccountContactCollection accountContacts = this.NewComponent(m_ACCOUNTCONTACTSMoniker, this.CurrentUser) as IAccountContactCollection;
 			// Collects contacts already listed through an account. The second loop then adds only
@@ -660,7 +660,7 @@ namespace Welririx.Billing
 							}
 							catch(Exception ex)
 							{
-								result += new Welririx.Core.Result(this, ResultCodesApplet.FAILEDOperation, Welririx.Core.ResultSeverity.Error, ex.Message);
+								result += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, ex.Message);
 							}
 							
 							// The result accumulates across rows, so after the first failure no
@@ -674,7 +674,7 @@ namespace Welririx.Billing
 					
 					// Rows for contacts without an account use 0 for the account contact and
 					// account keys, and leave the account columns empty.
-					foreach(Welririx.Resources.IContact contact in contactIdentity.Contacts)
+					foreach(IContact contact in contactIdentity.Contacts)
 					{
 						if(((Welririx.Core.Business.IComponent)contact).IsEffective && !existingContactKeys.Contains(contact.ContactKey))
 						{
@@ -702,7 +702,7 @@ namespace Welririx.Billing
 							}
 							catch(Exception ex)
 							{
-								result += new Welririx.Core.Result(this, ResultCodesApplet.FAILEDOperation, Welririx.Core.ResultSeverity.Error, ex.Message);
+								result += new Result(this, ResultCodesApplet.FAILEDOperation, ResultSeverity.Error, ex.Message);
 							}
 							
 							if(result.IsSuccess)
@@ -715,7 +715,7 @@ namespace Welririx.Billing
 			}
 			else
 			{
-				result += new Welririx.Core.Result(this, ResultCodesApplet.NULLComponent, Welririx.Core.ResultSeverity.Error, "Null AccountContactCollection object in LoadAccountContact().");
+				result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "Null AccountContactCollection object in LoadAccountContact().");
 			}
 			
 			return result;

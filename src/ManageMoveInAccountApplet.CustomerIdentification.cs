@@ -16,7 +16,7 @@ using Welririx.Property;
 
 namespace Welririx.Billing
 {
-    public partial class ManageMoveInAccountApplet : Welririx.UI.Web.ChildVisualApplet
+    public partial class ManageMoveInAccountApplet : ChildVisualApplet
     {
         #region "Private Methods"
         private Result LoadContactComponent(ref IAccountContact p_objAccountContact)
