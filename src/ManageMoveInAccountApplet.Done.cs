@@ -656,7 +656,7 @@ namespace Welririx.Billing
                     // a message is shown and move-in stops.
                     if (objMISCollection.Count > 0)
                     {
-                        objResult += objMoveInSetup.CopyFrom(objMISCollection[0] as IMoveInSetup);
+                        objResult += objMoveInSetup.CopyFrom(objMISCollection[0]);
                         
                         if (objResult.IsSuccess)
                         {
@@ -886,7 +886,7 @@ namespace Welririx.Billing
             {
                 // The date is sent back in the long date format, and that text is what the
                 // confirmation label shows.
-                string strMoveInDate = Converter.CastToString(objAccount.MoveInDate.ToLongDateString());
+                string strMoveInDate = objAccount.MoveInDate.ToLongDateString();
                 objResult += CloseModalView(VContext.InstanceId, VContext.Moniker.MonikerName, "OnClickCloseChangeMoveInDate", strMoveInDate);
             }
             
