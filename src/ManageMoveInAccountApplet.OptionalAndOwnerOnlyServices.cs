@@ -588,18 +588,18 @@ namespace Welririx.Billing
             foreach (GroupedService service in cardGroups)
             {
                 // This always finds a match, since each group key comes from this same list.
-                IAccountService accountSerice = services.FirstOrDefault(x => x.ServiceOptions.ServiceOptionsKey == service.ServiceOptionsKey);
+                IAccountService accountService = services.FirstOrDefault(x => x.ServiceOptions.ServiceOptionsKey == service.ServiceOptionsKey);
 
                 // For example, with service "Trash" and Count 3 the title is "Trash(x3) - Paid By
                 // Owner". With Count 1 no suffix is added.
                 string l_sServiceColorGroupArea = string.Format("{0}{1} - Paid By Owner", 
-                                                                accountSerice.AddressService.ServiceOptions.ServiceDefinition.Service,
+                                                                accountService.AddressService.ServiceOptions.ServiceDefinition.Service,
                                                                 service.Count > 1 ? string.Format("(x{0})", service.Count) : string.Empty );
 
                 ColorGroupArea l_cgServiceColorGroupArea = null;
 
-                l_rslt += CreateColorGroupArea("cgaOwnerOnlyServices" + accountSerice.AccountServiceKey, l_sServiceColorGroupArea,
-                                               (ColorGroupArea.TitleBarColor)accountSerice.AddressService.ServiceOptions.TitleBarColor,
+                l_rslt += CreateColorGroupArea("cgaOwnerOnlyServices" + accountService.AccountServiceKey, l_sServiceColorGroupArea,
+                                               (ColorGroupArea.TitleBarColor)accountService.AddressService.ServiceOptions.TitleBarColor,
                                                out l_cgServiceColorGroupArea);
 
                 if (l_rslt.IsSuccess)
@@ -607,22 +607,22 @@ namespace Welririx.Billing
 
                     #region Learn More button
 
-                    if (accountSerice.AddressService.ServiceOptions.MoveInKnowledgeBase.KnowledgeBaseKey > 1)
+                    if (accountService.AddressService.ServiceOptions.MoveInKnowledgeBase.KnowledgeBaseKey > 1)
                     {
                         Button l_btLearnMore = null;
 
-                        l_rslt += CreateButton("btOwnerOnlyServiceLearnMore" + accountSerice.AccountServiceKey,
+                        l_rslt += CreateButton("btOwnerOnlyServiceLearnMore" + accountService.AccountServiceKey,
                                                 NullDefault.StringDefault, "OnClickHelpLink", false,
                                                 NullDefault.StringDefault, "Billing\\Account\\Move In Account\\LearnMore.gif",
                                                 "Billing\\Account\\Move In Account\\LearnMore_mouseover.gif",
                                                 "Billing\\Account\\Move In Account\\LearnMore.gif",
                                                 "Learn More Help Link on this Service", out l_btLearnMore);
 
-                        l_btLearnMore.ServerRuleParameter = Converter.CastToString(accountSerice.AddressService.ServiceOptions.MoveInKnowledgeBase.KnowledgeBaseKey);
+                        l_btLearnMore.ServerRuleParameter = Converter.CastToString(accountService.AddressService.ServiceOptions.MoveInKnowledgeBase.KnowledgeBaseKey);
 
                         l_cgServiceColorGroupArea.PositionedControls.Add(l_btLearnMore);
 
-                        l_cgServiceColorGroupArea.HeaderButtons.Add("btOwnerOnlyServiceLearnMore" + accountSerice.AccountServiceKey);
+                        l_cgServiceColorGroupArea.HeaderButtons.Add("btOwnerOnlyServiceLearnMore" + accountService.AccountServiceKey);
                     }
 
                     #endregion Learn More button
@@ -634,15 +634,15 @@ namespace Welririx.Billing
 
                         l_rslt += p_dgOwnerOnlyProvidedServices.AddColorGroupArea(l_cgServiceColorGroupArea);
 
-                        p_dgOwnerOnlyProvidedServices.SetParent("cgaOwnerOnlyServices" + accountSerice.AccountServiceKey);
+                        p_dgOwnerOnlyProvidedServices.SetParent("cgaOwnerOnlyServices" + accountService.AccountServiceKey);
 
                         #region Move In Notes (Move In Note from Service Options)
-                        if (accountSerice.AddressService.ServiceOptions.MoveInNotes != NullDefault.StringDefault)
+                        if (accountService.AddressService.ServiceOptions.MoveInNotes != NullDefault.StringDefault)
                         {
                             // The note here carries its own trailing "<BR>", because the
                             // instruction rows that follow start at row 0 without a leading break.
-                            l_rslt += p_dgOwnerOnlyProvidedServices.AddLabel("lblOptionalMoveInNote" + accountSerice.AccountServiceKey,
-                                                                             accountSerice.AddressService.ServiceOptions.MoveInNotes + "<BR>", true,
+                            l_rslt += p_dgOwnerOnlyProvidedServices.AddLabel("lblOptionalMoveInNote" + accountService.AccountServiceKey,
+                                                                             accountService.AddressService.ServiceOptions.MoveInNotes + "<BR>", true,
                                                                              "Move In Note for Service Option",
                                                                              NullDefault.StringDefault, true, 760, 0, 0);
                             
@@ -674,7 +674,7 @@ namespace Welririx.Billing
 
                             // The row number is part of the id so that several instruction labels
                             // in one box do not share an id.
-                            l_rslt += p_dgOwnerOnlyProvidedServices.AddLabel("lblProvidedMoveInNote" + accountSerice.AccountServiceKey + "_" + l_iDisplayLines,
+                            l_rslt += p_dgOwnerOnlyProvidedServices.AddLabel("lblProvidedMoveInNote" + accountService.AccountServiceKey + "_" + l_iDisplayLines,
                                                                              l_sHTMLBreak + move_in_instruction,
                                                                              true, "Move In Note for Service Option",
                                                                              NullDefault.StringDefault, true, 760, 0, l_iDisplayLines);
@@ -685,9 +685,9 @@ namespace Welririx.Billing
                         #endregion Move In Instructions (Move In Instructions from Address Service)
 
                         #region Loads Pickup Text
-                        if (accountSerice.AccountGarbageFields.Count > 0)
+                        if (accountService.AccountGarbageFields.Count > 0)
                         {
-                            foreach (IAccountGarbageField objField in accountSerice.AccountGarbageFields)
+                            foreach (IAccountGarbageField objField in accountService.AccountGarbageFields)
                             {
                                 // Pickup text is shown only for garbage fields whose key is above
                                 // 1 and whose text is not the default empty value.

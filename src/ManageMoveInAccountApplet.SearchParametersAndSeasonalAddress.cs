@@ -648,19 +648,19 @@ namespace Welririx.Billing
 		{
 			Result rslt = Result.Success;			
 			bool bAddressExists = NullDefault.BoolDefault;
-            MoveInShowFields eShowSeasonalAdressHeading = MoveInShowFields.No;           
+            MoveInShowFields eShowSeasonalAddressHeading = MoveInShowFields.No;           
                         			
 			// Collapsed shows the heading without the details. Yes shows both. Dynamic shows both
 			// when seasonal address line 1 is filled in, and only the collapsed heading when it is
 			// not. No, or any other value, shows neither.
 			if (p_ShowSeasonalAddress == MoveInShowFields.Collapsed)
 			{
-                eShowSeasonalAdressHeading = MoveInShowFields.Collapsed;
+                eShowSeasonalAddressHeading = MoveInShowFields.Collapsed;
 			}
 			else if (p_ShowSeasonalAddress == MoveInShowFields.Yes)
 			{
                 bAddressExists = true;
-                eShowSeasonalAdressHeading = MoveInShowFields.Yes;
+                eShowSeasonalAddressHeading = MoveInShowFields.Yes;
 			}
 			else if (p_ShowSeasonalAddress == MoveInShowFields.Dynamic)
 			{    
@@ -670,11 +670,11 @@ namespace Welririx.Billing
                     if (objAccountContact.Contact.SeasonalAddressLine1 != NullDefault.StringDefault)
                     {
                         bAddressExists = true;
-                        eShowSeasonalAdressHeading = MoveInShowFields.Yes;
+                        eShowSeasonalAddressHeading = MoveInShowFields.Yes;
                     }
                     else
                     {
-                        eShowSeasonalAdressHeading = MoveInShowFields.Collapsed;
+                        eShowSeasonalAddressHeading = MoveInShowFields.Collapsed;
                     }
                     
                 }
@@ -686,7 +686,7 @@ namespace Welririx.Billing
             // The heading is rendered before the details, and a heading failure skips the details.
             if (rslt.IsSuccess)
             {   
-                rslt += RenderSeasonalAddressHeading(eShowSeasonalAdressHeading);
+                rslt += RenderSeasonalAddressHeading(eShowSeasonalAddressHeading);
             }
 			if (rslt.IsSuccess)
 			{   

@@ -411,7 +411,7 @@ namespace Welririx.Billing
         /// then renders it with an owner-billed note in the numbered GroupArea. If there is no
         /// owner account or it has no services, nothing is rendered and no error is added.
         /// </summary>
-        private Result RenderOccupentOwnerServices(int p_iAddressKey, int p_iGroupAreaCount)
+        private Result RenderOccupantOwnerServices(int p_iAddressKey, int p_iGroupAreaCount)
         {
             Result l_rRes = Result.Success;
             StringBuilder detailsBuilder = new StringBuilder();
@@ -570,7 +570,7 @@ namespace Welririx.Billing
             bool l_bMoveinSection = false;
             bool l_bProvidedServicesTitleFlag = NullDefault.BoolDefault ;
             bool l_bOptionalServicesTitleFlag = NullDefault.BoolDefault;
-            Boolean l_bOccupentOwnerService = NullDefault.BoolDefault;
+            Boolean l_bOccupantOwnerService = NullDefault.BoolDefault;
             bool l_bProvidedsectionFlag = NullDefault.BoolDefault;
             int l_iGroupAreaOccupantCount = NullDefault.IntDefault;
 
@@ -622,7 +622,7 @@ namespace Welririx.Billing
                         {
                             // If there are no tenant services loaded for any reason, render only owner services.
                             l_rRes += RenderOwnerOnlyProvidedServices(l_iMoveInServicesGroupAreaCount, ref l_bProvidedServicesTitleFlag);
-                            l_bOccupentOwnerService = true;
+                            l_bOccupantOwnerService = true;
                             // The slot after the owner-only services is reserved for the owner
                             // summary. Both the counter and the remembered slot are set to it, and
                             // the summary is drawn there after the loop.
@@ -669,13 +669,13 @@ namespace Welririx.Billing
                     , "MoveInSetup object not found in RenderMoveInServices().");
             }
 
-            //Render Services for Occupent Owner only if Tenant's Services are not available.
-            if (l_bOccupentOwnerService) 
+            //Render Services for Occupant Owner only if Tenant's Services are not available.
+            if (l_bOccupantOwnerService) 
             {
                 IAccount l_objAccount = CompList.GetByID(m_ACCOUNT) as IAccount;
                 if (l_objAccount != null)
                 {
-                    l_rRes += this.RenderOccupentOwnerServices(l_objAccount.Address.AddressKey, l_iGroupAreaOccupantCount);
+                    l_rRes += this.RenderOccupantOwnerServices(l_objAccount.Address.AddressKey, l_iGroupAreaOccupantCount);
                 }
                 else
                 {
