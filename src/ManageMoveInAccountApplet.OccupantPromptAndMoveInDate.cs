@@ -25,7 +25,7 @@ namespace Welririx.Billing
 		/// Everything is skipped, and Success returned with an empty selection, when no move-in
 		/// setup component is registered.
 		/// </summary>
-		Result RenderOccupantPrompt(DynamicGUI p_dgOccupantDetail, int p_iAddressKey, int iOccupantCount, out string p_OccupantTypeSelected)
+		Result RenderOccupantPrompt(DynamicGUI p_dgOccupantDetail, int p_iAddressKey, int p_iOccupantCount, out string p_OccupantTypeSelected)
 		{
 			Result l_result = Result.Success;
 			p_OccupantTypeSelected = NullDefault.StringDefault;
@@ -34,13 +34,13 @@ namespace Welririx.Billing
 			// them into the prompt template.
 			p_dgOccupantDetail.SetToDefaultParent();
 
-			 IMoveInSetup m_moveinsetup = CompList.GetByID(m_MOVEINSETUP) as IMoveInSetup;
+			 IMoveInSetup o_MoveInSetup = CompList.GetByID(m_MOVEINSETUP) as IMoveInSetup;
 
-			 if (m_moveinsetup!=null)
+			 if (o_MoveInSetup!=null)
 			 {		
 				// The format "{0} {1} {2}" gives three slots for the prompt label and the Owner
 				// and Tenant links added below, in that order.
-				l_result += p_dgOccupantDetail.AddTextTemplate(m_OCCUPANTPROMPTTextTemplate, "{0} {1} {2}", 700, false, 0, iOccupantCount);
+				l_result += p_dgOccupantDetail.AddTextTemplate(m_OCCUPANTPROMPTTextTemplate, "{0} {1} {2}", 700, false, 0, p_iOccupantCount);
                 if (l_result.IsSuccess)
                 {
                     TextTemplate htmlTextTemplate = (TextTemplate)FindControl(m_OCCUPANTPROMPTTextTemplate);
@@ -51,22 +51,22 @@ namespace Welririx.Billing
                         // parent.
                         p_dgOccupantDetail.SetParent(m_OCCUPANTPROMPTTextTemplate);
                     }
-                    l_result += p_dgOccupantDetail.AddLabel(m_OCCUPANTPROMPTLabel, m_moveinsetup.OccupantPrompt, NullDefault.StringDefault, true,
+                    l_result += p_dgOccupantDetail.AddLabel(m_OCCUPANTPROMPTLabel, o_MoveInSetup.OccupantPrompt, NullDefault.StringDefault, true,
                                                      DynamicGUI.ControlAlignment.Center, false, 0, "Occupant Prompt", true);
                     if (l_result.IsSuccess)
                     {
                         // If the account component cannot be created, no link is rendered and the
                         // selection stays empty, but the result is still Success.
-                        IAccount om_account = NewComponent(m_ACCOUNTMoniker, CurrentUser) as IAccount;
-                        if (om_account != null)
+                        IAccount o_Account = NewComponent(m_ACCOUNTMoniker, CurrentUser) as IAccount;
+                        if (o_Account != null)
                         {
-                            l_result += om_account.LoadLatestAccountOnAddress(p_iAddressKey, NullDefault.StringDefault);
+                            l_result += o_Account.LoadLatestAccountOnAddress(p_iAddressKey, NullDefault.StringDefault);
                             if (l_result.IsSuccess)
                             {
                                 // The latest account on the address decides the default. Only an
                                 // exact "TENANT" preselects Tenant; any other occupant value,
                                 // including "BUILDER", preselects Owner.
-                                if (om_account.Occupant=="TENANT")
+                                if (o_Account.Occupant=="TENANT")
                                 {
                                     l_result += RenderTenantOwnerLinks(p_dgOccupantDetail, "TENANT");
 
@@ -126,7 +126,7 @@ namespace Welririx.Billing
 							// occupant prompt template. The incremented count becomes its row
 							// position.
 							p_dgOccupantDetail.SetToDefaultParent();
-							iOccupantCount++;
+							p_iOccupantCount++;
 
 							const string l_BusinessTypePrompt = "What is your Business Type?";
 							// Widths scale with the prompt length. The 27-character prompt gives
@@ -134,7 +134,7 @@ namespace Welririx.Billing
 							// 177.
 							l_result += p_dgOccupantDetail.AddEditBox(m_BUSINESSTYPEEditBox, NullDefault.StringDefault, false, 10, m_ACCOUNTMoniker, "Account.BusinessType.Code", EditBox.TextFormats.Normal,
 								true, false, l_BusinessTypePrompt.Length * 5 + 125, NullDefault.StringDefault, NullDefault.StringDefault, NullDefault.StringDefault, "OnClickBusinessTypePopup", 
-								l_BusinessTypePrompt,  l_BusinessTypePrompt, l_BusinessTypePrompt.Length * 6 + 15, false,NullDefault.ShortDefault,0,iOccupantCount );
+								l_BusinessTypePrompt,  l_BusinessTypePrompt, l_BusinessTypePrompt.Length * 6 + 15, false,NullDefault.ShortDefault,0,p_iOccupantCount );
 						
 
 							if (l_result.IsSuccess)
@@ -239,27 +239,27 @@ namespace Welririx.Billing
 		{
 			Result l_result = Result.Success;
 
-			IAccountCollection om_Accounts = NewComponent(m_ACCOUNTSMoniker, CurrentUser) as IAccountCollection;
+			IAccountCollection o_Accounts = NewComponent(m_ACCOUNTSMoniker, CurrentUser) as IAccountCollection;
 
-			if (om_Accounts != null)
+			if (o_Accounts != null)
 			{
-				l_result += om_Accounts.LoadAccountOnAddress(p_iAddressKey, NullDefault.StringDefault,
+				l_result += o_Accounts.LoadAccountOnAddress(p_iAddressKey, NullDefault.StringDefault,
 				                                             AccountStatus.ALL);
 				// An address with no accounts at all falls through to the occupancy certificate
 				// check instead.
-				if (l_result.IsSuccess && om_Accounts.Count > 0) 
+				if (l_result.IsSuccess && o_Accounts.Count > 0) 
 				{
-					IAccount m_objAccount = ServerApplication.NewComponent<IAccount>();
+					IAccount o_Account = ServerApplication.NewComponent<IAccount>();
 
 					int iTenants, iOwners ;
-					l_result += m_objAccount.GetMaxOwnersAndTenantsAtAddress(p_iAddressKey,out iOwners, out iTenants);
+					l_result += o_Account.GetMaxOwnersAndTenantsAtAddress(p_iAddressKey,out iOwners, out iTenants);
 
 					// Having more than one owner or tenant allowed means a second active owner
 					// does not block the move-in.
 					bool  b_IsMultipleOwnersTenants = iOwners > 1 || iTenants > 1;
 					int groupCount;
 
-					foreach(IAccount acc in om_Accounts)
+					foreach(IAccount acc in o_Accounts)
 					{
 						if ((acc.Status == AccountStatus.ACTIVE) && (acc.Occupant == "OWNER"))
 						{//ACTIVE Account
@@ -366,9 +366,9 @@ namespace Welririx.Billing
 
 			if (l_result.IsSuccess)
 			{				
-				IMoveInSetup m_moveinsetup = CompList.GetByID(m_MOVEINSETUP) as IMoveInSetup;
+				IMoveInSetup o_MoveInSetup = CompList.GetByID(m_MOVEINSETUP) as IMoveInSetup;
 
-				if (m_moveinsetup!=null)
+				if (o_MoveInSetup!=null)
 				{
 					GroupArea groupAreaOwner = FindControl(m_MOVEINOWNERGroupArea + p_iGroupCount) as GroupArea;
 					if (groupAreaOwner!=null)
@@ -386,7 +386,7 @@ namespace Welririx.Billing
 							if (l_result.IsSuccess)
 							{
 								dgOwnerDetail.SetParent(m_OCCUPANTMESSAGETextTemplate);
-								l_result += dgOwnerDetail.AddLabel(m_OCCUPANTMESSAGELabel, m_moveinsetup.SecondOwnerMessage.Text, NullDefault.StringDefault,
+								l_result += dgOwnerDetail.AddLabel(m_OCCUPANTMESSAGELabel, o_MoveInSetup.SecondOwnerMessage.Text, NullDefault.StringDefault,
 																															  true, DynamicGUI.ControlAlignment.Center, false, 0, NullDefault.StringDefault, true);
 							}
 						}

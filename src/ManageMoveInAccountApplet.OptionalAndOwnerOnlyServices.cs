@@ -26,7 +26,7 @@ namespace Welririx.Billing
         /// cleared first, so this must run before any service boxes are added to it. Otherwise they
         /// would be wiped.
         /// </summary>
-        private Result CreateProvidedServicesTitle(int P_iMoveInServicesGroupAreaCount)
+        private Result CreateProvidedServicesTitle(int p_iMoveInServicesGroupAreaCount)
         {
             Result l_rslt = Result.Success;
 
@@ -40,7 +40,7 @@ namespace Welririx.Billing
 
                 if (l_rslt.IsSuccess)
                 {
-                    GroupArea l_gaMoveInServices = FindControl(m_MOVEINOWNERGroupArea + P_iMoveInServicesGroupAreaCount) as GroupArea;
+                    GroupArea l_gaMoveInServices = FindControl(m_MOVEINOWNERGroupArea + p_iMoveInServicesGroupAreaCount) as GroupArea;
 
                     if (l_gaMoveInServices != null)
                     {

@@ -691,11 +691,11 @@ namespace Welririx.Billing
         /// Services that share a ServiceOptionsKey are merged into one group with a count. The
         /// title is created only once across calls, tracked through the ref flag.
         /// </summary>
-        private Result RenderProvidedServices(IAddressServiceCollection p_objAddressServices, int P_iMoveInServicesGroupAreaCount, ref bool p_bProvidedServicesTitleFlag)
+        private Result RenderProvidedServices(IAddressServiceCollection p_objAddressServices, int p_iMoveInServicesGroupAreaCount, ref bool p_bProvidedServicesTitleFlag)
         {
             Result l_rRes = Result.Success;
             
-            GroupArea l_caGroupAreaControl = this.FindControl(m_MOVEINOWNERGroupArea + P_iMoveInServicesGroupAreaCount) as GroupArea;
+            GroupArea l_caGroupAreaControl = this.FindControl(m_MOVEINOWNERGroupArea + p_iMoveInServicesGroupAreaCount) as GroupArea;
 
             if (l_caGroupAreaControl != null)
             {
@@ -724,7 +724,7 @@ namespace Welririx.Billing
                         if (!p_bProvidedServicesTitleFlag)
                         {
                             //Add Title to Provided Services Section
-                            l_rRes += this.CreateProvidedServicesTitle(P_iMoveInServicesGroupAreaCount);
+                            l_rRes += this.CreateProvidedServicesTitle(p_iMoveInServicesGroupAreaCount);
                             p_bProvidedServicesTitleFlag = true;
                         }
                         if (l_rRes.IsSuccess)

@@ -796,8 +796,8 @@ namespace Welririx.Billing
         {
             Result tenantMessage = Result.Success;
             tenantMessage += SwapView("uccContainsGroupArea", PagePath + "/MoveInAccountGroupArea.ascx");
-            IMoveInSetup p_objMoveInSetup = CompList.GetByID(m_MOVEINSETUP) as IMoveInSetup;
-            if (p_objMoveInSetup != null)
+            IMoveInSetup objMoveInSetupTemp = CompList.GetByID(m_MOVEINSETUP) as IMoveInSetup;
+            if (objMoveInSetupTemp != null)
             {
                 #region TextTemplate Section
                 GroupArea groupArea = FindControl(m_MOVEINOWNERGroupArea + p_iGroupCount) as GroupArea;
@@ -812,7 +812,7 @@ namespace Welririx.Billing
                         if (tenantMessage.IsSuccess)
                         {
                             groupAreaDG.SetParent(m_OCCUPANTMESSAGETextTemplate);
-                            tenantMessage += groupAreaDG.AddLabel(m_OCCUPANTMESSAGELabel, p_objMoveInSetup.SecondTenantMessage.Text, NullDefault.StringDefault, true, DynamicGUI.ControlAlignment.Center, false, 0, NullDefault.StringDefault, true);
+                            tenantMessage += groupAreaDG.AddLabel(m_OCCUPANTMESSAGELabel, objMoveInSetupTemp.SecondTenantMessage.Text, NullDefault.StringDefault, true, DynamicGUI.ControlAlignment.Center, false, 0, NullDefault.StringDefault, true);
                         }
                     }
                 }
