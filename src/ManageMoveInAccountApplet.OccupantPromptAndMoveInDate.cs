@@ -541,9 +541,9 @@ namespace Welririx.Billing
 								// address services more than once.
 								List<IAddressService> bubbleTypeCheckedAddressServicesList =
 									p_objAddressServices.Cast<IAddressService>().ToList();
-								IEnumerable<GroupedService> q = GetGroupedService(p_objAddressServices);
+								IEnumerable<GroupedService> groupedServices = GetGroupedService(p_objAddressServices);
 
-								foreach (GroupedService aService in q)
+								foreach (GroupedService aService in groupedServices)
 								{
 									{
                                         // Picks the first address service with this service option
@@ -605,7 +605,7 @@ namespace Welririx.Billing
 														
 													var cgaControlID = "cgaProvidedServices" + addressService.AddressServiceKey;
 													var iMoveInCount = NullDefault.IntDefault;
-													var cl_result = NullDefault.StringDefault;
+													var lineBreak = NullDefault.StringDefault;
 
 													if  (addressService.ServiceOptions.MoveInNotes != NullDefault.StringDefault )
 													{
@@ -626,15 +626,15 @@ namespace Welririx.Billing
 														{																											
 												            if (iMoveInCount > 0)
 												            {
-												            	cl_result = "<BR>"; 
+												            	lineBreak = "<BR>"; 
 												            }
                                                             else
                                                             {
-                                                                cl_result = "";
+                                                                lineBreak = "";
                                                             }
                                                                 
                                                             l_Result += dgOwnerDetail.AddLabel("lblProvidedMoveInNote" + addressService.AddressServiceKey + "_" + iMoveInCount,
-                                                                                                cl_result + specialInstruction, true,
+                                                                                                lineBreak + specialInstruction, true,
                                                                                                 "Move In Note for Service Option", NullDefault.StringDefault, true, 760, 0, iMoveInCount);
 												            iMoveInCount++;																											
 												        }

@@ -326,7 +326,7 @@ namespace Welririx.Billing
 
                                     l_dgClient.SetParent("cgaOptionalServices" + l_objAddressService.AddressServiceKey);
 
-                                    string l_sTextMoveIn = "cgaOptionalServices" + l_objAddressService.AddressServiceKey;
+                                    string l_sCGAObjectName = "cgaOptionalServices" + l_objAddressService.AddressServiceKey;
 
                                     // The count of lines shown so far sets both the row of the
                                     // next label and whether it needs a leading "<BR>". Notes take
@@ -409,7 +409,7 @@ namespace Welririx.Billing
                                         // The helper receives the box id and may move the parent.
                                         // The parent is set back to this service's box afterwards
                                         // so the following controls still land inside it.
-                                        l_rslt += LoadServiceFields(l_objAddressService, l_dgClient, l_sTextMoveIn);
+                                        l_rslt += LoadServiceFields(l_objAddressService, l_dgClient, l_sCGAObjectName);
 
                                         l_dgClient.SetParent("cgaOptionalServices" + l_objAddressService.AddressServiceKey);
                                     }
@@ -562,11 +562,11 @@ namespace Welririx.Billing
             // Grouping by ServiceOptionsKey turns several address services that share one option
             // into a single entry with its count. For example, three services on option 7 give one
             // entry { ServiceOptionsKey = 7, Count = 3 }.
-            var cardGroups = from addrser in services
+            var serviceGroups = from addrser in services
                              where addrser.ServiceOptions.Availability == ServiceAvailability.CalculatedOnSignUpOnlyIfTheOnlyActiveAccount
                              group addrser by new { addrser.ServiceOptions.ServiceOptionsKey } into grp
                              select new GroupedService { ServiceOptionsKey = grp.Key.ServiceOptionsKey, Count = grp.Count() };
-            return cardGroups;
+            return serviceGroups;
 
         }
 
@@ -581,11 +581,11 @@ namespace Welririx.Billing
 
             List<IAccountService> services = p_objAccountServices.Cast<IAccountService>().ToList();
 
-            var cardGroups = from addrser in services
-                             group addrser by new { addrser.ServiceOptions.ServiceOptionsKey } into grp
+            var serviceGroups = from acctService in services
+                             group acctService by new { acctService.ServiceOptions.ServiceOptionsKey } into grp
                              select new GroupedService { ServiceOptionsKey = grp.Key.ServiceOptionsKey, Count = grp.Count() };
 
-            foreach (GroupedService service in cardGroups)
+            foreach (GroupedService service in serviceGroups)
             {
                 // This always finds a match, since each group key comes from this same list.
                 IAccountService accountService = services.FirstOrDefault(x => x.ServiceOptions.ServiceOptionsKey == service.ServiceOptionsKey);

@@ -792,11 +792,11 @@ namespace Welririx.Billing
                 gaContactSection.PositionedControls.Add(ucSearchParameter);    
             }
 
-            UserControlContainer gaSearchArea = CreateUserControl(m_SEARCHAREAUserControl, 600, 0, true, true, "8px");
+            UserControlContainer ucSearchArea = CreateUserControl(m_SEARCHAREAUserControl, 600, 0, true, true, "8px");
 
-            if (gaSearchArea != null)
+            if (ucSearchArea != null)
             {
-                gaContactSection.PositionedControls.Add(gaSearchArea);    
+                gaContactSection.PositionedControls.Add(ucSearchArea);    
             }
 
             UserControlContainer ucCustomerIdentificationHeading = CreateUserControl(m_CUSTOMERIDENTIFICATIONHEADINGUserControl, 600, 0, true, true, "8px");
@@ -807,18 +807,18 @@ namespace Welririx.Billing
             }
             
 
-            UserControlContainer gaCustomerIdentification = CreateUserControl(m_CUSTOMERIDENTIFICATIONUserControl, 600, 0, true, true, "8px");
+            UserControlContainer ucCustomerIdentification = CreateUserControl(m_CUSTOMERIDENTIFICATIONUserControl, 600, 0, true, true, "8px");
 
-            if (gaCustomerIdentification != null)
+            if (ucCustomerIdentification != null)
             {
-                gaContactSection.PositionedControls.Add(gaCustomerIdentification);    
+                gaContactSection.PositionedControls.Add(ucCustomerIdentification);    
             }
 
-            UserControlContainer gaContactInformation = CreateUserControl(m_CONTACTINFORMATIONUserControl, 600, 0, true, true, "8px");
+            UserControlContainer ucContactInformation = CreateUserControl(m_CONTACTINFORMATIONUserControl, 600, 0, true, true, "8px");
 
-            if (gaContactInformation != null)
+            if (ucContactInformation != null)
             {
-                gaContactSection.PositionedControls.Add(gaContactInformation);
+                gaContactSection.PositionedControls.Add(ucContactInformation);
             }
 
             return rslt;

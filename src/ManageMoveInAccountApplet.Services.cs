@@ -416,12 +416,12 @@ namespace Welririx.Billing
             Result l_rRes = Result.Success;
             StringBuilder detailsBuilder = new StringBuilder();
 
-            IAccount l_dscAccountCollection = NewComponent(m_ACCOUNTMoniker, this.CurrentUser) as IAccount;
+            IAccount l_objOwnerAccount = NewComponent(m_ACCOUNTMoniker, this.CurrentUser) as IAccount;
 
-            if (l_dscAccountCollection != null)
+            if (l_objOwnerAccount != null)
             {
                 // Loads the latest Owner Account, whose Service Address Key matches with the param passed in.
-                l_rRes += l_dscAccountCollection.LoadLatestAccountOnAddress(p_iAddressKey, "OWNER");
+                l_rRes += l_objOwnerAccount.LoadLatestAccountOnAddress(p_iAddressKey, "OWNER");
 
                 if (l_rRes.IsSuccess && !l_rRes.IsNoDataFound)
                 {
@@ -431,7 +431,7 @@ namespace Welririx.Billing
                     if (l_dscAccountServices != null)
                     {
                         // Get all the Account Services for an Owner only.
-                        l_rRes += l_dscAccountServices.LoadAccountServices(l_dscAccountCollection.AccountKey, true, false);
+                        l_rRes += l_dscAccountServices.LoadAccountServices(l_objOwnerAccount.AccountKey, true, false);
 
                         if (l_rRes.IsSuccess && l_dscAccountServices.Count > 0)
                         {
@@ -450,21 +450,21 @@ namespace Welririx.Billing
                                 // Only the last comma is replaced with "and", which gives "A, B
                                 // and C". With "Water, Sewer", the text becomes "Water</B> and
                                 // <B>Sewer".
-                                int l_index = detailsBuilder.ToString().LastIndexOf(",");
-                                int l_count = detailsBuilder.ToString().IndexOf(',');
+                                int l_lastIndex = detailsBuilder.ToString().LastIndexOf(",");
+                                int l_firstIndex = detailsBuilder.ToString().IndexOf(',');
                                 // A comma found at any index above zero means there are at least
                                 // two services. A single service keeps its text without an "and".
-                                if (l_count > 0)
+                                if (l_firstIndex > 0)
                                 {
                                     // To Add the and between A, B and C
-                                    detailsBuilder.Replace(",", "</B> and <B>", l_index, 1);
+                                    detailsBuilder.Replace(",", "</B> and <B>", l_lastIndex, 1);
                                 }
 
                                 // Plural wording is used when the text holds the "and" joiner
                                 // put between two services above.
-                                Boolean l_bOK = detailsBuilder.ToString().Contains("</B> and <B>");
+                                Boolean l_bManyServices = detailsBuilder.ToString().Contains("</B> and <B>");
 
-                                if (l_bOK)
+                                if (l_bManyServices)
                                 {
                                     detailsBuilder.AppendFormat(" </B>services.");
                                 }
@@ -500,7 +500,7 @@ namespace Welririx.Billing
 
                                             if (l_rRes.IsSuccess)
                                             {
-                                                if (l_bOK)
+                                                if (l_bManyServices)
                                                 {
                                                     // The owner-billed note uses the same singular or
                                                     // plural choice as the sentence above it.
@@ -789,11 +789,11 @@ namespace Welririx.Billing
                                     }
 
                                     // Show the MoveInInstructions
-                                    var dRecord = adList.Where(x => x.ServiceOptions.ServiceOptionsKey == item.ServiceOptionsKey &&
+                                    var instructions = adList.Where(x => x.ServiceOptions.ServiceOptionsKey == item.ServiceOptionsKey &&
                                         !String.IsNullOrEmpty(x.MoveInInstructions))
                                         .Select(y => y.MoveInInstructions).Distinct();
 
-                                    foreach (string st in dRecord)
+                                    foreach (string instruction in instructions)
                                     {
                                         if (l_iNoteCount > 0)
                                         {
@@ -810,7 +810,7 @@ namespace Welririx.Billing
                                         // no note was rendered.
                                         l_rRes += l_dynGUI.AddLabel("lblProvidedMoveInNote" + address.AddressServiceKey +
                                             "_" + l_iNoteCount,
-                                            l_sLineBreak + st, true, "Move In Note for Service Option",
+                                            l_sLineBreak + instruction, true, "Move In Note for Service Option",
                                             NullDefault.StringDefault, true, ColorGroupArea.DefaultWidth, NullDefault.IntDefault, l_iNoteCount);
 
                                         l_iNoteCount += 1;

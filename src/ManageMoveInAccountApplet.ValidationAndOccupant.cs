@@ -555,18 +555,18 @@ namespace Welririx.Billing
         *************************************************************************/
         private Result RendersDefaultOccupant(ref bool p_bCanProceedFurther, DynamicGUI p_dgOccupantDetail, int p_iGroupCount, IAccount p_objAccountTemp, int p_iOccupantCount)
         {
-            Result unknown = Result.Success;
-            if (unknown.IsSuccess)
+            Result renderOccupant = Result.Success;
+            if (renderOccupant.IsSuccess)
             {
                 string strOccupant = NullDefault.StringDefault;
                 //No one is currently moving in - Prompt for tenant or owner
-                unknown += RenderOccupantPrompt(p_dgOccupantDetail, p_objAccountTemp.Address.AddressKey, p_iOccupantCount, out strOccupant);
-                if (unknown.IsSuccess)
+                renderOccupant += RenderOccupantPrompt(p_dgOccupantDetail, p_objAccountTemp.Address.AddressKey, p_iOccupantCount, out strOccupant);
+                if (renderOccupant.IsSuccess)
                 {
                     if (strOccupant == "TENANT")   //This is a tenant moving into into address
                     {
-                        unknown += RenderTenantMovingIn(p_objAccountTemp.Address.AddressKey, ref p_bCanProceedFurther);
-                        if (unknown.IsSuccess)
+                        renderOccupant += RenderTenantMovingIn(p_objAccountTemp.Address.AddressKey, ref p_bCanProceedFurther);
+                        if (renderOccupant.IsSuccess)
                         {
                             if (p_bCanProceedFurther)
                             {
@@ -578,8 +578,8 @@ namespace Welririx.Billing
                     }
                     else if (strOccupant == "OWNER") //This is an owner moving into into address
                     {
-                        unknown += RenderOwnerMovingIn(p_objAccountTemp.Address.AddressKey, ref p_bCanProceedFurther);
-                        if (unknown.IsSuccess)
+                        renderOccupant += RenderOwnerMovingIn(p_objAccountTemp.Address.AddressKey, ref p_bCanProceedFurther);
+                        if (renderOccupant.IsSuccess)
                         {
                             if (p_bCanProceedFurther)
                             {
@@ -589,7 +589,7 @@ namespace Welririx.Billing
                     }
                 }
             }
-            return unknown;
+            return renderOccupant;
         }
         #endregion
         #region private Result RenderTenantMovingIn(int p_iAddressKey, ref bool p_bCanProceedFurther)
