@@ -510,7 +510,6 @@ namespace Welririx.Billing
 
 								
 								string colorGroupAreaName;
-								string moveInProvidedServices;
 
                                 // For an occupant other than OWNER, TENANT or BUILDER, this stays
                                 // empty and is used as a property name below.
@@ -552,7 +551,7 @@ namespace Welririx.Billing
                                         IAddressService addressService =
 											bubbleTypeCheckedAddressServicesList.FirstOrDefault(
 												x =>
-												((IServiceOptions) x.ServiceOptions).ServiceOptionsKey ==
+												x.ServiceOptions.ServiceOptionsKey ==
 												aService.ServiceOptionsKey);
 
 										if (Convert.ToBoolean(addressService.GetProperty(strAccOccupant)))
@@ -621,7 +620,7 @@ namespace Welririx.Billing
 												    // after the first is prefixed with "<BR>", and the
 												    // label id and row come from iMoveInCount.
 												    foreach(var specialInstruction in bubbleTypeCheckedAddressServicesList
-                                                        .Where(x => ((IServiceOptions)x.ServiceOptions).ServiceOptionsKey == aService.ServiceOptionsKey && !string.IsNullOrEmpty(x.MoveInInstructions))
+                                                        .Where(x => x.ServiceOptions.ServiceOptionsKey == aService.ServiceOptionsKey && !string.IsNullOrEmpty(x.MoveInInstructions))
                                                         .Select(y => y.MoveInInstructions).Distinct())
 														{																											
 												            if (iMoveInCount > 0)

@@ -83,9 +83,7 @@ namespace Welririx.Billing
 
                                     #region Create Provided help links
 
-                                    IEnumerable providedServices = l_objMoveInHelps as IEnumerable;
-
-                                    foreach (IMoveInHelp objMoveInHelp in providedServices)
+                                    foreach (IMoveInHelp objMoveInHelp in l_objMoveInHelps)
                                     {
                                         // The placeholder is added before the label for the same
                                         // reason as with the title: the slot must exist when the
@@ -188,9 +186,7 @@ namespace Welririx.Billing
 
                                     #region Create Optional help links
 
-                                    IEnumerable optionalServices = l_objMoveInHelps as IEnumerable;
-
-                                    foreach (IMoveInHelp objMoveInHelp in optionalServices)
+                                    foreach (IMoveInHelp objMoveInHelp in l_objMoveInHelps)
                                     {
                                         l_sTemplateIndex += String.Format(" {{{0}}}", l_iIndex);
 

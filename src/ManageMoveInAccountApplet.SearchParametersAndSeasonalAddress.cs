@@ -916,8 +916,7 @@ namespace Welririx.Billing
 					        // before parsing. An entry of "03/15" is parsed as "03/15/" plus this
 					        // year. Parsing follows the server's current culture, so the month/day
 					        // order must match that culture.
-					        System.DateTime dtEffectiveFromDate = DateTime.Parse(Converter.CastToString(objEffectiveFromDate) + "/" + DateTime.Today.Year); 							  
-                            objAccountContact.Contact.SeasonalEffectiveFrom = dtEffectiveFromDate;
+                            objAccountContact.Contact.SeasonalEffectiveFrom = DateTime.Parse(Converter.CastToString(objEffectiveFromDate) + "/" + DateTime.Today.Year);
                         }
                         catch
                         {
@@ -956,8 +955,7 @@ namespace Welririx.Billing
 					            // date. Both dates are given the same year, so a season that
 					            // crosses the year end ends up with a To date earlier than its
 					            // From date.
-					            System.DateTime dtEffectiveToDate = DateTime.Parse(Converter.CastToString(objEffectiveToDate)  + "/"+ DateTime.Today.Year); 							  
-                                objAccountContact.Contact.SeasonalEffectiveTo = dtEffectiveToDate; 
+                                objAccountContact.Contact.SeasonalEffectiveTo = DateTime.Parse(Converter.CastToString(objEffectiveToDate)  + "/"+ DateTime.Today.Year);
                             }
                             catch
                             {

@@ -236,7 +236,7 @@ namespace Welririx.Billing
             // contact is treated as new rather than overwriting the existing one.
             if (objAccountContact.Contact.ContactKey > 1)
             {
-                IContact objContactTemp = NewComponent<IContact>() as IContact;
+                IContact objContactTemp = NewComponent<IContact>();
                 objContactTemp.ContactKey = objAccountContact.Contact.ContactKey;
                 // The Load result becomes the method's result, so a failed load is reported and
                 // the key is left unchanged.
@@ -433,7 +433,7 @@ namespace Welririx.Billing
                             #endregion renders builders text in message
                             #region renders owners text in message
 
-                            accountsMovingIn = from a in accs.AsEnumerable()
+                            accountsMovingIn = from a in accs
                                                where a.Occupant == "OWNER" && a.Status == AccountStatus.MovingIn
                                                select a;
 
@@ -446,7 +446,7 @@ namespace Welririx.Billing
                             #endregion renders owners text in message
                             #region renders tenants text in message
 
-                            accountsMovingIn = from a in accs.AsEnumerable()
+                            accountsMovingIn = from a in accs
                                                where a.Occupant == "TENANT" && a.Status == AccountStatus.MovingIn
                                                select a;
 
@@ -459,7 +459,7 @@ namespace Welririx.Billing
                             #endregion renders tenants text in message
                             #region render builders text in message
 
-                            accountsMovingIn = from a in accs.AsEnumerable()
+                            accountsMovingIn = from a in accs
                                                where a.Occupant == "BUILDER" && a.Status == AccountStatus.Active
                                                select a;
 
@@ -472,7 +472,7 @@ namespace Welririx.Billing
                             #endregion render builders text in message
                             #region render owners text in text line
 
-                            accountsMovingIn = from a in accs.AsEnumerable()
+                            accountsMovingIn = from a in accs
                                                where a.Occupant == "OWNER" && a.Status == AccountStatus.Active
                                                select a;
 
@@ -485,7 +485,7 @@ namespace Welririx.Billing
                             #endregion render owners text in text line
                             #region renders tenants text in message
 
-                            accountsMovingIn = from a in accs.AsEnumerable()
+                            accountsMovingIn = from a in accs
                                                where a.Occupant == "TENANT" && a.Status == AccountStatus.Active
                                                select a;
 
@@ -606,7 +606,7 @@ namespace Welririx.Billing
             #region create code for tenant moving in section
             IAccountCollection objAccountCollectionTemp = NewComponent(m_ACCOUNTSMoniker, CurrentUser) as IAccountCollection;
             manageTenant += objAccountCollectionTemp.LoadAccountOnAddress(p_iAddressKey, NullDefault.StringDefault, AccountStatus.Registration);
-            IAccount objBillingGeneratedResidentLots = ServerApplication.NewComponent<IAccount>() as IAccount;
+            IAccount objBillingGeneratedResidentLots = ServerApplication.NewComponent<IAccount>();
             int iMaximumOwnersAtAddress;
             int iMaximumTenantsAtAddress;
             manageTenant += objBillingGeneratedResidentLots.GetMaxOwnersAndTenantsAtAddress(p_iAddressKey, out iMaximumOwnersAtAddress, out iMaximumTenantsAtAddress);
