@@ -18,7 +18,7 @@ using Welririx.Billing;
 
 namespace Welririx.Billing 
 {
-	public partial class ManageMoveInAccountApplet : Welririx.UI.Web.ChildVisualApplet
+	public partial class ManageMoveInAccountApplet : ChildVisualApplet
 	{
         /// <summary>
         /// Fills the group area numbered by the argument with a "PROVIDED SERVICES" heading,

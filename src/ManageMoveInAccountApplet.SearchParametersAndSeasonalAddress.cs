@@ -16,7 +16,7 @@ namespace Welririx.Billing
 	/// <summary>
 	/// Code-behind for ManageMoveInAccountApplet
 	/// </summary>
-	public partial class ManageMoveInAccountApplet : Welririx.UI.Web.ChildVisualApplet
+	public partial class ManageMoveInAccountApplet : ChildVisualApplet
 	{
         #region Private Methods
 
@@ -857,12 +857,12 @@ namespace Welririx.Billing
             }
             if (rslt.IsSuccess)
             {
-                SqlBuilder objSqlBuilder = new SqlBuilder((CurrentUser as Welririx.Core.Business.IReadOnlyComponent).GetProvider());
+                SqlBuilder objSqlBuilder = new SqlBuilder((CurrentUser as IReadOnlyComponent).GetProvider());
                 objSqlBuilder.InitializeQuery();
                 rslt += objSqlBuilder.AddTableToQuery(m_PROPERTYProductFamily, m_ADDRESS);
 
                 //As address format dynamic adding preferred direction,street type and street suffix as search parameters if necessary
-                switch (Welririx.Core.ServerApplication.SysConfig.Culture.Name.ToLower())
+                switch (ServerApplication.SysConfig.Culture.Name.ToLower())
                 {
 
                     case "en-au":

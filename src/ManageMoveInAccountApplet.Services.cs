@@ -13,7 +13,7 @@ using Welririx.UI.Web.Controls;
 
 namespace Welririx.Billing
 {
-    public partial class ManageMoveInAccountApplet : Welririx.UI.Web.ChildVisualApplet
+    public partial class ManageMoveInAccountApplet : ChildVisualApplet
     {
         #region Private members
 
