@@ -538,7 +538,7 @@ namespace Welririx.Billing
 
 								// A list is used so each grouped option can be matched back to its
 								// address services more than once.
-								List<IAddressService> bubbleTypeCheckedAddressServicesList =
+								List<IAddressService> addressServicesList =
 									p_objAddressServices.Cast<IAddressService>().ToList();
 								IEnumerable<GroupedService> groupedServices = GetGroupedService(p_objAddressServices);
 
@@ -549,7 +549,7 @@ namespace Welririx.Billing
                                         // key. It stands in for the whole group, so its key, name
                                         // and flags are used for the box.
                                         IAddressService addressService =
-											bubbleTypeCheckedAddressServicesList.FirstOrDefault(
+											addressServicesList.FirstOrDefault(
 												x =>
 												x.ServiceOptions.ServiceOptionsKey ==
 												aService.ServiceOptionsKey);
@@ -619,7 +619,7 @@ namespace Welririx.Billing
 												    // and each distinct text is shown once. Every line
 												    // after the first is prefixed with "<BR>", and the
 												    // label id and row come from iMoveInCount.
-												    foreach(var specialInstruction in bubbleTypeCheckedAddressServicesList
+												    foreach(var specialInstruction in addressServicesList
                                                         .Where(x => x.ServiceOptions.ServiceOptionsKey == aService.ServiceOptionsKey && !string.IsNullOrEmpty(x.MoveInInstructions))
                                                         .Select(y => y.MoveInInstructions).Distinct())
 														{																											

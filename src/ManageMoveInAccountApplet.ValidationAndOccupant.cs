@@ -391,7 +391,7 @@ namespace Welririx.Billing
                     // Responsible party text falls back to the account's Customer when the trimmed
                     // party name is empty; the same rule is repeated untrimmed in
                     // AddMoveInAccountTextTemplate.
-                    var sGetResponsibleParty = new Func<IAccount, string>(acct => acct.CurrentResponsibleParty.ResponsibleParty.Trim().Length > 0 ? acct.CurrentResponsibleParty.ResponsibleParty.Trim() : acct.Customer);
+                    var getResponsibleParty = new Func<IAccount, string>(acct => acct.CurrentResponsibleParty.ResponsibleParty.Trim().Length > 0 ? acct.CurrentResponsibleParty.ResponsibleParty.Trim() : acct.Customer);
                     GroupArea groupArea = FindControl(m_MOVEINOWNERGroupArea + p_iGroupCount) as GroupArea;
                     if (groupArea != null)
                     {
@@ -417,13 +417,13 @@ namespace Welririx.Billing
                             // moving in, followed by active builders, owners and tenants. Changing
                             // the order of these queries changes the order of lines on the page.
                             // An account with any other status or occupant value is not listed.
-                            var accountsMovingIn = from a in accs
+                            var matchingAccounts = from a in accs
                                                    where a.Occupant == "BUILDER" && a.Status == AccountStatus.MovingIn
                                                    select a;
 
-                            foreach (var account in accountsMovingIn)
+                            foreach (var account in matchingAccounts)
                             {
-                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString("BuilderMovingIn", sGetResponsibleParty(account), account.MoveInDate.ToLongDateString()));
+                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString("BuilderMovingIn", getResponsibleParty(account), account.MoveInDate.ToLongDateString()));
                                 // Each loop stops at the first failed render so later lines are
                                 // not added on top of a broken template; later sections still run
                                 // but their results add to the already failed Result.
@@ -433,65 +433,65 @@ namespace Welririx.Billing
                             #endregion renders builders text in message
                             #region renders owners text in message
 
-                            accountsMovingIn = from a in accs
+                            matchingAccounts = from a in accs
                                                where a.Occupant == "OWNER" && a.Status == AccountStatus.MovingIn
                                                select a;
 
-                            foreach (var account in accountsMovingIn)
+                            foreach (var account in matchingAccounts)
                             {
-                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString(acc.MaximumOwnersAtAddress > 1 ? "ManyOwnersMovingIn" : "OneOwnerMovingIn", sGetResponsibleParty(account), account.MoveInDate.ToLongDateString()));
+                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString(acc.MaximumOwnersAtAddress > 1 ? "ManyOwnersMovingIn" : "OneOwnerMovingIn", getResponsibleParty(account), account.MoveInDate.ToLongDateString()));
                                 if (getDetails.HasFailed) break;
                             }
 
                             #endregion renders owners text in message
                             #region renders tenants text in message
 
-                            accountsMovingIn = from a in accs
+                            matchingAccounts = from a in accs
                                                where a.Occupant == "TENANT" && a.Status == AccountStatus.MovingIn
                                                select a;
 
-                            foreach (var account in accountsMovingIn)
+                            foreach (var account in matchingAccounts)
                             {
-                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString(acc.MaximumTenantsAtAddress > 1 ? "ManyTenantsMovingIn" : "OneTenantMovingIn", sGetResponsibleParty(account), account.MoveInDate.ToLongDateString()));
+                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString(acc.MaximumTenantsAtAddress > 1 ? "ManyTenantsMovingIn" : "OneTenantMovingIn", getResponsibleParty(account), account.MoveInDate.ToLongDateString()));
                                 if (getDetails.HasFailed) break;
                             }
 
                             #endregion renders tenants text in message
                             #region render builders text in message
 
-                            accountsMovingIn = from a in accs
+                            matchingAccounts = from a in accs
                                                where a.Occupant == "BUILDER" && a.Status == AccountStatus.Active
                                                select a;
 
-                            foreach (var account in accountsMovingIn)
+                            foreach (var account in matchingAccounts)
                             {
-                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString("BuilderCurrent", sGetResponsibleParty(account)));
+                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString("BuilderCurrent", getResponsibleParty(account)));
                                 if (getDetails.HasFailed) break;
                             }
 
                             #endregion render builders text in message
                             #region render owners text in text line
 
-                            accountsMovingIn = from a in accs
+                            matchingAccounts = from a in accs
                                                where a.Occupant == "OWNER" && a.Status == AccountStatus.Active
                                                select a;
 
-                            foreach (var account in accountsMovingIn)
+                            foreach (var account in matchingAccounts)
                             {
-                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString(acc.MaximumOwnersAtAddress > 1 ? "ManyOwnersCurrently" : "OneOwnerCurrently", sGetResponsibleParty(account)));
+                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString(acc.MaximumOwnersAtAddress > 1 ? "ManyOwnersCurrently" : "OneOwnerCurrently", getResponsibleParty(account)));
                                 if (getDetails.HasFailed) break;
                             }
 
                             #endregion render owners text in text line
                             #region renders tenants text in message
 
-                            accountsMovingIn = from a in accs
+                            matchingAccounts = from a in accs
                                                where a.Occupant == "TENANT" && a.Status == AccountStatus.Active
                                                select a;
 
-                            foreach (var account in accountsMovingIn)
+                            foreach (var account in matchingAccounts)
                             {
-                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString(acc.MaximumTenantsAtAddress > 1 ? "ManyTenantsCurrently" : "OneTenantCurrently", sGetResponsibleParty(account)));
+                                getDetails += AddMoveInAccountTextTemplate(p_dgOccupantDetail, account, LoadLocalString(acc.MaximumTenantsAtAddress > 1 ? "ManyTenantsCurrently" : "OneTenantCurrently", getResponsibleParty(account)));
                                 if (getDetails.HasFailed) break;
                             }
 
