@@ -958,7 +958,7 @@ namespace Welririx.Billing
                         // If the MoveInSetup record exists
                         if (moveInSetups.Count > 0)
                         {
-                            result += moveInSetup.CopyFrom(moveInSetups[0] as IMoveInSetup);
+                            result += moveInSetup.CopyFrom(moveInSetups[0]);
                         }
                         else
                         {
@@ -1564,10 +1564,10 @@ namespace Welririx.Billing
                     if (moveInRequestDataRows != null && moveInRequestDataRows.Length > 0)
                     {
                         modifyColorGroupArea = null;
-                        // The title bar colour from the service options is cast through int into
-                        // the control's enum. CreateColorGroupArea turns 0 into Blue.
+                        // The title bar colour number from the service options is cast into the
+                        // control's enum. CreateColorGroupArea turns 0 into Blue.
                         result += this.CreateColorGroupArea("cgaModifyService" + accountServiceKey, accountService.ServiceOptions.ServiceDefinition.Service,
-                            (ColorGroupArea.TitleBarColor)(int)accountService.ServiceOptions.TitleBarColor, out modifyColorGroupArea);
+                            (ColorGroupArea.TitleBarColor)accountService.ServiceOptions.TitleBarColor, out modifyColorGroupArea);
 
                         // The Learn More header button is added only when a knowledge base article
                         // is configured, meaning its key is greater than 1.
@@ -2370,7 +2370,7 @@ namespace Welririx.Billing
                 if (result.IsSuccess && serviceRequests.Count > 0)
                 {
                     result += this.BuildMoveInRequest(ref moveInRequestDataTable, accountService.AccountServiceKey,
-                        accountService.ServiceOptions.ServiceOptionsKey, ((IServiceRequest)serviceRequests[0]).ServiceRequestNumber, 1, RequestType.ServiceRequest);
+                        accountService.ServiceOptions.ServiceOptionsKey, serviceRequests[0].ServiceRequestNumber, 1, RequestType.ServiceRequest);
                 }
 
                 if (!result.IsSuccess)
@@ -2418,7 +2418,7 @@ namespace Welririx.Billing
                 if (result.IsSuccess && workOrders.Count > 0)
                 {
                     result += this.BuildMoveInRequest(ref moveInRequestDataTable, accountService.AccountServiceKey,
-                            accountService.ServiceOptions.ServiceOptionsKey, 1, ((IWorkOrder)workOrders[0]).WorkOrderNumber, RequestType.WorkOrder);
+                            accountService.ServiceOptions.ServiceOptionsKey, 1, workOrders[0].WorkOrderNumber, RequestType.WorkOrder);
                 }
 
                 if (!result.IsSuccess)
@@ -2455,7 +2455,7 @@ namespace Welririx.Billing
             if (result.IsSuccess && serviceRequests.Count > 0)
             {
                 result += this.BuildMoveInRequest(ref moveInRequestDataTable, accountService.AccountServiceKey,
-                    accountService.ServiceOptions.ServiceOptionsKey, ((IServiceRequest)serviceRequests[0]).ServiceRequestNumber, 1, RequestType.ServiceRequest);
+                    accountService.ServiceOptions.ServiceOptionsKey, serviceRequests[0].ServiceRequestNumber, 1, RequestType.ServiceRequest);
             }
 
             return result;
@@ -2487,7 +2487,7 @@ namespace Welririx.Billing
             if (result.IsSuccess && workOrders.Count > 0)
             {
                 result += this.BuildMoveInRequest(ref moveInRequestDataTable, accountService.AccountServiceKey,
-                        accountService.ServiceOptions.ServiceOptionsKey, 1, ((IWorkOrder)workOrders[0]).WorkOrderNumber, RequestType.WorkOrder);
+                        accountService.ServiceOptions.ServiceOptionsKey, 1, workOrders[0].WorkOrderNumber, RequestType.WorkOrder);
             }
 
             return result;
@@ -3270,7 +3270,7 @@ namespace Welririx.Billing
         {
             Result objResult = Result.Success;
             objResult += OpenMessageBox(p_sKnowledgeBaseText,
-               Welririx.UI.Web.Controls.CmdShowMessageBox.MessageBoxType.MsgBoxTextWindow, 800, 600, true, "Move In Account");
+               CmdShowMessageBox.MessageBoxType.MsgBoxTextWindow, 800, 600, true, "Move In Account");
             return objResult;
         }
 
