@@ -2641,8 +2641,8 @@ namespace Welririx.Billing
             createColorGroupAreaControl = new ColorGroupArea();
             createColorGroupAreaControl.ID = controlID;
             createColorGroupAreaControl.Title = title;
-            // 0 means no colour was configured, so Blue is used.
-            if (titleBarColor == 0)
+            // None (0) means no colour was configured, so Blue is used.
+            if (titleBarColor == ColorGroupArea.TitleBarColor.None)
             {
                 titleBarColor = ColorGroupArea.TitleBarColor.Blue;
             }
