@@ -266,16 +266,16 @@ namespace Welririx.Billing
             {
                 // Clearing every seasonal field, including both effective dates, lets staff enter
                 // a new seasonal address from an empty form.
-                contact.SeasonalAddressLine1 = NullDefault.StringDefault; ;
-                contact.SeasonalAddressLine2 = NullDefault.StringDefault; ;
-                contact.SeasonalCity = NullDefault.StringDefault; ;
-                contact.SeasonalState = NullDefault.StringDefault; ;
-                contact.SeasonalPostalCode = NullDefault.StringDefault; ;
-                contact.SeasonalCountry = NullDefault.StringDefault; ;
-                contact.SeasonalEveningPhone = NullDefault.StringDefault; ;
-                contact.SeasonalFaxNumber = NullDefault.StringDefault; ;
-                contact.SeasonalEffectiveFrom = NullDefault.DateTimeDefault; ;
-                contact.SeasonalEffectiveTo = NullDefault.DateTimeDefault; ;
+                contact.SeasonalAddressLine1 = NullDefault.StringDefault;
+                contact.SeasonalAddressLine2 = NullDefault.StringDefault;
+                contact.SeasonalCity = NullDefault.StringDefault;
+                contact.SeasonalState = NullDefault.StringDefault;
+                contact.SeasonalPostalCode = NullDefault.StringDefault;
+                contact.SeasonalCountry = NullDefault.StringDefault;
+                contact.SeasonalEveningPhone = NullDefault.StringDefault;
+                contact.SeasonalFaxNumber = NullDefault.StringDefault;
+                contact.SeasonalEffectiveFrom = NullDefault.DateTimeDefault;
+                contact.SeasonalEffectiveTo = NullDefault.DateTimeDefault;
             }
             else
             {
