@@ -439,15 +439,15 @@ namespace Welririx.Billing
         {
             Result result = Result.Success;
 
-            string[] moveInRequestTypeNumber = base.VContext.SourceID.Split('_');
+            string[] sourceIDParts = base.VContext.SourceID.Split('_');
             int accountServiceKey = 1;
             RequestType moveInRequestType = RequestType.None;
 
-            if (moveInRequestTypeNumber.Length > 0)
+            if (sourceIDParts.Length > 0)
             {
                 // The service key is the text after the last underscore in the clicked label's ID.
                 // Every request label passes the key that way.
-                accountServiceKey = Converter.CastToInt(moveInRequestTypeNumber[moveInRequestTypeNumber.Length - 1]);
+                accountServiceKey = Converter.CastToInt(sourceIDParts[sourceIDParts.Length - 1]);
             }
 
             IAccount account = base.CompList.GetByID(ACCOUNT) as IAccount;
@@ -1194,21 +1194,21 @@ namespace Welririx.Billing
 
                             if (modifyMoveInExceptionType == ModifyMoveInExceptionType.AdministrativeHold)
                             {
-                                string reasonDescription = NullDefault.StringDefault;
+                                string reasonText = NullDefault.StringDefault;
 
                                 // The hold reason's description is preferred, and its code is
                                 // shown when the description is empty.
                                 if (account.MoveInAdministrativeHoldReason.Description.Length > 0)
                                 {
-                                    reasonDescription = account.MoveInAdministrativeHoldReason.Description;
+                                    reasonText = account.MoveInAdministrativeHoldReason.Description;
                                 }
                                 else
                                 {
-                                    reasonDescription = account.MoveInAdministrativeHoldReason.Code;
+                                    reasonText = account.MoveInAdministrativeHoldReason.Code;
                                 }
 
                                 exceptionText = ServerApplication.Strings.LoadLocalString("AdministrationHold", this,
-                                    account.MoveInAdministrativeHoldDateTime.ToShortDateString(), account.MoveInAdministrativeHoldBy.Name, reasonDescription);
+                                    account.MoveInAdministrativeHoldDateTime.ToShortDateString(), account.MoveInAdministrativeHoldBy.Name, reasonText);
                             }
                             else if (modifyMoveInExceptionType == ModifyMoveInExceptionType.BillsAlreadyCreated)
                             {
@@ -1786,7 +1786,7 @@ namespace Welririx.Billing
             {
                 // The two labels behave like radio buttons. The currently selected option gets an
                 // empty rule, so only the other one is clickable.
-                bool okChecked = (accountService.PerformAction == AccountServiceAction.CancelStart);
+                bool doNotStartChosen = (accountService.PerformAction == AccountServiceAction.CancelStart);
 
                 string ttServiceRequestOptions = "ttServiceRequestOptions" + accountServiceKey;
 
@@ -1797,7 +1797,7 @@ namespace Welririx.Billing
                 if (result.IsSuccess)
                 {
                     string okRuleId = NullDefault.StringDefault;
-                    if (okChecked)
+                    if (doNotStartChosen)
                     {
                         // Ok restores the restart type that fits the service: StopStart when the
                         // move-in request differs from the move-out request, otherwise Start.
@@ -1812,7 +1812,7 @@ namespace Welririx.Billing
 
                 if (result.IsSuccess)
                 {
-                    string doNotStartRuleId = (!okChecked) ? "OnClickDoNotStartService" : NullDefault.StringDefault;
+                    string doNotStartRuleId = (!doNotStartChosen) ? "OnClickDoNotStartService" : NullDefault.StringDefault;
 
                     dynamicGUI.SetParent(ttServiceRequestOptions);
                     result += dynamicGUI.AddLabel("lblServiceRequestOptionDoNotStart_" + accountServiceKey,
@@ -2056,7 +2056,7 @@ namespace Welririx.Billing
             // rescheduled.
             if (result.IsSuccess && accountService.PerformAction != AccountServiceAction.Reschedule)
             {
-                bool okChecked = (accountService.PerformAction == AccountServiceAction.CancelStart);
+                bool doNotStartChosen = (accountService.PerformAction == AccountServiceAction.CancelStart);
 
                 string ttServiceRequestOptions = "ttServiceRequestOptions" + accountServiceKey;
 
@@ -2067,7 +2067,7 @@ namespace Welririx.Billing
                 if (result.IsSuccess)
                 {
                     string okRuleId = NullDefault.StringDefault;
-                    if (okChecked)
+                    if (doNotStartChosen)
                     {
                         okRuleId = (isMoveInRequestDifferentFromMoveOut) ? "OnClickStopStartService" : "OnClickStartService";
                     }
@@ -2080,7 +2080,7 @@ namespace Welririx.Billing
 
                 if (result.IsSuccess)
                 {
-                    string doNotStartRuleId = (!okChecked) ? "OnClickDoNotStartService" : NullDefault.StringDefault;
+                    string doNotStartRuleId = (!doNotStartChosen) ? "OnClickDoNotStartService" : NullDefault.StringDefault;
 
                     dynamicGUI.SetParent(ttServiceRequestOptions);
                     result += dynamicGUI.AddLabel("lblServiceRequestOptionDoNotStart_" + accountServiceKey,
@@ -2497,7 +2497,7 @@ namespace Welririx.Billing
         /// Creates and populates the data in the DataTable passed.
         /// </summary>
         private Result BuildMoveInRequest(ref DataTable moveInRequestDataTable, int accountServiceKey, int serviceOptionKey,
-            int requestTypeKey, int activityDefinitionKey, RequestType moveInRequestType)
+            int serviceRequestNumber, int workOrderNumber, RequestType moveInRequestType)
         {
             // Row layout: the third argument goes into ServiceRequestNumber and the fourth into
             // WorkOrderNumber. Callers pass 1 in the column that does not apply.
@@ -2510,8 +2510,8 @@ namespace Welririx.Billing
                 DataRow dataRow = moveInRequestDataTable.NewRow();
                 dataRow["AccountServiceKey"] = accountServiceKey;
                 dataRow["ServiceOptionKey"] = serviceOptionKey;
-                dataRow["ServiceRequestNumber"] = requestTypeKey;
-                dataRow["WorkOrderNumber"] = activityDefinitionKey;
+                dataRow["ServiceRequestNumber"] = serviceRequestNumber;
+                dataRow["WorkOrderNumber"] = workOrderNumber;
                 // The enum name is stored as text. RenderModifyServiceMoveInRequest parses it back
                 // with Enum.Parse, so the stored text must match a RequestType member name
                 // exactly.
@@ -2996,9 +2996,9 @@ namespace Welririx.Billing
         private Result RenderConfirmationMoveInDate(DynamicGUI dynamicGUI, IAccount account, IAccount modifyAccount)
         {
             Result result = Result.Success;
-            string serviceAddressLabel = NullDefault.StringDefault;
+            string serviceAddress = NullDefault.StringDefault;
 
-            result += account.Address.AsString(ref serviceAddressLabel);
+            result += account.Address.AsString(ref serviceAddress);
 
             if (result.IsSuccess)
             {
@@ -3010,7 +3010,7 @@ namespace Welririx.Billing
                 dynamicGUI.SetParent("ttConfirmationModifyMoveInDate");
                 string confirmationText = ServerApplication.Strings.LoadLocalString("ConfirmationModifyMoveInDate", this,
                     "<b>" + account.MoveInDate.ToLongDateString() + "</b>",
-                    "<b>" + modifyAccount.MoveInDate.ToLongDateString() + "</b>", serviceAddressLabel);
+                    "<b>" + modifyAccount.MoveInDate.ToLongDateString() + "</b>", serviceAddress);
 
                 result += dynamicGUI.AddLabel("lblConfirmationModifyMoveInDate", confirmationText + "<br>",
                     NullDefault.StringDefault, true, DynamicGUI.ControlAlignment.Full, true, 0, NullDefault.StringDefault, true);
@@ -3165,14 +3165,14 @@ namespace Welririx.Billing
             Result objResult = Result.Success;
             string strResult = VContext.SourceID;
 
-            string[] ar = strResult.Split('_');
+            string[] sourceIDParts = strResult.Split('_');
             // The key is the text after the last underscore of the clicked label's ID.
-            int iIndex = Converter.CastToInt(ar[ar.Length - 1]);
+            int knowledgeBaseKey = Converter.CastToInt(sourceIDParts[sourceIDParts.Length - 1]);
 
             // Keys 0 and 1 mean no article, so nothing opens.
-            if (iIndex != 1 && iIndex != 0)
+            if (knowledgeBaseKey != 1 && knowledgeBaseKey != 0)
             {
-                objResult += DisplayKnowledgebaseDetails(iIndex);
+                objResult += DisplayKnowledgebaseDetails(knowledgeBaseKey);
             }
 
             return objResult;
@@ -3182,11 +3182,11 @@ namespace Welririx.Billing
         {
             Result objResult = Result.Success;
 
-            int iIndex = Converter.CastToInt(p_sKnowledgeBaseKey);
+            int knowledgeBaseKey = Converter.CastToInt(p_sKnowledgeBaseKey);
             // 1 is the "no article" key. The button only sets keys greater than 1.
-            if (iIndex != 1)
+            if (knowledgeBaseKey != 1)
             {
-                objResult += DisplayKnowledgebaseDetails(iIndex);
+                objResult += DisplayKnowledgebaseDetails(knowledgeBaseKey);
             }
             return objResult;
         }
