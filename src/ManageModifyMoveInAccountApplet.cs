@@ -588,12 +588,11 @@ namespace Welririx.Billing
                             }
                             else
                             {
-                                DateTime resDate = serviceRequest.ResolvedDateTime;
                                 // Whole days from the resolution date to the new date. Example:
                                 // resolved on the 1st, new date the 12th, gives 11 days. With a
                                 // setup interval of 7 that is scenario A, and with an interval of
                                 // 14 it is B.
-                                TimeSpan timeElapsed = modifiedMoveInDate.Subtract(resDate.Date);
+                                TimeSpan timeElapsed = modifiedMoveInDate.Subtract(resolvedDate.Date);
 
                                 if (timeElapsed.Days > moveInSetup.ModifyMaxIntervalForNewRequests)
                                 {
@@ -780,8 +779,7 @@ namespace Welririx.Billing
                             }
                             else
                             {
-                                DateTime resDate = workOrder.CompletedDateTime;
-                                TimeSpan timeElapsed = modifiedMoveInDate.Subtract(resDate.Date);
+                                TimeSpan timeElapsed = modifiedMoveInDate.Subtract(resolvedDate.Date);
 
                                 if (timeElapsed.Days > moveInSetup.ModifyMaxIntervalForNewRequests)
                                 {
@@ -3163,9 +3161,7 @@ namespace Welririx.Billing
         public Result OnClickHelpLink()
         {
             Result objResult = Result.Success;
-            string strResult = VContext.SourceID;
-
-            string[] sourceIDParts = strResult.Split('_');
+            string[] sourceIDParts = VContext.SourceID.Split('_');
             // The key is the text after the last underscore of the clicked label's ID.
             int knowledgeBaseKey = Converter.CastToInt(sourceIDParts[sourceIDParts.Length - 1]);
 
