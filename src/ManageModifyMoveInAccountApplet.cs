@@ -56,7 +56,7 @@ namespace Welririx.Billing
         #endregion Private Enums
         #region Private Constants
 
-        // Component Monikers
+        // Component IDs
         private const string ACCOUNT = "Account";
         private const string CONTACT = "Contact";
         private const string MODIFYACCOUNT = "ModifyAccount";
@@ -2660,7 +2660,7 @@ namespace Welririx.Billing
         }
 
         /// <summary>
-        /// Creates a button control with a specified style, dimention & position
+        /// Creates a button control with a specified style, dimension & position
         /// </summary>
         private Result CreateButton(string controlID, string buttonText, string clickRuleId, bool validatePageControls,
             string leftPixs, string downImageUrl, string overImageUrl, string upImageUrl, string toolTip, out Welririx.UI.Web.Controls.Button buttonControl)
@@ -2748,7 +2748,7 @@ namespace Welririx.Billing
         }
 
         /// <summary>
-        /// Retreives the asset key of the asset that is associated with an account service position
+        /// Retrieves the asset key of the asset that is associated with an account service position
         /// </summary>
         private Result GetAsset(int addressKey, int position, ServiceDefinitionAssetType assetType, out int assetKey)
         {
