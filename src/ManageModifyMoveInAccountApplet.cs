@@ -2236,7 +2236,7 @@ namespace Welririx.Billing
         /// </summary>
         private string DetermineResourceString(IAccountService acctSrv, string resXId)
         {
-            string resX = "";
+            string resourceString = "";
 
             switch (resXId)
             {
@@ -2246,11 +2246,11 @@ namespace Welririx.Billing
                         {
                             if (acctSrv.ServiceOptions.MoveOutSrWoConditionFormula.HandlerKey > 1)
                             {
-                                resX = "ScheduledMoveInOutDifferentRequest1";
+                                resourceString = "ScheduledMoveInOutDifferentRequest1";
                             }
                             else
                             {
-                                resX = "ScheduledMoveInOutDifferentRequest2";
+                                resourceString = "ScheduledMoveInOutDifferentRequest2";
                             }
                         }
                         else
@@ -2258,11 +2258,11 @@ namespace Welririx.Billing
                         {
                             if (acctSrv.ServiceOptions.MoveOutSrWoConditionFormula.HandlerKey > 1)
                             {
-                                resX = "ScheduledMoveInOutDifferentRequest3";
+                                resourceString = "ScheduledMoveInOutDifferentRequest3";
                             }
                             else
                             {
-                                resX = resXId;
+                                resourceString = resXId;
                             }
                         }
                     }
@@ -2273,11 +2273,11 @@ namespace Welririx.Billing
                     {
                         if (acctSrv.ServiceOptions.MoveInSrWoConditionFormula.HandlerKey > 1)
                         {
-                            resX = "ScheduledMoveInOutSameRequest1";
+                            resourceString = "ScheduledMoveInOutSameRequest1";
                         }
                         else
                         {
-                            resX = resXId;
+                            resourceString = resXId;
                         }
                     }
                     break;
@@ -2287,22 +2287,22 @@ namespace Welririx.Billing
                         {
                             if (acctSrv.ServiceOptions.MoveOutSrWoConditionFormula.HandlerKey > 1)
                             {
-                                resX = "ConfirmationDifferentStopStart1";
+                                resourceString = "ConfirmationDifferentStopStart1";
                             }
                             else
                             {
-                                resX = "ConfirmationDifferentStopStart2";
+                                resourceString = "ConfirmationDifferentStopStart2";
                             }
                         }
                         else
                         {
                             if (acctSrv.ServiceOptions.MoveOutSrWoConditionFormula.HandlerKey > 1)
                             {
-                                resX = "ConfirmationDifferentStopStart3";
+                                resourceString = "ConfirmationDifferentStopStart3";
                             }
                             else
                             {
-                                resX = resXId;
+                                resourceString = resXId;
                             }
                         }
                     }
@@ -2311,21 +2311,21 @@ namespace Welririx.Billing
                     {
                         if (acctSrv.ServiceOptions.MoveInSrWoConditionFormula.HandlerKey > 1)
                         {
-                            resX = "ConfirmationSameRestart1";
+                            resourceString = "ConfirmationSameRestart1";
                         }
                         else
                         {
-                            resX = resXId;
+                            resourceString = resXId;
                         }
                     }
                     break;
                 default:
                     {
-                        resX = resXId;
+                        resourceString = resXId;
                     }
                     break;
             }
-            return resX;
+            return resourceString;
         }
 
         /// <summary>
