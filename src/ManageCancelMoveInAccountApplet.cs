@@ -1022,7 +1022,7 @@ namespace Welririx.Billing
 						{
 							// Only the first setup record is used. With no records the render
 							// stops with a no-data error.
-							result += moveInSetup.CopyFrom(moveInSetups[0] as IMoveInSetup);
+							result += moveInSetup.CopyFrom(moveInSetups[0]);
 						}
 						else
 						{
