@@ -291,17 +291,17 @@ namespace Welririx.Billing
 			// control's ID, for example "lblServiceRequestB1_42" gives 42. IDs built without an
 			// underscore before the key, such as "lblServiceRequestA2" + key, do not follow this
 			// pattern.
-			string[] vContextPath = this.VContext.SourceID.Split('_');
+			string[] sourceIDParts = this.VContext.SourceID.Split('_');
 			int accountServiceKey = 1;
 			RequestType moveInRequestType = RequestType.None;
 
 			// Split always returns at least one element, so this test always passes. The default
 			// of 1 only stays in effect when the cast yields 1.
-			if(vContextPath.Length > 0)
+			if(sourceIDParts.Length > 0)
 			{
 				// A suffix that is not a number goes through Converter.CastToInt, and the result
 				// matches no service unless it happens to equal a key.
-				accountServiceKey = Converter.CastToInt(vContextPath[vContextPath.Length - 1]);
+				accountServiceKey = Converter.CastToInt(sourceIDParts[sourceIDParts.Length - 1]);
 			}
 			
 			IAccount account = this.CompList.GetByID(ACCOUNT) as IAccount;
@@ -576,7 +576,7 @@ namespace Welririx.Billing
 		/// </summary>
 		/// <doc-tag>Methods (Private)</doc-tag>
 		private Result BuildMoveInRequest(ref DataTable moveInRequestDataTable, int accountServiceKey,
-			int serviceOptionKey, int requestTypeKey, int activityDefinitionKey, RequestType moveInRequestType)
+			int serviceOptionKey, int serviceRequestNumber, int workOrderNumber, RequestType moveInRequestType)
 		{
 			Result result = Result.Success;
 			
@@ -586,12 +586,11 @@ namespace Welririx.Billing
 
 				moveInRequestDataRow["AccountServiceKey"] = accountServiceKey;
 				moveInRequestDataRow["ServiceOptionKey"] = serviceOptionKey;
-				// Callers pass the service request number through the parameter named
-				// requestTypeKey, and the work order number through activityDefinitionKey. The
-				// unused one is always 1. For example, a service request row holds (service
+				// Callers pass 1 for whichever of the service request number and the work
+				// order number does not apply. For example, a service request row holds (service
 				// request number, 1) and a work order row holds (1, work order number).
-				moveInRequestDataRow["ServiceRequestNumber"] = requestTypeKey;
-				moveInRequestDataRow["WorkOrderNumber"] = activityDefinitionKey;
+				moveInRequestDataRow["ServiceRequestNumber"] = serviceRequestNumber;
+				moveInRequestDataRow["WorkOrderNumber"] = workOrderNumber;
 				moveInRequestDataRow["MoveInRequestType"] = moveInRequestType.ToString();
 
 				moveInRequestDataTable.Rows.Add(moveInRequestDataRow);
@@ -2086,12 +2085,12 @@ namespace Welririx.Billing
 
 			// The same ID convention as OnClickMoveInRequestDetails applies: the key follows the
 			// last underscore of the clicked label, for example "lblServiceRequestB4_42".
-			string[] vContextPath = this.VContext.SourceID.Split('_');
+			string[] sourceIDParts = this.VContext.SourceID.Split('_');
 			int accountServiceKey = 1;
 
-			if(vContextPath.Length > 0)
+			if(sourceIDParts.Length > 0)
 			{
-				accountServiceKey = Converter.CastToInt(vContextPath[vContextPath.Length - 1]);
+				accountServiceKey = Converter.CastToInt(sourceIDParts[sourceIDParts.Length - 1]);
 			}
 			
 			IAccount account = this.CompList.GetByID(ACCOUNT) as IAccount;
@@ -2383,15 +2382,15 @@ namespace Welririx.Billing
 		{
 			Result result = Result.Success;
 			string strViewSourceId = this.VContext.SourceID;
-			string[] strArraySourceId = strViewSourceId.Split('_');
+			string[] sourceIDParts = strViewSourceId.Split('_');
 			// The key is parsed from the text after the last underscore. Help-link label IDs are
 			// "lblHelpLink{helpKey}_{knowledgeBaseKey}", so this yields the knowledge base key.
 			// Keys of 0 and 1 are ignored.
-			int KnowledgeBaseKey = Converter.CastToInt(strArraySourceId[strArraySourceId.Length - 1]);
+			int knowledgeBaseKey = Converter.CastToInt(sourceIDParts[sourceIDParts.Length - 1]);
 			
-			if(KnowledgeBaseKey != 1 && KnowledgeBaseKey != 0)
+			if(knowledgeBaseKey != 1 && knowledgeBaseKey != 0)
 			{
-				result += DisplayKnowledgebaseDetails(KnowledgeBaseKey);
+				result += DisplayKnowledgebaseDetails(knowledgeBaseKey);
 			}
 			
 			return result;
@@ -2404,13 +2403,13 @@ namespace Welririx.Billing
 		public Result OnClickHelpLink(string p_sKnowledgeBaseKey)
 		{
 			Result result = Result.Success;
-			int KnowledgeBaseKey = Converter.CastToInt(p_sKnowledgeBaseKey);
+			int knowledgeBaseKey = Converter.CastToInt(p_sKnowledgeBaseKey);
 			
 			// This overload takes the key from ServerRuleParameter, set from MoveInKnowledgeBase.
 			// Only 1 is excluded here, unlike the parameterless overload, which also skips 0.
-			if(KnowledgeBaseKey != 1)
+			if(knowledgeBaseKey != 1)
 			{
-				result += DisplayKnowledgebaseDetails(KnowledgeBaseKey);
+				result += DisplayKnowledgebaseDetails(knowledgeBaseKey);
 			}
 			
 			return result;
