@@ -2381,8 +2381,7 @@ namespace Welririx.Billing
 		public Result OnClickHelpLink()
 		{
 			Result result = Result.Success;
-			string strViewSourceId = this.VContext.SourceID;
-			string[] sourceIDParts = strViewSourceId.Split('_');
+			string[] sourceIDParts = this.VContext.SourceID.Split('_');
 			// The key is parsed from the text after the last underscore. Help-link label IDs are
 			// "lblHelpLink{helpKey}_{knowledgeBaseKey}", so this yields the knowledge base key.
 			// Keys of 0 and 1 are ignored.
