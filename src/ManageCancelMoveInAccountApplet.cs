@@ -231,15 +231,15 @@ namespace Welririx.Billing
 			{
 				// The saved page name decides the view. A null value, or a name such as the
 				// service request or work order list pages, renders nothing here.
-				object stateValue = this.GetStateValue(PAGE_STATEVALUE);
+				object pageName = this.GetStateValue(PAGE_STATEVALUE);
 				
-				if(stateValue != null)
+				if(pageName != null)
 				{
-					if(stateValue.Equals(PAGE))
+					if(pageName.Equals(PAGE))
 					{
 						result += RenderCancelMoveInPage();
 					}
-					else if(stateValue.Equals(CONFIRMATION_PAGE))
+					else if(pageName.Equals(CONFIRMATION_PAGE))
 					{
 						result += RenderConfirmationPage();
 					}
@@ -1058,17 +1058,17 @@ namespace Welririx.Billing
 		{
 			Result result = Result.Success;
 			
-			IMoveInHelpCollection moveInHelpCol = this.NewComponent(MOVEINHELPS_MONIKER, this.CurrentUser) as IMoveInHelpCollection;
+			IMoveInHelpCollection moveInHelps = this.NewComponent(MOVEINHELPS_MONIKER, this.CurrentUser) as IMoveInHelpCollection;
 			
-			if(moveInHelpCol != null)
+			if(moveInHelps != null)
 			{
-				result += moveInHelpCol.LoadMoveInHelp(moveInHelpLines);
+				result += moveInHelps.LoadMoveInHelp(moveInHelpLines);
 			
 				if(result.IsSuccess)
 				{
 					int index = 1;
 					
-					foreach(IMoveInHelp moveInHelp in moveInHelpCol)
+					foreach(IMoveInHelp moveInHelp in moveInHelps)
 					{
 						// Each help link adds a numbered placeholder after the heading. For
 						// example, "{0}" with two links becomes "{0} {1} {2}". The text is only
@@ -1085,7 +1085,7 @@ namespace Welririx.Billing
 					}				
 				}
 				
-				if(result.IsSuccess && moveInHelpCol.Count > 0)
+				if(result.IsSuccess && moveInHelps.Count > 0)
 				{
 					result += dynamicGUI.SetTextTemplateText(textTemplateID, templateText);
 				}
@@ -1617,7 +1617,7 @@ namespace Welririx.Billing
 		/// <doc-tag>Methods (Private)</doc-tag>
 		private string DetermineResourceString(IAccountService acctSrv, string resXId)
 		{
-			string sResourceString = "";
+			string resourceString = "";
 			switch (resXId)
 			{
 				case "ScheduleStopRequest":
@@ -1625,22 +1625,22 @@ namespace Welririx.Billing
 					// variant ending in "1". Keys of 1 or less, and any unlisted resource ID, use
 					// the ID unchanged.
 					if (acctSrv.ServiceOptions.MoveOutSrWoConditionFormula.HandlerKey > 1)
-						sResourceString = "ScheduleStopRequest1";
+						resourceString = "ScheduleStopRequest1";
 					else
-						sResourceString = resXId;
+						resourceString = resXId;
 					break;
 
 				case "ConfirmationStopService":
 					if (acctSrv.ServiceOptions.MoveOutSrWoConditionFormula.HandlerKey > 1)
-						sResourceString = "ConfirmationStopService1";
+						resourceString = "ConfirmationStopService1";
 					else
-						sResourceString = resXId;
+						resourceString = resXId;
 					break;
 				default:
-					sResourceString = resXId;
+					resourceString = resXId;
 					break;
 			}
-			return sResourceString;
+			return resourceString;
 		}
 		
 		/// <summary>
@@ -1670,13 +1670,13 @@ namespace Welririx.Billing
 						}
 						else
 						{
-							DateTime scheduled = serviceRequest.ScheduledStartDateTime;
+							DateTime scheduledDate = serviceRequest.ScheduledStartDateTime;
 							
 							// The comparison uses the date only. A request scheduled earlier today
 							// still counts as today and goes to scenario B (pending, can be
 							// stopped). Anything scheduled from tomorrow on goes to scenario C
 							// (cancelled by default).
-							if(scheduled.Date <= ServerApplication.GetDateToday())
+							if(scheduledDate.Date <= ServerApplication.GetDateToday())
 							{
 								result += RenderCancelMoveInRequestScenarioB(accountService, serviceRequest.ScheduledStartDateTime.Date, dynamicGUI);
 							}
@@ -1734,9 +1734,9 @@ namespace Welririx.Billing
 						}
 						else
 						{
-							DateTime scheduled = workOrder.ScheduledDateTime;
+							DateTime scheduledDate = workOrder.ScheduledDateTime;
 							
-							if(scheduled.Date <= ServerApplication.GetDateToday())
+							if(scheduledDate.Date <= ServerApplication.GetDateToday())
 							{
 								result += RenderCancelMoveInRequestScenarioB(accountService, workOrder.ScheduledDateTime.Date, dynamicGUI);
 							}
@@ -1799,7 +1799,7 @@ namespace Welririx.Billing
 			{
 				if(moveInRequestDataTable.Rows.Count > 0)
 				{
-					result += RenderServicesSection(account, moveInRequestDataTable);
+					result += RenderCancelServicesSection(account, moveInRequestDataTable);
 				}
 				else
 				{
@@ -2033,7 +2033,7 @@ namespace Welririx.Billing
 		/// Renders the services section.
 		/// </summary>
 		/// <doc-tag>Methods (Private)</doc-tag>
-		private Result RenderServicesSection(IAccount account, DataTable moveInRequestDataTable)
+		private Result RenderCancelServicesSection(IAccount account, DataTable moveInRequestDataTable)
 		{
 			Result result = Result.Success;
 			
@@ -2121,7 +2121,7 @@ namespace Welririx.Billing
 				{
 					// The services section is rebuilt from the cached table, so the labels and
 					// instructions reflect the action just stored.
-					result += RenderServicesSection(account, moveInRequestData as DataTable);
+					result += RenderCancelServicesSection(account, moveInRequestData as DataTable);
 				}
 				else
 				{			
