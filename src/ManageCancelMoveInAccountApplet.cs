@@ -2342,7 +2342,7 @@ namespace Welririx.Billing
 		}
 		
 		/// <summary>
-		/// Renders the confirmation servies section.
+		/// Renders the confirmation services section.
 		/// </summary>
 		/// <doc-tag>Methods (Private)</doc-tag>
 		private Result RenderConfirmationServices(DynamicGUI dynamicGUI, string parentGroupAreaID, IAccount account)
