@@ -213,33 +213,33 @@ namespace Welririx.Billing
                     // The control is found by the initial deposit label prefix plus the charge
                     // key, the same name RenderInitialDepositChargePage gave it.
                     string strDetails = Converter.CastToString(GetControlValueContaining(m_INITIALDEPOSITLabel + depCharge.DepositChargeKey.ToString()));
-                    // The display text is split at the first '$': strPiece2 is everything before
-                    // it, strPiece3 the amount and anything after. A text with no '$' makes
-                    // IndexOf return -1 and Substring throw, so the label must have been rendered
-                    // with a currency amount in it.
-                    string strPiece2 = strDetails.Substring(0, strDetails.IndexOf('$'));
-                    string strPiece3 = strDetails.Replace(strPiece2, "");
+                    // The display text is split at the first '$': strBeforeAmount is everything
+                    // before it, strAmountText the amount and anything after. A text with no '$'
+                    // makes IndexOf return -1 and Substring throw, so the label must have been
+                    // rendered with a currency amount in it.
+                    string strBeforeAmount = strDetails.Substring(0, strDetails.IndexOf('$'));
+                    string strAmountText = strDetails.Replace(strBeforeAmount, "");
 
                     // A single-charge page has the amount inside its sentence; with more than one
                     // charge the label is "code : amount", so everything from the '$' is the amount.
                     if (currentAccount.DepositCharges.Count <= 1)
                     {
                         // The amount is taken as the text from the '$' up to the first space, so
-                        // it must be followed by a space. For "$120.00 deposit" strPiece1 is
+                        // it must be followed by a space. For "$120.00 deposit" strOldAmount is
                         // "$120.00"; a text that ends right after the amount has no space, IndexOf
                         // returns -1 and Substring throws.
-                        string strPiece1 = strPiece3.Substring(0, strPiece3.IndexOf(' '));
+                        string strOldAmount = strAmountText.Substring(0, strAmountText.IndexOf(' '));
 
                         // Replace swaps every occurrence of the old amount text, not only the
                         // first one, and the new text uses the current culture's currency format.
-                        strPiece3 = strPiece3.Replace(strPiece1, depCharge.Amount.ToString("C"));
+                        strAmountText = strAmountText.Replace(strOldAmount, depCharge.Amount.ToString("C"));
                     }
                     else
                     {
-                        strPiece3 = depCharge.Amount.ToString("C");
+                        strAmountText = depCharge.Amount.ToString("C");
                     }
 
-                    strDetails = strPiece2 + strPiece3;
+                    strDetails = strBeforeAmount + strAmountText;
 
                     result += SetControlValueContaining(m_INITIALDEPOSITLabel + depCharge.DepositChargeKey.ToString(), strDetails);
                 }
@@ -431,7 +431,7 @@ namespace Welririx.Billing
                                     DynamicGUI dynamicGroup = new DynamicGUI(theGroup);
                                     if (dynamicGroup != null)
                                     {
-                                        int nDepositChargeKey = 0;
+                                        int nRowIndex = 0;
                                         // Deposit charge keys given here start at 100 and go up by
                                         // one for each charge that is rendered; the keys are used
                                         // in the control names and in the hashtable of calculation
@@ -447,7 +447,7 @@ namespace Welririx.Billing
                                         {
                                             result += dynamicGroup.AddLabel("InitialDepositHeading", "<B>Following Initial Deposit Charges apply for the Business Type selected</B>",
                                                 NullDefault.StringDefault, true, DynamicGUI.ControlAlignment.Center, true, 0, NullDefault.StringDefault, true);
-                                            nDepositChargeKey += 2;
+                                            nRowIndex += 2;
                                         }
                                         foreach (ILineItemSetup line_item_setup in line_item_setup_coll) // Loop through all Initial Deposit Charge Setups.
                                         {
@@ -533,18 +533,18 @@ namespace Welririx.Billing
                                                     // link.
                                                     if (acct.BusinessType.AllowInitialDepositChargeOverride)
                                                     {
-                                                        result += dynamicGroup.AddTextTemplate("ttInitialDeposit" + nDepositChargeKey.ToString(), "{0} {1}",
-                                                               600, true, 1, nDepositChargeKey);
+                                                        result += dynamicGroup.AddTextTemplate("ttInitialDeposit" + nRowIndex.ToString(), "{0} {1}",
+                                                               600, true, 1, nRowIndex);
                                                     }
                                                     else
                                                     {
-                                                        result += dynamicGroup.AddTextTemplate("ttInitialDeposit" + nDepositChargeKey.ToString(), "{0}",
-                                                               600, true, 1, nDepositChargeKey);
+                                                        result += dynamicGroup.AddTextTemplate("ttInitialDeposit" + nRowIndex.ToString(), "{0}",
+                                                               600, true, 1, nRowIndex);
                                                     }
                                                 }
                                                 if (result.IsSuccess)
                                                 {
-                                                    dynamicGroup.SetParent("ttInitialDeposit" + nDepositChargeKey.ToString());
+                                                    dynamicGroup.SetParent("ttInitialDeposit" + nRowIndex.ToString());
                                                     string strLabel = NullDefault.StringDefault;
                                                     // With more than one charge each label shows the
                                                     // setup code next to its amount; a single charge
@@ -588,7 +588,7 @@ namespace Welririx.Billing
                                                 // below goes up for every setup.
                                                 nInitialDepositChargeID += 1;
                                             }
-                                            nDepositChargeKey += 1;
+                                            nRowIndex += 1;
                                         }
                                         #endregion
 
@@ -649,8 +649,8 @@ namespace Welririx.Billing
                     }
                     if (result.IsSuccess)
                     {
-                        TextTemplate ttSuretyBondElementCount = (TextTemplate)FindControl("ttSuretyBond");
-                        if (ttSuretyBondElementCount != null)
+                        TextTemplate ttSuretyBond = (TextTemplate)FindControl("ttSuretyBond");
+                        if (ttSuretyBond != null)
                         {
                             dynamicGuiSuretyBond.SetParent("ttSuretyBond");
                         }
