@@ -285,7 +285,7 @@ namespace Welririx.Billing
                         if (suretyBond != null)
                         {
                             string strMessage = NullDefault.StringDefault;
-                            result += Core.ServerApplication.Strings.LoadLocalString(ref strMessage, this, "DepositChargeWaivedMessage", Converter.CastToString(suretyBond.PolicyNumber));
+                            result += ServerApplication.Strings.LoadLocalString(ref strMessage, this, "DepositChargeWaivedMessage", Converter.CastToString(suretyBond.PolicyNumber));
                             if (result.IsSuccess)
                             {
                                 // The hashtable of calculation details, keyed by deposit charge
@@ -328,7 +328,7 @@ namespace Welririx.Billing
             this.SaveStateValue(m_SVSURETYBOND, null);
             
             string strWaivedMessage = NullDefault.StringDefault;
-            result += Core.ServerApplication.Strings.LoadLocalString(ref strWaivedMessage, this, "NoDepositChargeSelected");
+            result += ServerApplication.Strings.LoadLocalString(ref strWaivedMessage, this, "NoDepositChargeSelected");
             if (result.IsSuccess)
             {
                 result += this.SetControlValue(GetDecoratedName("lblSuretyBondNumber"), strWaivedMessage);
@@ -476,7 +476,7 @@ namespace Welririx.Billing
                                                     if (result.IsSuccess)
                                                     {
                                                         depCharge.ChargedBy.EmployeeID = CurrentUser.Employee.EmployeeID; // Set employee ID in Deposit Charge.
-                                                        depCharge.ChargedDateTime = Core.ServerApplication.GetDateNow(); // Set current Date and Time in Deposit Charge.
+                                                        depCharge.ChargedDateTime = ServerApplication.GetDateNow(); // Set current Date and Time in Deposit Charge.
                                                         depCharge.Account.AccountKey = acct.AccountKey; // Set current account key in Deposit Charge.
                                                         depCharge.Quantity = (double)line_item_setup.DefaultQuantity; // Set current default quantity.
 
@@ -557,7 +557,7 @@ namespace Welririx.Billing
                                                     }
                                                     else
                                                     {
-                                                        result += Core.ServerApplication.Strings.LoadLocalString(ref strLabel, this, "InitialDepositLabel",
+                                                        result += ServerApplication.Strings.LoadLocalString(ref strLabel, this, "InitialDepositLabel",
                                                              depCharge.Amount.ToString("C"));
                                                     }
                                                     result += dynamicGroup.AddLabel(m_INITIALDEPOSITLabel + nInitialDepositChargeID.ToString(), strLabel, NullDefault.StringDefault, true,
@@ -733,7 +733,7 @@ namespace Welririx.Billing
         {
             Result result = Result.Success;
 
-            ILineItemSetupServiceDefinitions lineItemSetup = Core.ServerApplication.NewComponent("Welririx.Billing.LineItemSetupServiceDefinitions", CurrentUser) as ILineItemSetupServiceDefinitions;
+            ILineItemSetupServiceDefinitions lineItemSetup = ServerApplication.NewComponent("Welririx.Billing.LineItemSetupServiceDefinitions", CurrentUser) as ILineItemSetupServiceDefinitions;
             if (lineItemSetup != null)
             {
                 //Get the unit of measures
@@ -754,7 +754,7 @@ namespace Welririx.Billing
                         {
                             // Only the first column of each row is read, and it is used as both
                             // the text and the value of the drop-down item.
-                            strUOMName = Core.Converter.CastToString(row[0]);
+                            strUOMName = Converter.CastToString(row[0]);
 
                             dropDownBox.Items.Add(new DropDownItem(strUOMName, strUOMName, NullDefault.StringDefault));
                         }
@@ -930,12 +930,12 @@ namespace Welririx.Billing
                 {
                     strCycle = nCycle.ToString() + "th";
                 }
-                strMessage = Welririx.Core.ServerApplication.Strings.LoadLocalString("DirectDebitRunDayofMonth", this, strCycle);
+                strMessage = ServerApplication.Strings.LoadLocalString("DirectDebitRunDayofMonth", this, strCycle);
                 result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("edDirectDebitRun"), "TextValue", strMessage));
             }
             else
             {
-                strMessage = Core.ServerApplication.Strings.LoadLocalString("DirectDebitOnBillDueDate", this);
+                strMessage = ServerApplication.Strings.LoadLocalString("DirectDebitOnBillDueDate", this);
                 result += Page.AddCommand(new CmdSetControlAttribute(GetDecoratedName("edDirectDebitRun"), "TextValue", strMessage));
             }
             return result;
