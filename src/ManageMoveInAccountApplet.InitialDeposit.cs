@@ -380,7 +380,7 @@ namespace Welririx.Billing
                     {
                         this.SaveStateValue(m_SVPAGEType, m_INITIALDEPOSITPageUrl);
                         isInitialDepositChargeWindowOpen = true;
-                        result += OpenModalWindow(PagePath + "/" + m_INITIALDEPOSITPageUrl, 665, 400, m_INITIALDEPOSITPageTitle);
+                        result += OpenModalWindow(PagePath + "/" + m_INITIALDEPOSITPageUrl, m_INITIALDEPOSITWidth, m_INITIALDEPOSITHeight, m_INITIALDEPOSITPageTitle);
                     }
                 }
             }
