@@ -776,8 +776,6 @@ namespace Welririx.Billing
             // requires.
             p_bIsBusiness = NullDefault.BoolDefault;
 
-            bool isBusiness = NullDefault.BoolDefault;
-
             IAccount account = CompList.GetByID(m_ACCOUNT) as IAccount;
             if (account != null)
             {
@@ -794,7 +792,7 @@ namespace Welririx.Billing
                         // a business.
                         if (!result.IsNoDataFound)
                         {
-                            isBusiness = addressAccountFields.AccountClass.IsBusiness;
+                            p_bIsBusiness = addressAccountFields.AccountClass.IsBusiness;
                         }
                     }
                     else
@@ -809,8 +807,6 @@ namespace Welririx.Billing
                 result += new Result(this, ResultCodesApplet.NULLComponent,
                                  ResultSeverity.Critical, "Null component Account in getAccountClassBusinessInfomation().");
             }
-
-            p_bIsBusiness = isBusiness;
 
             return result;
         }
