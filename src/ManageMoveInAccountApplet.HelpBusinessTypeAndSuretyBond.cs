@@ -61,9 +61,9 @@ namespace Welririx.Billing
 		/// </summary>
 		/// <param name="p_sID">the ID of the colorgroup area</param>
 		/// <param name="p_sTitle">the title of the group area</param>
-		/// <param name="p_eTitalBarColor">the color of the title bar color</param>
+		/// <param name="p_eTitleBarColor">the color of the title bar color</param>
 		/// <param name="p_cgaServices">the ColorGroupArea created in this method</param> 
-		private Result CreateColorGroupArea(string p_sID, string p_sTitle, Welririx.UI.Web.Controls.ColorGroupArea.TitleBarColor p_eTitalBarColor, out ColorGroupArea p_cgaServices)
+		private Result CreateColorGroupArea(string p_sID, string p_sTitle, Welririx.UI.Web.Controls.ColorGroupArea.TitleBarColor p_eTitleBarColor, out ColorGroupArea p_cgaServices)
 		{
 			Result res = Result.Success;
 			p_cgaServices = new ColorGroupArea();
@@ -71,11 +71,11 @@ namespace Welririx.Billing
 			p_cgaServices.Title = p_sTitle;
 			// An undefined title colour falls back to gray, so the service options never have to
 			// supply one.
-			if (p_eTitalBarColor == ColorGroupArea.TitleBarColor.Undefined)
+			if (p_eTitleBarColor == ColorGroupArea.TitleBarColor.Undefined)
 			{
-				p_eTitalBarColor = Welririx.UI.Web.Controls.ColorGroupArea.TitleBarColor.Gray;
+				p_eTitleBarColor = Welririx.UI.Web.Controls.ColorGroupArea.TitleBarColor.Gray;
 			}
-			p_cgaServices.TitleColor = p_eTitalBarColor;
+			p_cgaServices.TitleColor = p_eTitleBarColor;
 			p_cgaServices.BorderStyle = BorderStyle.Groove;
 			p_cgaServices.Width = 790;
 			p_cgaServices.BorderWidth = 0;
@@ -160,8 +160,8 @@ namespace Welririx.Billing
 			// and a non-numeric tail is left to Converter.CastToInt.
 			string sSourceID = this.VContext.SourceID;
 			char [] cDelimiter = new char[]{'_'};
-			string [] sTemp = sSourceID.Split(cDelimiter);
-			int iKnowledgeBaseKey = Converter.CastToInt(sTemp[sTemp.Length - 1]);
+			string [] sIdParts = sSourceID.Split(cDelimiter);
+			int iKnowledgeBaseKey = Converter.CastToInt(sIdParts[sIdParts.Length - 1]);
 
 			// Keys 0 and 1 are both skipped here, so a failed or empty cast never opens a help
 			// window.
@@ -376,7 +376,7 @@ namespace Welririx.Billing
 			if(gaServices != null)
 			{	
 				int iLastTTControl = NullDefault.IntDefault;
-				string sTTDecoratedName = NullDefault.StringDefault;
+				string sTTText = NullDefault.StringDefault;
 				// Controls left over from an earlier render are removed before the dynamic GUI
 				// rebuilds the section.
 				gaServices.Controls.Clear();
@@ -391,8 +391,8 @@ namespace Welririx.Billing
 				{
 					// With an index of 0 and an empty start, the template text becomes "{0}", a
 					// placeholder for the first control added under it.
-					sTTDecoratedName += "{" + iLastTTControl + "}";
-					res += dgServicesCollArea.SetTextTemplateText("ttBusinessTypeServices", sTTDecoratedName);
+					sTTText += "{" + iLastTTControl + "}";
+					res += dgServicesCollArea.SetTextTemplateText("ttBusinessTypeServices", sTTText);
 					if(res.IsSuccess)
 					{
 						dgServicesCollArea.SetParent("ttBusinessTypeServices");
