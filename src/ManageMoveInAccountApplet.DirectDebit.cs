@@ -541,9 +541,9 @@ namespace Welririx.Billing
                     {
                         ((DropDownBox)c).Enabled = p_bEnable;
                     }
-                    else if (c is Welririx.UI.Web.Controls.CheckBox)
+                    else if (c is CheckBox)
                     {
-                        ((Welririx.UI.Web.Controls.CheckBox)c).Enabled = p_bEnable;
+                        ((CheckBox)c).Enabled = p_bEnable;
                     }
                     else if (c is Grid)
                     {

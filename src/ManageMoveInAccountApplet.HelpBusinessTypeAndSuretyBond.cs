@@ -63,7 +63,7 @@ namespace Welririx.Billing
 		/// <param name="p_sTitle">the title of the group area</param>
 		/// <param name="p_eTitleBarColor">the color of the title bar color</param>
 		/// <param name="p_cgaServices">the ColorGroupArea created in this method</param> 
-		private Result CreateColorGroupArea(string p_sID, string p_sTitle, Welririx.UI.Web.Controls.ColorGroupArea.TitleBarColor p_eTitleBarColor, out ColorGroupArea p_cgaServices)
+		private Result CreateColorGroupArea(string p_sID, string p_sTitle, ColorGroupArea.TitleBarColor p_eTitleBarColor, out ColorGroupArea p_cgaServices)
 		{
 			Result res = Result.Success;
 			p_cgaServices = new ColorGroupArea();
@@ -73,7 +73,7 @@ namespace Welririx.Billing
 			// supply one.
 			if (p_eTitleBarColor == ColorGroupArea.TitleBarColor.Undefined)
 			{
-				p_eTitleBarColor = Welririx.UI.Web.Controls.ColorGroupArea.TitleBarColor.Gray;
+				p_eTitleBarColor = ColorGroupArea.TitleBarColor.Gray;
 			}
 			p_cgaServices.TitleColor = p_eTitleBarColor;
 			p_cgaServices.BorderStyle = BorderStyle.Groove;
@@ -533,7 +533,7 @@ namespace Welririx.Billing
 				objQuantityFieldsColl.ServiceOptions = p_objAccountService.ServiceOptions.ServiceOptionsKey;
 				// Fields are loaded in ascending DisplayOrder so they appear in their configured
 				// order.
-				objQuantityFieldsColl.SetOrderBy("DisplayOrder",Welririx.Core.Data.OrderByDirection.Ascending);
+				objQuantityFieldsColl.SetOrderBy("DisplayOrder",OrderByDirection.Ascending);
 				res += objQuantityFieldsColl.Load();
 				if (res.IsSuccess && !res.IsNoDataFound)
 				{
@@ -595,7 +595,7 @@ namespace Welririx.Billing
 			if(objGarbageFieldsColl != null)
 			{
 				objGarbageFieldsColl.ServiceOptions = p_objAccountService.ServiceOptions.ServiceOptionsKey;
-				objGarbageFieldsColl.SetOrderBy("DisplayOrder",Welririx.Core.Data.OrderByDirection.Ascending);
+				objGarbageFieldsColl.SetOrderBy("DisplayOrder",OrderByDirection.Ascending);
 				res += objGarbageFieldsColl.Load();
 				if (res.IsSuccess && !res.IsNoDataFound)
 				{
