@@ -98,7 +98,7 @@ namespace Welririx.Billing
 		/// <param name="p_bValidatePageControls">as to whether it validates the page Controls</param>
 		/// <param name="p_sLeftPixs">the paramater which indicates the left position of the button</param>
 		/// <param name="p_sDownImageUrl">the URL of the down Image</param>
-		/// <param name="p_sOverImageUrl">the URL of the oversease Image</param>
+		/// <param name="p_sOverImageUrl">the URL of the mouse-over Image</param>
 		/// <param name="p_sUpImageUrl">the URL of the up Image</param>
 		/// <param name="p_sToolTip">the Tool tip</param>
 		/// <param name="p_btServices">the Button created in this method</param>
@@ -803,8 +803,8 @@ namespace Welririx.Billing
 					{
 						if(res.IsSuccess)
 						{
-							// The Yes/No label styling runs even when the bond load fails, since
-							// these steps check only the later result.
+							// The Yes/No label styling runs only when the bond was loaded and its
+							// number shown, since each step checks the result gathered so far.
 							res += SetSelectedControlBold(m_YESLabel);
 						}
 						if(res.IsSuccess)
