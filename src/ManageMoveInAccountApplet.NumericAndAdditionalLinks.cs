@@ -68,7 +68,7 @@ namespace Welririx.Billing
 							{
 								p_dgGarbageService.SetParent("ttNumericText" + objGarbageItem.GarbageItemKey);
 								result += p_dgGarbageService.SetTextTemplateText("ttNumericText" + objGarbageItem.GarbageItemKey, "{0}");
-								string sMessageFooter = @"";
+								string sEditBoxId = @"";
 
 								if(result.IsSuccess)
 								{
@@ -93,31 +93,31 @@ namespace Welririx.Billing
 										// and field key, joined by underscores. For example, the
 										// second of three items with option 12, flag 1, item 40
 										// and field 7 gives "ebRange2_12_3_1_40_7".
-										sMessageFooter = "ebRange" + iCount + "_" + p_iServiceOptionKey + "_" + iItemCount + "_" + iFlagOverrideEnableTextQty + "_" + objGarbageItem.GarbageItemKey + "_" + p_objGarbageField.GarbageFieldKey;
+										sEditBoxId = "ebRange" + iCount + "_" + p_iServiceOptionKey + "_" + iItemCount + "_" + iFlagOverrideEnableTextQty + "_" + objGarbageItem.GarbageItemKey + "_" + p_objGarbageField.GarbageFieldKey;
 										// A maximum quantity of zero means no upper limit here, so
 										// the box is given 999 as its maximum; the box starts at
 										// the item's minimum quantity.
-										result += p_dgGarbageService.AddEditBox(sMessageFooter, 50, 3, true, Converter.CastToString(objGarbageItem.MinimumQuantity),
+										result += p_dgGarbageService.AddEditBox(sEditBoxId, 50, 3, true, Converter.CastToString(objGarbageItem.MinimumQuantity),
 									        true, EditBox.TextFormats.Integer, Converter.CastToString(objGarbageItem.MinimumQuantity), (Converter.CastToString(objGarbageItem.MaximumQuantity)== "0"? "999":Converter.CastToString(objGarbageItem.MaximumQuantity)), "OnNumericValueChange", true, DynamicGUI.ControlAlignment.Left, false);
 									}
 								}
 								if(result.IsSuccess)
 								{
 									DataTable objDataTable = GetStateValue(m_SVQuantityTable) as DataTable;
-									if (objDataTable != null && !string.IsNullOrEmpty(sMessageFooter))
+									if (objDataTable != null && !string.IsNullOrEmpty(sEditBoxId))
 									{
 										// Finding a row whose EditBoxId already matches this box
 										// means the item was recorded on an earlier load, so its
 										// row is kept as it is and only a new box adds one. The
 										// filter puts the id inside single quotes unescaped, so
 										// the id must never contain a quote character.
-										DataRow[] rows = objDataTable.Select(string.Format("EditBoxId = '{0}'", sMessageFooter));
+										DataRow[] rows = objDataTable.Select(string.Format("EditBoxId = '{0}'", sEditBoxId));
 										if (rows.Length == 0)
 											objDataTable.Rows.Add(objGarbageItem.GarbageField.GarbageFieldKey, objGarbageItem.GarbageItemKey, "G"
 											                      , "A"
 											                      , "A"
 											                      , -1
-											                      , objGarbageItem.MinimumQuantity, sMessageFooter);
+											                      , objGarbageItem.MinimumQuantity, sEditBoxId);
 									}
 								}
 								result += p_dgGarbageService.AddTextTemplate("ttGarbageFieldItem" + objGarbageItem.GarbageItemKey, NullDefault.StringDefault, 360, DynamicGUI.ControlAlignment.NoAlign, false);
