@@ -116,23 +116,23 @@ namespace Welririx.Billing
                 if (l_accountDirectDebit != null)
                 {
                     //Load the existing DD
-                    IAccountDirectDebitCollection l_ADDCol = ServerApplication.NewComponent("Welririx.Billing.AccountDirectDebitCollection", CurrentUser.UserInfo) as IAccountDirectDebitCollection;
-                    if (l_ADDCol != null)
+                    IAccountDirectDebitCollection l_accountDirectDebitCollection = ServerApplication.NewComponent("Welririx.Billing.AccountDirectDebitCollection", CurrentUser.UserInfo) as IAccountDirectDebitCollection;
+                    if (l_accountDirectDebitCollection != null)
                     {
-                        result += l_ADDCol.LoadAccountDirectDebit(l_accountContact.Account.AccountKey);
+                        result += l_accountDirectDebitCollection.LoadAccountDirectDebit(l_accountContact.Account.AccountKey);
                         if (result.IsSuccess)
                         {
-                            if (l_ADDCol.Count > 0)
+                            if (l_accountDirectDebitCollection.Count > 0)
                             {
                                 // Only the first record in the loaded collection is reused; any
                                 // further direct debit records on the account are ignored.
-                                IAccountDirectDebit l_ADD = (IAccountDirectDebit)l_ADDCol[0];
+                                IAccountDirectDebit l_previousDirectDebit = (IAccountDirectDebit)l_accountDirectDebitCollection[0];
                                 // The working direct debit is cleared before copying so no field
                                 // from an earlier choice survives into the reused details.
                                 result += l_accountDirectDebit.Clear();  //lets toggle this DD
                                 if (result.IsSuccess)
                                 {
-                                    result += l_accountDirectDebit.CopyFrom((IComponent)l_ADD);
+                                    result += l_accountDirectDebit.CopyFrom((IComponent)l_previousDirectDebit);
                                 }
 
                                 if (result.IsSuccess)
@@ -153,9 +153,9 @@ namespace Welririx.Billing
                                         }
                                     }
                                 }
-                            } //if (l_ADDCol.Count > 0)
+                            } //if (l_accountDirectDebitCollection.Count > 0)
                         } //if (result.IsSuccess)
-                    } //if (l_ADDCol != null)
+                    } //if (l_accountDirectDebitCollection != null)
                 } //if ( l_accountDirectDebit != null)
             } //if (l_accountContact != null)
             else
@@ -230,10 +230,10 @@ namespace Welririx.Billing
         {
             Result result = Result.Success;
             //get done button action from state
-            object DBAction = GetStateValue(m_SVDONEButtonAction);
-            if (DBAction != null)
+            object doneAction = GetStateValue(m_SVDONEButtonAction);
+            if (doneAction != null)
             {
-                String myAction = Converter.CastToString(DBAction);
+                String myAction = Converter.CastToString(doneAction);
 
                 // The heading is rendered only when a done action is stored and it is not CLOSE;
                 // with no stored action nothing is drawn or cleared.
@@ -419,38 +419,38 @@ namespace Welririx.Billing
             if (ddbDirectDebitCycle != null)
             {
                 //Load Direct Debit Setup
-                IDirectDebitSetup l_directDebit = (IDirectDebitSetup)ServerApplication.NewComponent("Welririx.Billing.DirectDebitSetup", CurrentUser);
-                if (l_directDebit != null)
+                IDirectDebitSetup l_directDebitSetup = (IDirectDebitSetup)ServerApplication.NewComponent("Welririx.Billing.DirectDebitSetup", CurrentUser);
+                if (l_directDebitSetup != null)
                 {
                     DBOperativeCollection dbOperativeCollection = new DBOperativeCollection();
                     // The setup is always read from the record whose key is 1.
                     dbOperativeCollection.Add(new IDOperativeByCommonID("Billing", "DirectDebitSetup.DirectDebitSetupKey", ComparisonOperator.Equal, 1));
-                    result += l_directDebit.Load(dbOperativeCollection);
+                    result += l_directDebitSetup.Load(dbOperativeCollection);
                     if (result.IsSuccess && !result.IsNoDataFound)
                     {
                         // Each later cycle day is offered only when every earlier one is set, so a
                         // zero day ends the list; for example days 5, 15, 0, 25 give items 0, 5
                         // and 15.
-                        if (l_directDebit.DirectDebitCycle1Day > 0)
+                        if (l_directDebitSetup.DirectDebitCycle1Day > 0)
                         {
                             ddbDirectDebitCycle.Visible = true;
                             // A leading "0" item is added before the configured days, yet the
                             // default selection is the first configured day, not 0.
                             ddbDirectDebitCycle.Items.Add(new DropDownItem("0", "0", ""));
-                            ddbDirectDebitCycle.Items.Add(new DropDownItem(l_directDebit.DirectDebitCycle1Day.ToString(), l_directDebit.DirectDebitCycle1Day.ToString(), ""));
-                            if (l_directDebit.DirectDebitCycle2Day > 0)
+                            ddbDirectDebitCycle.Items.Add(new DropDownItem(l_directDebitSetup.DirectDebitCycle1Day.ToString(), l_directDebitSetup.DirectDebitCycle1Day.ToString(), ""));
+                            if (l_directDebitSetup.DirectDebitCycle2Day > 0)
                             {
-                                ddbDirectDebitCycle.Items.Add(new DropDownItem(l_directDebit.DirectDebitCycle2Day.ToString(), l_directDebit.DirectDebitCycle2Day.ToString(), ""));
-                                if (l_directDebit.DirectDebitCycle3Day > 0)
+                                ddbDirectDebitCycle.Items.Add(new DropDownItem(l_directDebitSetup.DirectDebitCycle2Day.ToString(), l_directDebitSetup.DirectDebitCycle2Day.ToString(), ""));
+                                if (l_directDebitSetup.DirectDebitCycle3Day > 0)
                                 {
-                                    ddbDirectDebitCycle.Items.Add(new DropDownItem(l_directDebit.DirectDebitCycle3Day.ToString(), l_directDebit.DirectDebitCycle3Day.ToString(), ""));
-                                    if (l_directDebit.DirectDebitCycle4Day > 0)
+                                    ddbDirectDebitCycle.Items.Add(new DropDownItem(l_directDebitSetup.DirectDebitCycle3Day.ToString(), l_directDebitSetup.DirectDebitCycle3Day.ToString(), ""));
+                                    if (l_directDebitSetup.DirectDebitCycle4Day > 0)
                                     {
-                                        ddbDirectDebitCycle.Items.Add(new DropDownItem(l_directDebit.DirectDebitCycle4Day.ToString(), l_directDebit.DirectDebitCycle4Day.ToString(), ""));
+                                        ddbDirectDebitCycle.Items.Add(new DropDownItem(l_directDebitSetup.DirectDebitCycle4Day.ToString(), l_directDebitSetup.DirectDebitCycle4Day.ToString(), ""));
                                     }
                                 }
                             }
-                            ddbDirectDebitCycle.SelectedValue = l_directDebit.DirectDebitCycle1Day.ToString();
+                            ddbDirectDebitCycle.SelectedValue = l_directDebitSetup.DirectDebitCycle1Day.ToString();
 
                         }
                         else
@@ -472,7 +472,7 @@ namespace Welririx.Billing
                         // returned when no setup record exists.
                         result = OpenMessageBox("Direct Debit Setup does not exist and needs to be created prior to this operation", CmdShowMessageBox.MessageBoxType.OKOnly);
                     }
-                }//if (l_directDebit != null)
+                }//if (l_directDebitSetup != null)
                 else
                 {
                     result += new Result(this, ResultCodesApplet.NULLComponent, ResultSeverity.Error, "DirectDebitSetup component is null in LoadDDCycle().");
