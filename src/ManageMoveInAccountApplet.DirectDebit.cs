@@ -126,7 +126,7 @@ namespace Welririx.Billing
                             {
                                 // Only the first record in the loaded collection is reused; any
                                 // further direct debit records on the account are ignored.
-                                IAccountDirectDebit l_previousDirectDebit = (IAccountDirectDebit)l_accountDirectDebitCollection[0];
+                                IAccountDirectDebit l_previousDirectDebit = l_accountDirectDebitCollection[0];
                                 // The working direct debit is cleared before copying so no field
                                 // from an earlier choice survives into the reused details.
                                 result += l_accountDirectDebit.Clear();  //lets toggle this DD

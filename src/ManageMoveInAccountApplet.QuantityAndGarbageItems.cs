@@ -60,7 +60,7 @@ namespace Welririx.Billing
 																	  "Q",
 																	  "Y",
 																	  "N",
-																	  Converter.CastToInt(Converter.CastToInt(key)) });
+																	  Converter.CastToInt(key) });
 								// Only the first default item is used; with no default item no row
 								// is added, but the state is still saved and the field redrawn.
 								break;
@@ -118,7 +118,7 @@ namespace Welririx.Billing
 																	  "G",
 																	  "Y",
 																	  "N",
-																	  Converter.CastToInt(Converter.CastToInt(key)) });
+																	  Converter.CastToInt(key) });
 								break;
 							}
 						}
@@ -706,7 +706,7 @@ namespace Welririx.Billing
 									DataTable p_dtSource1 = GetStateValue( m_SVQuantityTable ) as DataTable;
 									if (p_dtSource1 != null)
 									{
-										DataRow[] filteredRow1 = p_dtSource1.Select("FieldKey = '" + Converter.CastToInt(p_objQuantityField.QuantityFieldKey) + "' AND Key = '" + 0 + "' AND FieldType = 'Q'");
+										DataRow[] filteredRow1 = p_dtSource1.Select("FieldKey = '" + p_objQuantityField.QuantityFieldKey + "' AND Key = '" + 0 + "' AND FieldType = 'Q'");
 										// The base row with key 0 is added only when none exists
 										// yet, so rendering again does not duplicate it.
 										if (filteredRow1.Length == 0)
@@ -727,7 +727,7 @@ namespace Welririx.Billing
 															// Increment = 'Y' filter, so it is never drawn as an
 															// extra entry.
 															p_dtSource.Rows.Add( new object[] {
-																								  Converter.CastToInt( p_objQuantityField.QuantityFieldKey ),
+																								  p_objQuantityField.QuantityFieldKey,
 																								  item.QuantityItemKey,
 																								  "Q",
 																								  "X", //issue-8989 (use different flag between increment and non increment)
@@ -803,7 +803,7 @@ namespace Welririx.Billing
 										DataTable p_dtSource1 = GetStateValue( m_SVQuantityTable ) as DataTable;
 										if (p_dtSource1 != null)
 										{
-											DataRow[] filteredRow1 = p_dtSource1.Select("FieldKey = '" + Converter.CastToInt(p_objQuantityField.QuantityFieldKey) + "' AND Key = '" + 0 + "' AND FieldType = 'Q'");
+											DataRow[] filteredRow1 = p_dtSource1.Select("FieldKey = '" + p_objQuantityField.QuantityFieldKey + "' AND Key = '" + 0 + "' AND FieldType = 'Q'");
 											if (filteredRow1.Length == 0)
 											{
 												IQuantityItemCollection quantityItems = NewComponent(m_QUANTITYITEMSMoniker, CurrentUser) as IQuantityItemCollection;
@@ -819,7 +819,7 @@ namespace Welririx.Billing
 															if (item.IsDefault)
 															{
 																p_dtSource.Rows.Add( new object[] {
-																									  Converter.CastToInt( p_objQuantityField.QuantityFieldKey ),
+																									  p_objQuantityField.QuantityFieldKey,
 																									  item.QuantityItemKey,
 																									  "Q",
 																									  "X", //issue-8989 (use different flag between increment and non increment)
