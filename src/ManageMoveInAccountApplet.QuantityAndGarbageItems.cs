@@ -37,8 +37,8 @@ namespace Welririx.Billing
 			string localkey		= param[3];
 
 			// Without a state table nothing happens and success is returned.
-			DataTable p_dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
-			if (p_dtSource != null)
+			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
+			if (dtSource != null)
 			{
 				IQuantityItemCollection quantityItems = NewComponent(m_QUANTITYITEMSMoniker, CurrentUser) as IQuantityItemCollection;
 				if (quantityItems != null)
@@ -54,7 +54,7 @@ namespace Welririx.Billing
 							{
 								// Values go in by column position, so their order must match the
 								// table's columns.
-								p_dtSource.Rows.Add( new object[] {
+								dtSource.Rows.Add( new object[] {
 																	  Converter.CastToInt( itemkey ),
 																	  item.QuantityItemKey,
 																	  "Q",
@@ -66,7 +66,7 @@ namespace Welririx.Billing
 								break;
 							}
 						}
-						SaveStateValue(m_SVQuantityTable,p_dtSource);
+						SaveStateValue(m_SVQuantityTable,dtSource);
 					}
 				}
 				else
@@ -97,8 +97,8 @@ namespace Welririx.Billing
 			string itemkey		= param[2];
 			string localkey		= param[3];
 
-			DataTable p_dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
-			if (p_dtSource != null)
+			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
+			if (dtSource != null)
 			{
 				IGarbageItemCollection garbageItems = NewComponent(m_GARBAGEITEMSMoniker, CurrentUser) as IGarbageItemCollection;
 				if (garbageItems != null)
@@ -112,7 +112,7 @@ namespace Welririx.Billing
 						{
 							if (item.IsDefault)
 							{
-								p_dtSource.Rows.Add( new object[] {
+								dtSource.Rows.Add( new object[] {
 																	  Converter.CastToInt( itemkey ),
 																	  item.GarbageItemKey,
 																	  "G",
@@ -122,7 +122,7 @@ namespace Welririx.Billing
 								break;
 							}
 						}
-						SaveStateValue(m_SVQuantityTable,p_dtSource);
+						SaveStateValue(m_SVQuantityTable,dtSource);
 					}
 				}
 				else
@@ -153,11 +153,11 @@ namespace Welririx.Billing
 			string itemkey		= param[2];
 			string localkey		= param[3];
 
-			DataTable p_dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
-			if (p_dtSource != null)
+			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
+			if (dtSource != null)
 			{
 				// Removes every quantity row of this field with the given key.
-				DataRow[] filteredRow = p_dtSource.Select("FieldKey = '" + itemkey + "' AND Key = '" + key + "' AND FieldType = 'Q'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + itemkey + "' AND Key = '" + key + "' AND FieldType = 'Q'");
 				if (filteredRow.Length > 0)
 				{
 					foreach (DataRow row in filteredRow)
@@ -167,7 +167,7 @@ namespace Welririx.Billing
 
 					// Select skips rows marked deleted, so the row removed just above is not
 					// renumbered.
-					DataRow[] additionalFilteredRow = p_dtSource.Select("FieldKey = '" + itemkey + "' AND Key > '" + key + "' AND FieldType = 'Q'");
+					DataRow[] additionalFilteredRow = dtSource.Select("FieldKey = '" + itemkey + "' AND Key > '" + key + "' AND FieldType = 'Q'");
 					foreach (DataRow row in additionalFilteredRow)
 					{
 						// Closes the gap left by the removed entry so the keys of a field stay
@@ -175,7 +175,7 @@ namespace Welririx.Billing
 						// renumbers 2 to 1 and 3 to 2.
 						row["Key"] = Converter.CastToInt(row["Key"]) - 1;
 					}
-					SaveStateValue(m_SVQuantityTable, p_dtSource);
+					SaveStateValue(m_SVQuantityTable, dtSource);
 				}
 
 				// Redraws even when no row matched.
@@ -197,10 +197,10 @@ namespace Welririx.Billing
 			string itemkey		= param[2];
 			string localkey		= param[3];
 
-			DataTable p_dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
-			if (p_dtSource != null)
+			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
+			if (dtSource != null)
 			{
-				DataRow[] filteredRow = p_dtSource.Select("FieldKey = '" + itemkey + "' AND Key = '" + key + "' AND FieldType = 'G'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + itemkey + "' AND Key = '" + key + "' AND FieldType = 'G'");
 				if (filteredRow.Length > 0)
 				{
 					foreach (DataRow row in filteredRow)
@@ -208,12 +208,12 @@ namespace Welririx.Billing
 						row.Delete();
 					}
 
-					DataRow[] additionalFilteredRow = p_dtSource.Select("FieldKey = '" + itemkey + "' AND Key > '" + key + "' AND FieldType = 'G'");
+					DataRow[] additionalFilteredRow = dtSource.Select("FieldKey = '" + itemkey + "' AND Key > '" + key + "' AND FieldType = 'G'");
 					foreach (DataRow row in additionalFilteredRow)
 					{
 						row["Key"] = Converter.CastToInt(row["Key"]) - 1;
 					}
-					SaveStateValue(m_SVQuantityTable,p_dtSource);
+					SaveStateValue(m_SVQuantityTable,dtSource);
 				}
 
 				okResult+=SwapGarbageField(Converter.CastToInt(localkey));
@@ -236,10 +236,10 @@ namespace Welririx.Billing
 			// This handler needs a fifth id part: the local key of the field to redraw.
 			string localcurrentkey		= param[4];
 			
-			DataTable p_dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
-			if (p_dtSource != null)
+			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
+			if (dtSource != null)
 			{
-				DataRow[] filteredRow = p_dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key + "' AND FieldType = 'Q'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key + "' AND FieldType = 'Q'");
 				if (filteredRow.Length > 0)
 				{
 					// Only the first matching row is updated.
@@ -249,7 +249,7 @@ namespace Welririx.Billing
 				else
 				{
 					// No entry yet, so a new selected row is added with both flags Y.
-					p_dtSource.Rows.Add( new object[] {
+					dtSource.Rows.Add( new object[] {
 														  localkey,
 														  Converter.CastToInt(itemkey),
 														  "Q",
@@ -258,7 +258,7 @@ namespace Welririx.Billing
 														  key });
 				}
 			
-				SaveStateValue(m_SVQuantityTable,p_dtSource);
+				SaveStateValue(m_SVQuantityTable,dtSource);
 
 				// Redraws with the fifth id part, not the field key used to find the row.
 				okResult+=SwapQuantityField(Converter.CastToInt(localcurrentkey));
@@ -282,10 +282,10 @@ namespace Welririx.Billing
 			string localkey				= param[3];
 			string localcurrentkey		= param[4];
 			
-			DataTable p_dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
-			if (p_dtSource != null)
+			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
+			if (dtSource != null)
 			{
-				DataRow[] filteredRow = p_dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key + "' AND FieldType = 'G'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key + "' AND FieldType = 'G'");
 				if (filteredRow.Length > 0)
 				{
 					filteredRow[0]["ItemKey"] = itemkey;
@@ -293,7 +293,7 @@ namespace Welririx.Billing
 				}
 				else
 				{
-					p_dtSource.Rows.Add( new object[] {
+					dtSource.Rows.Add( new object[] {
 														  localkey,
 														  Converter.CastToInt(itemkey),
 														  "G",
@@ -302,7 +302,7 @@ namespace Welririx.Billing
 														  key });
 				}
 			
-				SaveStateValue(m_SVQuantityTable,p_dtSource);
+				SaveStateValue(m_SVQuantityTable,dtSource);
 
 				okResult+=SwapGarbageField(Converter.CastToInt(localcurrentkey));
 				
@@ -328,10 +328,10 @@ namespace Welririx.Billing
 			string itemkey		= param[2];
 			string localkey		= param[3];
 			
-			DataTable p_dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
-			if (p_dtSource != null)
+			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
+			if (dtSource != null)
 			{
-				DataRow[] filteredRow = p_dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key+ "' AND FieldType = 'Q'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key+ "' AND FieldType = 'Q'");
 				if (filteredRow.Length > 0)
 				{
 					filteredRow[0]["ItemKey"] = itemkey;
@@ -339,7 +339,7 @@ namespace Welririx.Billing
 				}
 				else
 				{
-					p_dtSource.Rows.Add( new object[] {
+					dtSource.Rows.Add( new object[] {
 														  localkey,
 														  Converter.CastToInt(itemkey),
 														  "Q",
@@ -348,7 +348,7 @@ namespace Welririx.Billing
 														  key });
 				}
 			}
-			SaveStateValue(m_SVQuantityTable,p_dtSource);
+			SaveStateValue(m_SVQuantityTable,dtSource);
 
 			return okResult;
 		}
@@ -364,10 +364,10 @@ namespace Welririx.Billing
 			string itemkey		= param[2];
 			string localkey		= param[3];
 			
-			DataTable p_dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
-			if (p_dtSource != null)
+			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
+			if (dtSource != null)
 			{
-				DataRow[] filteredRow = p_dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key + "' AND FieldType = 'G'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key + "' AND FieldType = 'G'");
 				if (filteredRow.Length > 0)
 				{
 					filteredRow[0]["ItemKey"] = itemkey;
@@ -375,7 +375,7 @@ namespace Welririx.Billing
 				}
 				else
 				{
-					p_dtSource.Rows.Add( new object[] {
+					dtSource.Rows.Add( new object[] {
 														  localkey,
 														  Converter.CastToInt(itemkey),
 														  "G",
@@ -384,7 +384,7 @@ namespace Welririx.Billing
 														  key });
 				}
 			}
-			SaveStateValue(m_SVQuantityTable,p_dtSource);
+			SaveStateValue(m_SVQuantityTable,dtSource);
 
 			return okResult;
 		}
@@ -415,24 +415,24 @@ namespace Welririx.Billing
 				currentKey	= Converter.CastToInt(param[param.Length - 1]);
 			}
 
-			Object[] p_oRangeValue	= new Object[totalCount];
-			Object[] p_oMinMaxValue	= new Object[totalCount];
+			Object[] rangeValues	= new Object[totalCount];
+			Object[] minMaxValues	= new Object[totalCount];
 
 			//get all ranges value
 			for (int i=1; i <= totalCount; i++)
 			{
 				// Range boxes are numbered from 1 and share the key, count and current key of the
 				// box that changed.
-				p_oRangeValue[i-1] = GetControlValueContaining("ebRange" + i + "_" + key + "_" + totalCount + "_" + currentKey);
+				rangeValues[i-1] = GetControlValueContaining("ebRange" + i + "_" + key + "_" + totalCount + "_" + currentKey);
 
 				// A box that is not found is skipped and adds nothing to the total.
-				if (p_oRangeValue[i-1] != null)
+				if (rangeValues[i-1] != null)
 				{
-					p_oMinMaxValue[i-1] = GetControlValueContaining("lblMinMaxRange" + i + "_" + key);
+					minMaxValues[i-1] = GetControlValueContaining("lblMinMaxRange" + i + "_" + key);
 					// The limit label holds "min_max", split on the underscore.
-					string[] minmax = Converter.CastToString(p_oMinMaxValue[i-1]).Split('_');
+					string[] minmax = Converter.CastToString(minMaxValues[i-1]).Split('_');
 
-					if (Converter.CastToInt(p_oRangeValue[i-1]) < Converter.CastToInt(minmax[0]))
+					if (Converter.CastToInt(rangeValues[i-1]) < Converter.CastToInt(minmax[0]))
 					{
 						// The first box out of range shows the message, takes the focus and stops
 						// the loop, so the total is not updated.
@@ -443,7 +443,7 @@ namespace Welririx.Billing
 					}
 
 					// A maximum of 0 means no upper limit; the minimum is always checked.
-					if (Converter.CastToInt(p_oRangeValue[i-1]) > Converter.CastToInt(minmax[1]) && Converter.CastToInt(minmax[1]) != 0)
+					if (Converter.CastToInt(rangeValues[i-1]) > Converter.CastToInt(minmax[1]) && Converter.CastToInt(minmax[1]) != 0)
 					{
 						okResult += DisplayMessage( "MaxValidate", GetDecoratedName("ebRange" + i + "_" + key + "_" + totalCount + "_" + currentKey));
 						okResult += Page.AddCommand(new CmdSetFocus(GetDecoratedName("ebRange" + i + "_" + key + "_" + totalCount + "_" + currentKey)));
@@ -455,17 +455,17 @@ namespace Welririx.Billing
 					{
 						if (validate)
 						{
-							totalValue = totalValue + Converter.CastToInt(p_oRangeValue[i-1]);
+							totalValue = totalValue + Converter.CastToInt(rangeValues[i-1]);
 
-							DataTable p_dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
-							if (p_dtSource != null)
+							DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
+							if (dtSource != null)
 							{
 								// Each box that passes writes its value to its state row right
 								// away, so boxes before a failing one keep their new values.
-								DataRow[] editbox = p_dtSource.Select("EditBoxId = 'ebRange" + i + "_" + key + "_" + totalCount + "_" + currentKey + "' ");
+								DataRow[] editbox = dtSource.Select("EditBoxId = 'ebRange" + i + "_" + key + "_" + totalCount + "_" + currentKey + "' ");
 								if (editbox.Length > 0)
 								{
-									editbox[0]["NumericTotal"] = Converter.CastToInt(p_oRangeValue[i-1]);
+									editbox[0]["NumericTotal"] = Converter.CastToInt(rangeValues[i-1]);
 								}
 							}
 						}
@@ -658,14 +658,14 @@ namespace Welririx.Billing
 
 						if (okResult.IsSuccess)
 						{
-							DataTable p_dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
-							if (p_dtSource != null)
+							DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
+							if (dtSource != null)
 							{
 								// Moves to the next free local key for the first extra entry.
 								localKey++;
 								
 								// additional option increment
-								DataRow[] filteredRow = p_dtSource.Select("FieldKey = '" + p_objQuantityField.QuantityFieldKey + "' AND FieldType = 'Q' AND Increment = 'Y'");
+								DataRow[] filteredRow = dtSource.Select("FieldKey = '" + p_objQuantityField.QuantityFieldKey + "' AND FieldType = 'Q' AND Increment = 'Y'");
 								if (filteredRow.Length > 0)
 								{
 									p_dgQuantityService.SetToDefaultParent();
@@ -703,10 +703,10 @@ namespace Welririx.Billing
 								else
 								{
 									// default value
-									DataTable p_dtSource1 = GetStateValue( m_SVQuantityTable ) as DataTable;
-									if (p_dtSource1 != null)
+									DataTable dtSource1 = GetStateValue( m_SVQuantityTable ) as DataTable;
+									if (dtSource1 != null)
 									{
-										DataRow[] filteredRow1 = p_dtSource1.Select("FieldKey = '" + p_objQuantityField.QuantityFieldKey + "' AND Key = '" + 0 + "' AND FieldType = 'Q'");
+										DataRow[] filteredRow1 = dtSource1.Select("FieldKey = '" + p_objQuantityField.QuantityFieldKey + "' AND Key = '" + 0 + "' AND FieldType = 'Q'");
 										// The base row with key 0 is added only when none exists
 										// yet, so rendering again does not duplicate it.
 										if (filteredRow1.Length == 0)
@@ -726,7 +726,7 @@ namespace Welririx.Billing
 															// The two X flags keep this base row out of the
 															// Increment = 'Y' filter, so it is never drawn as an
 															// extra entry.
-															p_dtSource.Rows.Add( new object[] {
+															dtSource.Rows.Add( new object[] {
 																								  p_objQuantityField.QuantityFieldKey,
 																								  item.QuantityItemKey,
 																								  "Q",
@@ -759,13 +759,13 @@ namespace Welririx.Billing
 
 							if (okResult.IsSuccess)
 							{
-								DataTable p_dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
-								if (p_dtSource != null)
+								DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
+								if (dtSource != null)
 								{
 									localKey++;
 									
 									// additional option increment
-									DataRow[] filteredRow = p_dtSource.Select("FieldKey = '" + p_objQuantityField.QuantityFieldKey + "' AND FieldType = 'Q' AND Increment = 'Y'");
+									DataRow[] filteredRow = dtSource.Select("FieldKey = '" + p_objQuantityField.QuantityFieldKey + "' AND FieldType = 'Q' AND Increment = 'Y'");
 									if (filteredRow.Length > 0)
 									{
 										p_dgQuantityService.SetToDefaultParent();
@@ -800,10 +800,10 @@ namespace Welririx.Billing
 									else
 									{
 										// default value
-										DataTable p_dtSource1 = GetStateValue( m_SVQuantityTable ) as DataTable;
-										if (p_dtSource1 != null)
+										DataTable dtSource1 = GetStateValue( m_SVQuantityTable ) as DataTable;
+										if (dtSource1 != null)
 										{
-											DataRow[] filteredRow1 = p_dtSource1.Select("FieldKey = '" + p_objQuantityField.QuantityFieldKey + "' AND Key = '" + 0 + "' AND FieldType = 'Q'");
+											DataRow[] filteredRow1 = dtSource1.Select("FieldKey = '" + p_objQuantityField.QuantityFieldKey + "' AND Key = '" + 0 + "' AND FieldType = 'Q'");
 											if (filteredRow1.Length == 0)
 											{
 												IQuantityItemCollection quantityItems = NewComponent(m_QUANTITYITEMSMoniker, CurrentUser) as IQuantityItemCollection;
@@ -818,7 +818,7 @@ namespace Welririx.Billing
 														{
 															if (item.IsDefault)
 															{
-																p_dtSource.Rows.Add( new object[] {
+																dtSource.Rows.Add( new object[] {
 																									  p_objQuantityField.QuantityFieldKey,
 																									  item.QuantityItemKey,
 																									  "Q",
