@@ -33,8 +33,8 @@ namespace Welririx.Billing
 			// The id must have at least four comma parts; the first is ignored.
 			string[] param = VContext.SourceID.Split( ',' );
 			string key			= param[1];
-			string itemkey		= param[2];
-			string localkey		= param[3];
+			string fieldKey		= param[2];
+			string serviceOptionKey		= param[3];
 
 			// Without a state table nothing happens and success is returned.
 			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
@@ -43,7 +43,7 @@ namespace Welririx.Billing
 				IQuantityItemCollection quantityItems = NewComponent(m_QUANTITYITEMSMoniker, CurrentUser) as IQuantityItemCollection;
 				if (quantityItems != null)
 				{
-					quantityItems.QuantityField = Converter.CastToInt(itemkey);
+					quantityItems.QuantityField = Converter.CastToInt(fieldKey);
 					okResult += quantityItems.Load();
 					if (okResult.IsSuccess)
 					{
@@ -55,7 +55,7 @@ namespace Welririx.Billing
 								// Values go in by column position, so their order must match the
 								// table's columns.
 								dtSource.Rows.Add( new object[] {
-																	  Converter.CastToInt( itemkey ),
+																	  Converter.CastToInt( fieldKey ),
 																	  item.QuantityItemKey,
 																	  "Q",
 																	  "Y",
@@ -78,7 +78,7 @@ namespace Welririx.Billing
 				if (okResult.IsSuccess)
 				{
 					// Redraws only when the load and the row add succeeded.
-					okResult+=SwapQuantityField(Converter.CastToInt(localkey));
+					okResult+=SwapQuantityField(Converter.CastToInt(serviceOptionKey));
 				}
 			}
 			
@@ -94,8 +94,8 @@ namespace Welririx.Billing
 			Result okResult = Result.Success;
 			string[] param = VContext.SourceID.Split( ',' );
 			string key			= param[1];
-			string itemkey		= param[2];
-			string localkey		= param[3];
+			string fieldKey		= param[2];
+			string serviceOptionKey		= param[3];
 
 			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
 			if (dtSource != null)
@@ -103,7 +103,7 @@ namespace Welririx.Billing
 				IGarbageItemCollection garbageItems = NewComponent(m_GARBAGEITEMSMoniker, CurrentUser) as IGarbageItemCollection;
 				if (garbageItems != null)
 				{
-					garbageItems.GarbageField = Converter.CastToInt(itemkey);
+					garbageItems.GarbageField = Converter.CastToInt(fieldKey);
 					okResult += garbageItems.Load();
 					if (okResult.IsSuccess)
 					{
@@ -113,7 +113,7 @@ namespace Welririx.Billing
 							if (item.IsDefault)
 							{
 								dtSource.Rows.Add( new object[] {
-																	  Converter.CastToInt( itemkey ),
+																	  Converter.CastToInt( fieldKey ),
 																	  item.GarbageItemKey,
 																	  "G",
 																	  "Y",
@@ -133,7 +133,7 @@ namespace Welririx.Billing
 
 				if (okResult.IsSuccess)
 				{
-					okResult+=SwapGarbageField(Converter.CastToInt(localkey));
+					okResult+=SwapGarbageField(Converter.CastToInt(serviceOptionKey));
 				}
 			}
 			
@@ -150,14 +150,14 @@ namespace Welririx.Billing
 			//Parameter comes from the ControlID and KeyIdentifier
 			string[] param = VContext.SourceID.Split( ',' );
 			string key			= param[1];
-			string itemkey		= param[2];
-			string localkey		= param[3];
+			string fieldKey		= param[2];
+			string serviceOptionKey		= param[3];
 
 			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
 			if (dtSource != null)
 			{
 				// Removes every quantity row of this field with the given key.
-				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + itemkey + "' AND Key = '" + key + "' AND FieldType = 'Q'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + fieldKey + "' AND Key = '" + key + "' AND FieldType = 'Q'");
 				if (filteredRow.Length > 0)
 				{
 					foreach (DataRow row in filteredRow)
@@ -167,7 +167,7 @@ namespace Welririx.Billing
 
 					// Select skips rows marked deleted, so the row removed just above is not
 					// renumbered.
-					DataRow[] additionalFilteredRow = dtSource.Select("FieldKey = '" + itemkey + "' AND Key > '" + key + "' AND FieldType = 'Q'");
+					DataRow[] additionalFilteredRow = dtSource.Select("FieldKey = '" + fieldKey + "' AND Key > '" + key + "' AND FieldType = 'Q'");
 					foreach (DataRow row in additionalFilteredRow)
 					{
 						// Closes the gap left by the removed entry so the keys of a field stay
@@ -179,7 +179,7 @@ namespace Welririx.Billing
 				}
 
 				// Redraws even when no row matched.
-				okResult+=SwapQuantityField(Converter.CastToInt(localkey));
+				okResult+=SwapQuantityField(Converter.CastToInt(serviceOptionKey));
 			}
 			return okResult;
 		}
@@ -194,13 +194,13 @@ namespace Welririx.Billing
 			//Parameter comes from the ControlID and KeyIdentifier
 			string[] param = VContext.SourceID.Split( ',' );
 			string key			= param[1];
-			string itemkey		= param[2];
-			string localkey		= param[3];
+			string fieldKey		= param[2];
+			string serviceOptionKey		= param[3];
 
 			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
 			if (dtSource != null)
 			{
-				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + itemkey + "' AND Key = '" + key + "' AND FieldType = 'G'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + fieldKey + "' AND Key = '" + key + "' AND FieldType = 'G'");
 				if (filteredRow.Length > 0)
 				{
 					foreach (DataRow row in filteredRow)
@@ -208,7 +208,7 @@ namespace Welririx.Billing
 						row.Delete();
 					}
 
-					DataRow[] additionalFilteredRow = dtSource.Select("FieldKey = '" + itemkey + "' AND Key > '" + key + "' AND FieldType = 'G'");
+					DataRow[] additionalFilteredRow = dtSource.Select("FieldKey = '" + fieldKey + "' AND Key > '" + key + "' AND FieldType = 'G'");
 					foreach (DataRow row in additionalFilteredRow)
 					{
 						row["Key"] = Converter.CastToInt(row["Key"]) - 1;
@@ -216,7 +216,7 @@ namespace Welririx.Billing
 					SaveStateValue(m_SVQuantityTable,dtSource);
 				}
 
-				okResult+=SwapGarbageField(Converter.CastToInt(localkey));
+				okResult+=SwapGarbageField(Converter.CastToInt(serviceOptionKey));
 			}
 			return okResult;
 		}
@@ -232,14 +232,14 @@ namespace Welririx.Billing
 			string[] param = VContext.SourceID.Split( ',' );
 			string key					= param[1];
 			string itemkey				= param[2];
-			string localkey				= param[3];
-			// This handler needs a fifth id part: the local key of the field to redraw.
-			string localcurrentkey		= param[4];
+			string fieldKey				= param[3];
+			// This handler needs a fifth id part: the service option whose fields are redrawn.
+			string serviceOptionKey		= param[4];
 			
 			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
 			if (dtSource != null)
 			{
-				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key + "' AND FieldType = 'Q'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + fieldKey + "' AND Key = '" + key + "' AND FieldType = 'Q'");
 				if (filteredRow.Length > 0)
 				{
 					// Only the first matching row is updated.
@@ -250,7 +250,7 @@ namespace Welririx.Billing
 				{
 					// No entry yet, so a new selected row is added with both flags Y.
 					dtSource.Rows.Add( new object[] {
-														  localkey,
+														  fieldKey,
 														  Converter.CastToInt(itemkey),
 														  "Q",
 														  "Y",
@@ -261,7 +261,7 @@ namespace Welririx.Billing
 				SaveStateValue(m_SVQuantityTable,dtSource);
 
 				// Redraws with the fifth id part, not the field key used to find the row.
-				okResult+=SwapQuantityField(Converter.CastToInt(localcurrentkey));
+				okResult+=SwapQuantityField(Converter.CastToInt(serviceOptionKey));
 				
 			}
 			
@@ -279,13 +279,13 @@ namespace Welririx.Billing
 			string[] param = VContext.SourceID.Split( ',' );
 			string key					= param[1];
 			string itemkey				= param[2];
-			string localkey				= param[3];
-			string localcurrentkey		= param[4];
+			string fieldKey				= param[3];
+			string serviceOptionKey		= param[4];
 			
 			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
 			if (dtSource != null)
 			{
-				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key + "' AND FieldType = 'G'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + fieldKey + "' AND Key = '" + key + "' AND FieldType = 'G'");
 				if (filteredRow.Length > 0)
 				{
 					filteredRow[0]["ItemKey"] = itemkey;
@@ -294,7 +294,7 @@ namespace Welririx.Billing
 				else
 				{
 					dtSource.Rows.Add( new object[] {
-														  localkey,
+														  fieldKey,
 														  Converter.CastToInt(itemkey),
 														  "G",
 														  "Y",
@@ -304,7 +304,7 @@ namespace Welririx.Billing
 			
 				SaveStateValue(m_SVQuantityTable,dtSource);
 
-				okResult+=SwapGarbageField(Converter.CastToInt(localcurrentkey));
+				okResult+=SwapGarbageField(Converter.CastToInt(serviceOptionKey));
 				
 			}
 			
@@ -326,12 +326,12 @@ namespace Welririx.Billing
 
 			string key			= param[1];
 			string itemkey		= param[2];
-			string localkey		= param[3];
+			string fieldKey		= param[3];
 			
 			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
 			if (dtSource != null)
 			{
-				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key+ "' AND FieldType = 'Q'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + fieldKey + "' AND Key = '" + key+ "' AND FieldType = 'Q'");
 				if (filteredRow.Length > 0)
 				{
 					filteredRow[0]["ItemKey"] = itemkey;
@@ -340,7 +340,7 @@ namespace Welririx.Billing
 				else
 				{
 					dtSource.Rows.Add( new object[] {
-														  localkey,
+														  fieldKey,
 														  Converter.CastToInt(itemkey),
 														  "Q",
 														  "Y",
@@ -362,12 +362,12 @@ namespace Welririx.Billing
 
 			string key			= param[1];
 			string itemkey		= param[2];
-			string localkey		= param[3];
+			string fieldKey		= param[3];
 			
 			DataTable dtSource = GetStateValue( m_SVQuantityTable ) as DataTable;
 			if (dtSource != null)
 			{
-				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + localkey + "' AND Key = '" + key + "' AND FieldType = 'G'");
+				DataRow[] filteredRow = dtSource.Select("FieldKey = '" + fieldKey + "' AND Key = '" + key + "' AND FieldType = 'G'");
 				if (filteredRow.Length > 0)
 				{
 					filteredRow[0]["ItemKey"] = itemkey;
@@ -376,7 +376,7 @@ namespace Welririx.Billing
 				else
 				{
 					dtSource.Rows.Add( new object[] {
-														  localkey,
+														  fieldKey,
 														  Converter.CastToInt(itemkey),
 														  "G",
 														  "Y",
