@@ -588,9 +588,9 @@ namespace Welririx.Billing
 							}
 							if (okResult.IsSuccess)
 							{
-								DynamicGUI dgQuantityService = new DynamicGUI(gaServices);
-								dgQuantityService.SetToDefaultParent();
-								okResult+=LoadGarbageField(garbage,dgQuantityService,p_objAddressService.ServiceOptions.ServiceOptionsKey);
+								DynamicGUI dgGarbageService = new DynamicGUI(gaServices);
+								dgGarbageService.SetToDefaultParent();
+								okResult+=LoadGarbageField(garbage,dgGarbageService,p_objAddressService.ServiceOptions.ServiceOptionsKey);
 							}
 						}
 					}
