@@ -1065,13 +1065,13 @@ namespace Welririx.Billing
                 }
                 if(result.IsSuccess)
                 {
-                    bool bIsBusinessProtectedType = NullDefault.BoolDefault;
-                    result += GetAccountClassBusinessInfomation(out bIsBusinessProtectedType);
+                    bool bIsBusiness = NullDefault.BoolDefault;
+                    result += GetAccountClassBusinessInformation(out bIsBusiness);
                     if (result.IsSuccess)
                     {
-                        // The business type is copied into its edit box only for protected
-                        // business account classes.
-                        if (bIsBusinessProtectedType)
+                        // The business type is copied into its edit box only for business
+                        // account classes.
+                        if (bIsBusiness)
                         {
                             result += base.SetControlValueContaining(GetDecoratedName(m_BUSINESSTYPEEditBox),account.BusinessType.Code);
                         }

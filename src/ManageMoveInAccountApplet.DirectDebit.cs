@@ -190,7 +190,7 @@ namespace Welririx.Billing
 
             if (result.IsSuccess)
             {
-                result += EnableDoantion();
+                result += EnableDonation();
             }
             if (result.IsSuccess)
             {

@@ -503,7 +503,7 @@ namespace Welririx.Billing
 		/// Enable Donation and amount field if feature is enable, else disable the controls
 		/// </summary>
 		/// <returns>Failure or Success Object</returns>
-		private Result EnableDoantion() 
+		private Result EnableDonation() 
 		{
 			Result objResult = Result.Success;
 

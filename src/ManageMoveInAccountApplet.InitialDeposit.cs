@@ -96,7 +96,7 @@ namespace Welririx.Billing
 
             if (depCharge != null)
             {
-                ICalculationDetailCollection calcDetails = NewComponent(_CALCDETAILSMoniker, CurrentUser) as ICalculationDetailCollection;
+                ICalculationDetailCollection calcDetails = NewComponent(m_CALCDETAILSMoniker, CurrentUser) as ICalculationDetailCollection;
 
                 if (calcDetails != null)
                 {
@@ -456,7 +456,7 @@ namespace Welririx.Billing
                                             string strUnitOfMeasure = NullDefault.StringDefault;
                                             decimal outSubtotal = 0;
 
-                                            ICalculationDetailCollection calcDetails = NewComponent(_CALCDETAILSMoniker, CurrentUser) as ICalculationDetailCollection;
+                                            ICalculationDetailCollection calcDetails = NewComponent(m_CALCDETAILSMoniker, CurrentUser) as ICalculationDetailCollection;
                                             if (calcDetails != null)
                                             {
                                                 IDepositCharge depCharge = NewComponent(m_DEPOSITCHARGEMoniker, CurrentUser) as IDepositCharge;
@@ -768,7 +768,7 @@ namespace Welririx.Billing
         /// Gets the Business Attributes in the AccountClass object
         /// </summary>
         /// <returns></returns>
-        private Result GetAccountClassBusinessInfomation(out bool p_bIsBusiness)
+        private Result GetAccountClassBusinessInformation(out bool p_bIsBusiness)
         {
             Result result = Result.Success;
 
@@ -868,7 +868,7 @@ namespace Welririx.Billing
             //Enable/Disable the Donation Label
             if (result.IsSuccess)
             {
-                result += EnableDoantion();
+                result += EnableDonation();
             }
             //This is for bolding direct debit label
             if (result.IsSuccess)

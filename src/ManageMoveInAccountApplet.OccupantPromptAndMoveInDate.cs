@@ -112,14 +112,14 @@ namespace Welririx.Billing
 	             
 				if (l_result.IsSuccess)
 				{
-					// The business-type field is shown only for accounts whose class is flagged as
-					// utility billing.
-					bool b_isClassUtilityBilling = NullDefault.BoolDefault; 
+					// The business-type field is shown only for accounts whose class is flagged as a
+					// business.
+					bool b_isClassBusiness = NullDefault.BoolDefault; 
 					
-					l_result += GetAccountClassBusinessInfomation(out b_isClassUtilityBilling);
+					l_result += GetAccountClassBusinessInformation(out b_isClassBusiness);
 					if (l_result.IsSuccess)
 					{
-						if (b_isClassUtilityBilling)
+						if (b_isClassBusiness)
 						{
 
 							// The business-type box goes at the top level and not inside the

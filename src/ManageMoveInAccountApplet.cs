@@ -43,7 +43,7 @@ namespace Welririx.Billing
         private const string m_CONTACTIDENTITIESMoniker                 = "Welririx.Resources.ContactIdentityCollection";
         private const string m_ACCOUNTCONTACTSMoniker                   = "Welririx.Billing.AccountContactCollection";
         private const string m_ACCOUNTSMoniker                          = "Welririx.Billing.AccountCollection";
-        private const string _CALCDETAILSMoniker                        = "Welririx.Resources.RateTable.CalculationDetailCollection";
+        private const string m_CALCDETAILSMoniker                        = "Welririx.Resources.RateTable.CalculationDetailCollection";
         private const string m_AddressAccountFieldMoniker               = "Welririx.Billing.AddressAccountFields";
         private const string m_IDENTITYBANKINGMoniker                   = "Welririx.Resources.IdentityBanking";
         private const string m_ACCOUNTDIRECTDEBITMoniker                = "Welririx.Billing.AccountDirectDebit";
